@@ -1,0 +1,32 @@
+using System.Web;
+using System.Web.Hosting;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using BraraRia.N_MODEL.Page;
+using BraraRia.N_COMMON.Assstr;
+using BraraRia.N_PUBLIC.AssIns;
+using BraraRia.N_COMMON.CommonDbOpt;
+using BraraRia.N_COMMON.CommonDbOpt.BaseComplexSelect;
+using BraraRia.N_WORKFLOW.CommonWorkFlow;
+using BraraRia.N_COMMON.ComStaticData;
+using System.Data.SqlClient;
+using System.Data.OleDb;
+using System.Data.Odbc;
+using System.Security.Cryptography;
+using BraraRia.N_MISPRO.Ins;
+using BraraRia.N_COMMON.Control;
+
+namespace BraraRia.Records
+{
+    #region 考试补缓报名单
+    /// <summary>
+    /// Binds this type to table XLXSBJD in DBERP under menu id 100860174; IsWorkFlow, IsAttach and
+    /// UseWhr are false, so records get no approval flow, attachments or extra filter.
+    /// </summary>
+    [TableMap(DB = "DBERP", Umid = 100860174, DbTableName = "XLXSBJD", IsWorkFlow = false, IsAttach = false, UseWhr = false)]
+    public class XLBJD_YZZCheckEntity : EntityManager
+    {
+        
+    }
+    #endregion
+}
