@@ -2,18 +2,15 @@ using System;
 using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using BraraRia.N_CONTROL;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_WORKFLOW;
 using System.Text;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using Newtonsoft.Json;
-using BraraRia.N_MISPRO.MISPROAS;
 
 namespace BraraRia.CableSpecImport
 {

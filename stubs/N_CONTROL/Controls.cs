@@ -1,0 +1,121 @@
+// Stands in for the platform's web controls (BraraRia.N_CONTROL), on ASP.NET's own controls.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using BraraRia.N_MISPRO.Utility;
+
+namespace BraraRia.N_CONTROL
+{
+    public class gtLabel : Label
+    {
+    }
+
+    public class gtTextBox : TextBox
+    {
+    }
+
+    public class gtCheckBox : CheckBox
+    {
+    }
+
+    /// <summary>Several values may be ticked; they read as a comma list.</summary>
+    public class gtCheckedDropDownList : CheckBoxList
+    {
+    }
+
+    public class gtComboBox : DropDownList
+    {
+        public void ClearItems()
+        {
+            Items.Clear();
+            ClearSelection();
+        }
+    }
+
+    public class gtNumTextBox : TextBox
+    {
+        public double Value
+        {
+            get { return CMISproConvert.StrToFloat(Text.Trim(), 0); }
+            set { Text = value.ToString(CultureInfo.InvariantCulture); }
+        }
+    }
+
+    public delegate void MenuItemClickEventHandler(object sender, string ItemIndex);
+
+    /// <summary>A button with an optional menu (MenuItems, comma separated); an item posts back its index.</summary>
+    public class gtToolButton : Button, IPostBackEventHandler
+    {
+        public string MenuItems { get; set; }
+
+        public event MenuItemClickEventHandler MenuItemClick;
+
+        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+        {
+            if (string.IsNullOrEmpty(eventArgument))
+            {
+                OnClick(EventArgs.Empty);
+                OnCommand(new CommandEventArgs(CommandName, CommandArgument));
+            }
+            else if (MenuItemClick != null)
+                MenuItemClick(this, eventArgument);
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            base.Render(writer);
+            if (string.IsNullOrEmpty(MenuItems)) return;
+            string[] items = MenuItems.Split(',');
+            writer.Write("<span class=\"gtMenu\">");
+            for (int i = 0; i < items.Length; i++)
+                writer.Write("<a href=\"javascript:" + Page.ClientScript.GetPostBackEventReference(this, i.ToString(), true).Replace("\"", "&quot;") + "\">" + items[i] + "</a> ");
+            writer.Write("</span>");
+        }
+    }
+
+    /// <summary>A grid whose rows are selected by a click (postback "Select$n").</summary>
+    public class gtGridView : GridView
+    {
+        protected override void Render(HtmlTextWriter writer)
+        {
+            foreach (GridViewRow row in Rows)
+                if (row.RowType == DataControlRowType.DataRow)
+                    row.Attributes["onclick"] = Page.ClientScript.GetPostBackEventReference(this, "Select$" + row.RowIndex, true);
+            base.Render(writer);
+        }
+    }
+
+    /// <summary>A file upload that saves the posted file into a server folder and keeps its path.</summary>
+    public class gtAsyncFileUpload : FileUpload
+    {
+        public enum DFileSaveType
+        {
+            地址方式保存到指定文件夹
+        }
+
+        public DFileSaveType FileSaveType { get; set; }
+
+        /// <summary>Allowed extensions, comma separated (e.g. "XLS").</summary>
+        public string Filter { get; set; }
+
+        public string FilePath
+        {
+            get { return (string)ViewState["FilePath"] ?? ""; }
+            private set { ViewState["FilePath"] = value; }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (!HasFile) return;
+            string extension = Path.GetExtension(FileName).TrimStart('.');
+            if (!string.IsNullOrEmpty(Filter) && Array.FindIndex(Filter.Split(','), f => f.Trim().Equals(extension, StringComparison.OrdinalIgnoreCase)) < 0)
+                return;
+            string path = FileService.CombineTempPath(Guid.NewGuid().ToString("N") + Path.GetExtension(FileName));
+            PostedFile.SaveAs(path);
+            FilePath = path;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+// Stands in for the platform's temporary files (BraraRia.N_MISPRO.Utility): a folder that
+// N_MODEL/Dialog/TempFileDownload.ashx serves from.
+using System.IO;
+
+namespace BraraRia.N_MISPRO.Utility
+{
+    public static class FileService
+    {
+        internal static string TempFolder
+        {
+            get
+            {
+                string folder = Path.Combine(Path.GetTempPath(), "BraraRiaTemp");
+                Directory.CreateDirectory(folder);
+                return folder;
+            }
+        }
+
+        public static string CombineTempPath(string fileName)
+        {
+            return Path.Combine(TempFolder, fileName);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+-- Stands in for SQL Server: what the given SQL Server statements need and PostgreSQL lacks.
+create schema if not exists dbo;
+
+create or replace function isnull(value anycompatible, replacement anycompatible)
+returns anycompatible language sql immutable as $$ select coalesce(value, replacement) $$;
