@@ -89,6 +89,12 @@ namespace Web.Tests
             return m.Groups[1].Value;
         }
 
+        /// <summary>The value an input shows, enabled or not.</summary>
+        public string Value(string id)
+        {
+            return Attr(Regex.Match(Html, "<input[^>]*id=\"[^\"]*_" + Regex.Escape(id) + "\"[^>]*>").Value, "value") ?? "";
+        }
+
         /// <summary>The texts of the page's alert() messages.</summary>
         public List<string> Messages => Regex.Matches(Html, @"alert\((""(?:[^""\\]|\\.)*"")\)").Cast<Match>()
             .Select(m => JsonConvert.DeserializeObject<string>(m.Groups[1].Value)).ToList();

@@ -27,10 +27,19 @@ namespace BraraRia.N_CONTROL
 
     public class gtComboBox : DropDownList
     {
+        private string clearedValue;
+
+        /// <summary>Empties the list; until items come again, SelectedValue still reads the value chosen before.</summary>
         public void ClearItems()
         {
+            clearedValue = SelectedValue;
             Items.Clear();
-            ClearSelection();
+        }
+
+        public override string SelectedValue
+        {
+            get { return Items.Count == 0 && clearedValue != null ? clearedValue : base.SelectedValue; }
+            set { base.SelectedValue = value; }
         }
     }
 

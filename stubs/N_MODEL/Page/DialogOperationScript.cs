@@ -15,10 +15,11 @@ namespace BraraRia.N_MODEL.Page
             this.page = (TBasePage)page;
         }
 
-        /// <summary>Clicks the opener's element of that client id.</summary>
+        /// <summary>Clicks the opener's element of that client id; for a field that can't be clicked, the opener's refresh button.</summary>
         public void ClickOwnerButton(string clientId)
         {
-            script.Append("var o=window.opener&&window.opener.document.getElementById(" + JsonConvert.SerializeObject(clientId) + ");if(o)o.click();");
+            script.Append("var d=window.opener&&window.opener.document,o=d&&d.getElementById(" + JsonConvert.SerializeObject(clientId) + ");"
+                + "if(o&&o.type=='hidden')o=d.getElementById('ctl00_btnRefresh');if(o)o.click();");
         }
 
         public void CloseSelf()

@@ -1,6 +1,6 @@
 // Stands in for the platform's query dialog (BraraRia.N_MODEL.Page): the controls of
 // CurQueryTable fill the fields of CurQueryEntity whose names their ids carry after the
-// three-letter prefix (txtXLXHID -> XLXHID); OK keeps them in the session for the module's list.
+// three-letter prefix (txtXLXHID -> XLXHID; labels aside); OK keeps them in the session for the module's list.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,7 +35,7 @@ namespace BraraRia.N_MODEL.Page
 
         private Control QueryControl(string field)
         {
-            return Controls(CurQueryTable).FirstOrDefault(c => c.ID != null && c.ID.Length > 3
+            return Controls(CurQueryTable).FirstOrDefault(c => c.ID != null && c.ID.Length > 3 && !(c is Label)
                 && c.ID.Substring(3).Equals(field, StringComparison.OrdinalIgnoreCase));
         }
 
