@@ -21,3 +21,23 @@ create table MRDYWH (
   DYDJID char(20),
   primary key (XLXHID, ZXJMS, ZXJMZ)
 );
+
+-- standards
+create table XLBZ (
+  XLBZ_XLBZID char(20) primary key,
+  XLBZ_XLBZLXMC varchar(100),
+  XLBZ_XLBZMS varchar(200),
+  XLBZ_DZSC char(1),
+  XLBZ_PX int
+);
+
+-- a standard named in a quotation's header matched to a standard of XLBZ
+create table dbo.StandardMatchRule (
+  ID serial primary key,
+  HeaderStd varchar(100) not null,
+  DbStd varchar(50) not null,
+  Priority int,
+  IsActive int,
+  Remark varchar(200),
+  CreateTime timestamp
+);

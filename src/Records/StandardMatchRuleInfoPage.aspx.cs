@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using BraraRia.N_MODEL.Page;
 using BraraRia.N_MISPRO;
-using BraraRia.N_PUBLIC;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MISPRO.Utility;
 using Newtonsoft.Json.Linq;

@@ -9,13 +9,8 @@ using System.Web.UI.HtmlControls;
 using Newtonsoft.Json;
 
 using BraraRia.N_MISPRO.Data;
-using BraraRia.N_WORKFLOW;
-using BraraRia.N_WORKFLOW.WebUI;
-using BraraRia.N_WORKFLOW.Data.Query;
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_MISPRO.Log;
 
-using BraraRia.N_MISPRO.Common;
 
 namespace BraraRia.Records
 {

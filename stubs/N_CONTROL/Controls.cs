@@ -16,6 +16,11 @@ namespace BraraRia.N_CONTROL
     {
     }
 
+    /// <summary>A date and time, shown as yyyy-MM-dd HH:mm:ss.</summary>
+    public class gtDateTime : TextBox
+    {
+    }
+
     public class gtCheckBox : CheckBox
     {
     }

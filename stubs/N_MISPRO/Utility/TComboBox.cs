@@ -7,7 +7,7 @@ namespace BraraRia.N_MISPRO.Utility
 {
     public static class TComboBox
     {
-        /// <summary>Fills the combo with the statement's ID and Name columns, keeping the current choice.</summary>
+        /// <summary>Fills the combo with the statement's rows (value, text), keeping the current choice.</summary>
         public static void SetComboBox(string dbName, ListControl combo, string sql, bool addEmptyItem)
         {
             TDatabase db = TContextDatabases.GetDatabase(dbName);
@@ -17,7 +17,7 @@ namespace BraraRia.N_MISPRO.Utility
             combo.Items.Clear();
             if (addEmptyItem) combo.Items.Add(new ListItem("", ""));
             foreach (DataRow row in db.OpenDataSet(query).Tables[0].Rows)
-                combo.Items.Add(new ListItem(row["Name"].ToString().Trim(), row["ID"].ToString().Trim()));
+                combo.Items.Add(new ListItem(row[1].ToString().Trim(), row[0].ToString().Trim()));
             ListItem item = combo.Items.FindByValue(selected);
             if (item != null) combo.SelectedValue = selected;
         }

@@ -131,7 +131,9 @@ namespace BraraRia.N_MODEL.Page
                 Control control = FindControl(page, column.CtrlName);
                 if (control == null) continue;
                 string text = GetValue(control);
-                if (column.Type == FieldType.ftNumeric)
+                if (column.Type == FieldType.ftNumeric && control is CheckBox check)
+                    Param.Add(column.DbField, check.Checked ? 1 : 0);
+                else if (column.Type == FieldType.ftNumeric)
                     Param.Add(column.DbField, CMISproConvert.StrToFloat(text, CMISproConvert.StrToFloat(column.DefaultValue, 0)));
                 else
                     Param.Add(column.DbField, text);
@@ -171,6 +173,7 @@ namespace BraraRia.N_MODEL.Page
         internal static void SetValue(Control control, object value)
         {
             string text = value == null || value == DBNull.Value ? "" :
+                value is DateTime time ? time.ToString("yyyy-MM-dd HH:mm:ss") :
                 value is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture).Trim() : value.ToString().Trim();
             switch (control)
             {
