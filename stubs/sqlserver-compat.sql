@@ -3,3 +3,10 @@ create schema if not exists dbo;
 
 create or replace function isnull(value anycompatible, replacement anycompatible)
 returns anycompatible language sql immutable as $$ select coalesce(value, replacement) $$;
+
+-- len(): length without trailing blanks
+create or replace function len(value text)
+returns int language sql immutable as $$ select length(rtrim(value)) $$;
+
+-- + on strings
+create operator + (leftarg = text, rightarg = text, function = textcat);

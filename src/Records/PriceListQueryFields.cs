@@ -1,6 +1,4 @@
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_MISPRO;
-using BraraRia.N_MISPRO.Data;
 
 namespace BraraRia.Records
 {

@@ -16,31 +16,31 @@ namespace BraraRia.Records
 		#region Control
 
 		protected BraraRia.N_CONTROL.gtLabel ModelLabel;
-		protected BraraRia.N_CONTROL.gtTextBox ModelTextBox;
+		protected BraraRia.N_CONTROL.gtTextBox txtXLXHID;
 
 		protected System.Web.UI.WebControls.TableCell TableCell3;
-		protected BraraRia.N_CONTROL.gtCheckBox ModelExactMatchCheck;
+		protected BraraRia.N_CONTROL.gtCheckBox chkXLXHIDJQPP;
 		protected BraraRia.N_CONTROL.gtLabel SpecLabel;
-		protected BraraRia.N_CONTROL.gtTextBox SpecTextBox;
+		protected BraraRia.N_CONTROL.gtTextBox txtXLGGID;
 
 		protected System.Web.UI.WebControls.TableCell TableCell2;
-		protected BraraRia.N_CONTROL.gtCheckBox SpecExactMatchCheck;
+		protected BraraRia.N_CONTROL.gtCheckBox chkXLGGIDJQPP;
 		protected BraraRia.N_CONTROL.gtLabel GtLabel4;
-		protected BraraRia.N_CONTROL.gtComboBox CatalogComboBox;
+		protected BraraRia.N_CONTROL.gtComboBox cbxCPMLID;
 		protected BraraRia.N_CONTROL.gtLabel StandardLabel;
-		protected BraraRia.N_CONTROL.gtComboBox StandardComboBox;
+		protected BraraRia.N_CONTROL.gtComboBox cbxST;
 		protected BraraRia.N_CONTROL.gtLabel StandardNameLabel;
-		protected BraraRia.N_CONTROL.gtTextBox StandardNameTextBox;
+		protected BraraRia.N_CONTROL.gtTextBox txtBZMC;
 		protected BraraRia.N_CONTROL.gtLabel GtLabel1;
-		protected BraraRia.N_CONTROL.gtComboBox VoltageComboBox;
+		protected BraraRia.N_CONTROL.gtComboBox cbxDYDJ;
 		protected BraraRia.N_CONTROL.gtLabel GtLabel5;
-		protected BraraRia.N_CONTROL.gtComboBox FactoryComboBox;
+		protected BraraRia.N_CONTROL.gtComboBox cbxGYFLSSGC;
 		protected BraraRia.N_CONTROL.gtLabel GtLabel2;
-		protected BraraRia.N_CONTROL.gtCheckedDropDownList StructureComboBox;
+		protected BraraRia.N_CONTROL.gtCheckedDropDownList drpJGCZBID;
 		protected System.Web.UI.WebControls.TableCell TableCell1;
-		protected BraraRia.N_CONTROL.gtCheckBox NonPlusCheck;
+		protected BraraRia.N_CONTROL.gtCheckBox chkFJDDZB;
 		protected System.Web.UI.WebControls.TableCell TableCell4;
-		protected BraraRia.N_CONTROL.gtCheckBox StandardOnlyCheck;
+		protected BraraRia.N_CONTROL.gtCheckBox chkJCXFDZBZ;
 
 		#endregion
 
@@ -67,13 +67,13 @@ namespace BraraRia.Records
 
         protected override bool QueryLogicValid()
         {
-            string tmpXLGGID = SpecTextBox.Text.Trim();
+            string tmpXLGGID = txtXLGGID.Text.Trim();
             // Commas separate several specifications, and empty entries are dropped, so "a,,b"
             // counts as two and a lone "a," counts as one.
             string[] tmpXLGGIDlist = tmpXLGGID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             // A multi-spec search is always built as an exact IN list in setCbxJGCZB, so the
             // checkbox must be ticked for the screen to match what is actually searched.
-            if (tmpXLGGIDlist.Length >= 2 && SpecExactMatchCheck.Checked == false)
+            if (tmpXLGGIDlist.Length >= 2 && chkXLGGIDJQPP.Checked == false)
             {
                 ShowMessage("多规格查询时，规格精确匹配必须勾选！");
                 return false;
@@ -91,18 +91,18 @@ namespace BraraRia.Records
 
         private void InitControl()
         {
-            TComboBox.SetComboBox("DBERP", StandardComboBox, "select XLBZ_XLBZID,XLBZ_XLBZLXMC from XLBZ where 1=1 order by XLBZ_PX,XLBZ_XLBZID", true);
-            TComboBox.SetComboBox("DBERP", VoltageComboBox, "select distinct XLDYDJB_DYDJID as ID,XLDYDJB_DYDJID as Name from XLDYDJB where 1=1 order by ID ", true);
-            TComboBox.SetComboBox("DBERP", CatalogComboBox, "SELECT XLXSCPML_CPMLID,XLXSCPML_CPMLMC FROM XLXSCPML where 1=1 order by XLXSCPML_CPMLID ",true);
-            TComboBox.SetComboBox("DBERP", FactoryComboBox, "SELECT GC_GCID,GC_GCMC FROM GC where 1=1 and ISNULL(GC_TYBZ,'N') <> 'Y' order by GC_GCID ", true);
+            TComboBox.SetComboBox("DBERP", cbxST, "select XLBZ_XLBZID,XLBZ_XLBZLXMC from XLBZ where 1=1 order by XLBZ_PX,XLBZ_XLBZID", true);
+            TComboBox.SetComboBox("DBERP", cbxDYDJ, "select distinct XLDYDJB_DYDJID as ID,XLDYDJB_DYDJID as Name from XLDYDJB where 1=1 order by ID ", true);
+            TComboBox.SetComboBox("DBERP", cbxCPMLID, "SELECT XLXSCPML_CPMLID,XLXSCPML_CPMLMC FROM XLXSCPML where 1=1 order by XLXSCPML_CPMLID ",true);
+            TComboBox.SetComboBox("DBERP", cbxGYFLSSGC, "SELECT GC_GCID,GC_GCMC FROM GC where 1=1 and ISNULL(GC_TYBZ,'N') <> 'Y' order by GC_GCID ", true);
 		}
 
         private void setCbxJGCZB()
         {
             //缓存已选择的结构尺重表
-            string tmpJGCZBValue = StructureComboBox.SelectedValue.Trim();
+            string tmpJGCZBValue = drpJGCZBID.SelectedValue.Trim();
             int tmpJGCZBFlag = 0;
-            StructureComboBox.ClearItems();
+            drpJGCZBID.ClearItems();
 
             //获取报价结构尺重表
             TDatabase DB = TContextDatabases.GetDatabase("DBERP");
@@ -123,22 +123,22 @@ namespace BraraRia.Records
             // Only 'ZZZZ' material-list rows are counted, and each one must match both the table
             // ID and its version, so another version of the same table does not qualify.
             sql.Add(" where 1 = 1 and XLXSCLQD_WPID ='ZZZZ' and XLXSCLQD_JGCZBID=XLJGCZBML_JGCZBID  and XLXSCLQD_JGCZBBBID=XLJGCZBML_JGCZBBBID  ");
-            if (!ModelTextBox.Text.Trim().Equals(""))
+            if (!txtXLXHID.Text.Trim().Equals(""))
             {
-                if (ModelExactMatchCheck.Checked)
+                if (chkXLXHIDJQPP.Checked)
                 {
                     sql.Add("  and XLXSCLQD_XLXHID = :pXLXHID");
-                    sql.ParamByName("pXLXHID").Value = ModelTextBox.Text.Trim();
+                    sql.ParamByName("pXLXHID").Value = txtXLXHID.Text.Trim();
                 }
                 else
                 {
                     sql.Add("  and XLXSCLQD_XLXHID like :pXLXHID");
-                    sql.ParamByName("pXLXHID").Value = "%" + ModelTextBox.Text.Trim() + "%";
+                    sql.ParamByName("pXLXHID").Value = "%" + txtXLXHID.Text.Trim() + "%";
                 }
             }
-            if (!SpecTextBox.Text.Trim().Equals(""))
+            if (!txtXLGGID.Text.Trim().Equals(""))
             {
-                string tmpXLGGID = SpecTextBox.Text.Trim();
+                string tmpXLGGID = txtXLGGID.Text.Trim();
                 string[] tmpXLGGIDlist = tmpXLGGID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 if (tmpXLGGIDlist.Length >= 2)
                 {
@@ -164,48 +164,48 @@ namespace BraraRia.Records
                 }
                 else
                 {
-                    if (SpecExactMatchCheck.Checked)
+                    if (chkXLGGIDJQPP.Checked)
                     {
                         sql.Add("  and XLXSBJXLGGTHB_XLGGIDCH = :pXLGGID ");
-                        sql.ParamByName("pXLGGID").Value = SpecTextBox.Text.Trim().Replace('*', '×');
+                        sql.ParamByName("pXLGGID").Value = txtXLGGID.Text.Trim().Replace('*', '×');
                     }
                     else
                     {
                         sql.Add("  and XLXSBJXLGGTHB_XLGGIDCH like :pXLGGID ");
-                        sql.ParamByName("pXLGGID").Value = "%" + SpecTextBox.Text.Trim().Replace('*', '×') + "%";
+                        sql.ParamByName("pXLGGID").Value = "%" + txtXLGGID.Text.Trim().Replace('*', '×') + "%";
                     }
                 }
             }
-            if (!StandardComboBox.SelectedValue.Trim().Equals(""))
+            if (!cbxST.SelectedValue.Trim().Equals(""))
             {
                 sql.Add("  and XLXSCLQD_XLBZID = :pXLBZID");
-                sql.ParamByName("pXLBZID").Value = StandardComboBox.SelectedValue.Trim();
+                sql.ParamByName("pXLBZID").Value = cbxST.SelectedValue.Trim();
             }
-            if (!StandardNameTextBox.Text.Trim().Equals(""))
+            if (!txtBZMC.Text.Trim().Equals(""))
             {
                 sql.Add("  and XLBZ_XLBZLXMC like :pBZMC ");
-                sql.ParamByName("pBZMC").Value = "%" + StandardNameTextBox.Text.Trim() + "%";
+                sql.ParamByName("pBZMC").Value = "%" + txtBZMC.Text.Trim() + "%";
             }
-            if (!VoltageComboBox.SelectedValue.Trim().Equals(""))
+            if (!cbxDYDJ.SelectedValue.Trim().Equals(""))
             {
                 sql.Add("  and XLXSCLQD_DYDJID = :pDYDJID");
-                sql.ParamByName("pDYDJID").Value = VoltageComboBox.SelectedValue.Trim();
+                sql.ParamByName("pDYDJID").Value = cbxDYDJ.SelectedValue.Trim();
             }
             // This closes the EXISTS subquery; the catalogue and factory filters after it apply to
             // the outer table list, not to the material-list rows.
             sql.Add(")  ");
-            if (!CatalogComboBox.SelectedValue.Trim().Equals(""))
+            if (!cbxCPMLID.SelectedValue.Trim().Equals(""))
             {
                 sql.Add("  and XLJGCZBML_CPMLID = :pCPMLID");
-                sql.ParamByName("pCPMLID").Value = CatalogComboBox.SelectedValue.Trim();
+                sql.ParamByName("pCPMLID").Value = cbxCPMLID.SelectedValue.Trim();
             }
-            if (!FactoryComboBox.SelectedValue.Trim().Equals(""))
+            if (!cbxGYFLSSGC.SelectedValue.Trim().Equals(""))
             {
                 // The factory list is wrapped in commas on both sides so that a whole ID is
                 // matched: with a list "01,02", factory "1" gives "%,1,%", which does not match
                 // ",01,02,".
                 sql.Add("  and (',' + isnull(XLGYFL_GCLIST,'') + ',') like :pGYFLSSGC");
-                sql.ParamByName("pGYFLSSGC").Value = "%," + FactoryComboBox.SelectedValue.Trim() + ",%";
+                sql.ParamByName("pGYFLSSGC").Value = "%," + cbxGYFLSSGC.SelectedValue.Trim() + ",%";
             }
             sql.Add("order by XLJGCZBML_JGCZBID");
 
@@ -217,7 +217,7 @@ namespace BraraRia.Records
                     string tmpJGCZBBBID = ds.Tables[0].Rows[i]["JGCZBBBID"].ToString().Trim();
                     // The text is "ID|name|version" and the value is "ID|version", so the same
                     // table ID can appear once for each version.
-                    StructureComboBox.Items.Add(new ListItem(ds.Tables[0].Rows[i]["JGCZBID"].ToString().Trim() + "|" + ds.Tables[0].Rows[i]["JGCZBMC"].ToString().Trim() + "|" + tmpJGCZBBBID, ds.Tables[0].Rows[i]["JGCZBID"].ToString().Trim() + "|" + tmpJGCZBBBID));
+                    drpJGCZBID.Items.Add(new ListItem(ds.Tables[0].Rows[i]["JGCZBID"].ToString().Trim() + "|" + ds.Tables[0].Rows[i]["JGCZBMC"].ToString().Trim() + "|" + tmpJGCZBBBID, ds.Tables[0].Rows[i]["JGCZBID"].ToString().Trim() + "|" + tmpJGCZBBBID));
                     //恢复已选择的结构尺重表
                     if (tmpJGCZBValue.Equals(ds.Tables[0].Rows[i]["JGCZBID"].ToString().Trim() + "|" + tmpJGCZBBBID))
                     {
@@ -228,7 +228,7 @@ namespace BraraRia.Records
                 // list is left with no chosen item.
                 if (1 == tmpJGCZBFlag)
                 {
-                    StructureComboBox.SelectedValue = tmpJGCZBValue;
+                    drpJGCZBID.SelectedValue = tmpJGCZBValue;
                 }
             }
         }
@@ -265,7 +265,7 @@ namespace BraraRia.Records
         }
 		protected void chkXLGGIDJQPP_OnCheckedChanged(object Sender, System.EventArgs e)
 		{
-            string tmpXLGGID = SpecTextBox.Text.Trim();
+            string tmpXLGGID = txtXLGGID.Text.Trim();
             string[] tmpXLGGIDlist = tmpXLGGID.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             // With several specs the search is exact no matter what the checkbox says, so toggling
             // it changes nothing and needs no refresh.

@@ -28,6 +28,10 @@ namespace BraraRia.N_CONTROL
     /// <summary>Several values may be ticked; they read as a comma list.</summary>
     public class gtCheckedDropDownList : CheckBoxList
     {
+        public void ClearItems()
+        {
+            Items.Clear();
+        }
     }
 
     public class gtComboBox : DropDownList

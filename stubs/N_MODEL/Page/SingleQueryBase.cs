@@ -15,17 +15,24 @@ namespace BraraRia.N_MODEL.Page
         public Table CurQueryTable { get; set; }
         public TBaseNamedQuery CurQueryEntity { get; set; }
 
+        /// <summary>On the first load, fills the dependent lists, then shows the stored conditions.</summary>
         protected void InitPage()
         {
             CurMaster.ToolbarClick += Toolbar;
+            if (IsPostBack) return;
+            SetComboxItems();
             Dictionary<string, string> stored = Session[QueryKey] as Dictionary<string, string>;
-            if (IsPostBack || stored == null) return;
+            if (stored == null) return;
             foreach (TQueryField field in CurQueryEntity.Fields)
             {
                 Control control = QueryControl(field.Name);
                 if (control != null && stored.ContainsKey(field.Name))
                     EntityManager.SetValue(control, stored[field.Name]);
             }
+        }
+
+        protected virtual void SetComboxItems()
+        {
         }
 
         protected virtual bool QueryLogicValid()
