@@ -104,7 +104,7 @@ namespace Web.Tests
         {
             Match table = Regex.Match(Html, "<table[^>]*id=\"[^\"]*" + Regex.Escape(tableId) + "\"[^>]*>(.*?)</table>", RegexOptions.Singleline);
             return Regex.Matches(table.Groups[1].Value, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>()
-                .Where(r => !r.Groups[1].Value.Contains("<table"))
+                .Where(r => !r.Groups[1].Value.Contains("<table") && !r.Value.Contains("gtFilter"))
                 .Select(r => Regex.Matches(r.Groups[1].Value, "<td[^>]*>(.*?)</td>", RegexOptions.Singleline).Cast<Match>()
                     .Select(c => WebUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]*>", "")).Trim()).ToArray())
                 .Where(cells => cells.Length > 1).ToList();

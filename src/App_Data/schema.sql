@@ -88,3 +88,271 @@ create table XLXSBJXLGGTHB (
   XLXSBJXLGGTHB_XLGGID char(40) primary key,
   XLXSBJXLGGTHB_XLGGIDCH varchar(60)
 );
+
+-- administrative regions: provinces (parent 86), cities and counties
+create table XZQH (
+  XZQH_XZQHID char(12) primary key,
+  XZQH_FID char(12),
+  XZQH_PROVINCE varchar(50),
+  XZQH_CITY varchar(50),
+  XZQH_COUNTY varchar(50)
+);
+
+-- salesmen and the user number they sign in with
+create table XSY (
+  XSY_TXY varchar(20) primary key,
+  XSY_GH varchar(20),
+  XSY_XSJLMC varchar(20),
+  XSY_XSBMID char(10),
+  XSY_TYBZ char(1)
+);
+
+-- sales regions
+create table XSQY (
+  XSQY_XSQYID char(10) primary key,
+  XSQY_XSQYMC varchar(50),
+  XSQY_TYBZ char(1)
+);
+
+-- issued bills made from quotations
+create table BJD (
+  BJD_BJDID varchar(40) primary key
+);
+
+-- changed quotation lines (BDBZ other than '0' locks the quotation)
+create table XLXSBJDBDMX (
+  XLXSBJDBDMX_BJDID varchar(40) not null,
+  XLXSBJDBDMX_XH int not null,
+  XLXSBJDBDMX_BDBZ char(1),
+  primary key (XLXSBJDBDMX_BJDID, XLXSBJDBDMX_XH)
+);
+
+-- quotation categories (报价分类)
+create table XLXSBJFL (
+  XLXSBJFL_BJFLID char(10) primary key,
+  XLXSBJFL_BJFLMC varchar(100),
+  XLXSBJFL_MXBH char(10),
+  XLXSBJFL_CJGS varchar(2000),
+  XLXSBJFL_BJDHQLY char(1),
+  XLXSBJFL_BJBM varchar(50),
+  XLXSBJFL_JGBBJBM varchar(50),
+  XLXSBJFL_BJDHQLJBM varchar(50),
+  XLXSBJFL_BJJCLLX char(1),
+  XLXSBJFL_LJJCLLX char(1),
+  XLXSBJFL_ZDXJJCLLX char(1),
+  XLXSBJFL_CPBJMRXSWS int,
+  XLXSBJFL_XSTZCPBJ char(1),
+  XLXSBJFL_XSTZZDXJ char(1),
+  XLXSBJFL_XSTZBJJE char(1),
+  XLXSBJFL_XSZDXJ char(1),
+  XLXSBJFL_XSBJDHQLJ char(1),
+  XLXSBJFL_XSLJ char(1),
+  XLXSBJFL_XSJGBJJ char(1),
+  XLXSBJFL_XSJCL char(1),
+  XLXSBJFL_XSLJJCL char(1),
+  XLXSBJFL_XSJSJ char(1),
+  XLXSBJFL_JLBJDHQ char(1),
+  XLXSBJFL_JYF char(1),
+  XLXSBJFL_YFWLID char(20),
+  XLXSBJFL_BJHYF char(1),
+  XLXSBJFL_JMBGSYZID char(10),
+  XLXSBJFL_JMBGSBM varchar(50),
+  XLXSBJFL_TZCLHQ char(1),
+  XLXSBJFL_TBJCLID char(20),
+  XLXSBJFL_LBJCLID char(20),
+  XLXSBJFL_ZLGZCLS varchar(200),
+  XLXSBJFL_TZJGBBJ varchar(100),
+  XLXSBJFL_TZBJDHQLJ varchar(100),
+  XLXSBJFL_XTCPBJYZ char(1),
+  XLXSBJFL_LRBJCPWPID varchar(200),
+  XLXSBJFL_XSYLRYZID char(10),
+  XLXSBJFL_XSYKJJGHJ varchar(200),
+  XLXSBJFL_XSYKJJGLM varchar(500),
+  XLXSBJFL_XSQYIDS varchar(200)
+);
+
+-- quotation parameter settings, one row per module (报价参数配置)
+create table XLXSBJPZ (
+  XLXSBJPZ_UMID int primary key,
+  XLXSBJPZ_BJDWQFZ char(1),
+  XLXSBJPZ_CLJGXSWS int,
+  XLXSBJPZ_TDTGSCLID varchar(200),
+  XLXSBJPZ_LDTGSCLID varchar(200),
+  XLXSBJPZ_XMMCCZCF char(1),
+  XLXSBJPZ_XSZBXX char(1),
+  XLXSBJPZ_ZDQRWPID varchar(200),
+  XLXSBJPZ_ZDZD char(1)
+);
+
+-- price tables (价格表目录)
+create table XLXSJGB (
+  XLXSJGB_JGBID char(20) primary key,
+  XLXSJGB_JGBMC varchar(100),
+  XLXSJGB_MXBH char(10),
+  XLXSJGB_TJYS char(2)
+);
+
+-- adjustment factors (调整因子); the last six columns are those the given SQL reads
+create table XLXSTZYZ (
+  XLXSTZYZ_YZID char(10) primary key,
+  XLXSTZYZ_YZMC varchar(100),
+  XLXSTZYZ_JJFS char(2),
+  XLXSTZYZ_JGBID char(20),
+  XLXSTZYZ_MXBH char(10),
+  XLXSTZYZ_TJYS char(2),
+  XLXSTZYZ_MRTJFW varchar(50),
+  XLXSTZYZ_WPIDLIST varchar(200),
+  XLXSTZYZ_BCYTJ char(1),
+  XLXSTZYZ_TJMDID int
+);
+
+-- quotation headers (线缆销售报价单); dates the page keeps as text are varchar
+create table XLXSBJD (
+  XLXSBJD_BJDID char(30) primary key,
+  XLXSBJD_BJRQ varchar(30),
+  XLXSBJD_BJFLID char(10),
+  XLXSBJD_JGBID char(20),
+  XLXSBJD_CLJGBID char(20),
+  XLXSBJD_TJ numeric,
+  XLXSBJD_LJ numeric,
+  XLXSBJD_XSQYID char(10),
+  XLXSBJD_ZJE numeric,
+  XLXSBJD_ZZL numeric,
+  XLXSBJD_LRL numeric,
+  XLXSBJD_YSFY numeric,
+  XLXSBJD_FJS numeric,
+  XLXSBJD_ZDXJJCL numeric,
+  XLXSBJD_LJJCL numeric,
+  XLXSBJD_SYDWID char(20),
+  XLXSBJD_KHID char(20),
+  XLXSBJD_KH varchar(200),
+  XLXSBJD_XSJLMC varchar(50),
+  XLXSBJD_XSBMID char(20),
+  XLXSBJD_TXY varchar(50),
+  XLXSBJD_KHLXR varchar(50),
+  XLXSBJD_LXDH varchar(50),
+  XLXSBJD_KHDH varchar(50),
+  XLXSBJD_FKQXNR varchar(200),
+  XLXSBJD_FKSM varchar(500),
+  XLXSBJD_PJLX char(10),
+  XLXSBJD_XZQHID char(10),
+  XLXSBJD_XXDZ varchar(200),
+  XLXSBJD_XMID char(30),
+  XLXSBJD_XMMC varchar(200),
+  XLXSBJD_YSJDID char(20),
+  XLXSBJD_GYSID char(20),
+  XLXSBJD_CZJSXY char(10),
+  XLXSBJD_KQZYZDBS char(1),
+  XLXSBJD_JZBJHS char(1),
+  XLXSBJD_BZ varchar(1000),
+  XLXSBJD_BJSM varchar(1000),
+  XLXSBJD_SQR varchar(50),
+  XLXSBJD_SQRGH char(20),
+  XLXSBJD_SQRID char(20),
+  XLXSBJD_SQRQ varchar(30),
+  XLXSBJD_SQDH char(30),
+  XLXSBJD_ZDQRRGH char(20),
+  XLXSBJD_ZDZDLX varchar(500),
+  XLXSBJD_ZT char(1),
+  XLXSBJD_FZBZ char(1),
+  XLXSBJD_YBJDIDS varchar(200),
+  XLXSBJD_PTBB varchar(20),
+  XLXSBJD_DRSJ varchar(30),
+  XLXSBJD_WFID char(20),
+  XLXSBJD_WFINST char(20),
+  XLXSBJD_WPID char(10),
+  XLXSBJD_HANDLER varchar(200),
+  XLXSBJD_AWAITER varchar(200),
+  XLXSBJD_WHR varchar(50),
+  XLXSBJD_WHRID char(20),
+  XLXSBJD_WHSJ varchar(30)
+);
+
+-- quotation lines (线缆销售报价单明细), one per XH; XSSX is the display order
+create table XLXSBJDMX (
+  XLXSBJDMX_BJDID char(30) not null,
+  XLXSBJDMX_XH int not null,
+  XLXSBJDMX_XSSX int,
+  XLXSBJDMX_BJCP varchar(200),
+  XLXSBJDMX_BJCPSD char(1),
+  XLXSBJDMX_XLXHID char(40),
+  XLXSBJDMX_XLGGID char(40),
+  XLXSBJDMX_XLBZID char(20),
+  XLXSBJDMX_DYDJID char(20),
+  XLXSBJDMX_XLYSID char(20),
+  XLXSBJDMX_JLDW varchar(20),
+  XLXSBJDMX_BJSL numeric,
+  XLXSBJDMX_CLZL numeric,
+  XLXSBJDMX_CLCB numeric,
+  XLXSBJDMX_BJDHQCLCB numeric,
+  XLXSBJDMX_BJDHQCLCBTZ char(1),
+  XLXSBJDMX_JGBJJ numeric,
+  XLXSBJDMX_JGBBJ numeric,
+  XLXSBJDMX_JGBBJTZ char(1),
+  XLXSBJDMX_JGBBJGXSJ timestamp,
+  XLXSBJDMX_JGBBJJCL numeric,
+  XLXSBJDMX_JGBBJJCE numeric,
+  XLXSBJDMX_JGBBJLJJCL numeric,
+  XLXSBJDMX_CLCBJCL numeric,
+  XLXSBJDMX_CLCBJCLSDBZ char(1),
+  XLXSBJDMX_TZQCPBJ numeric,
+  XLXSBJDMX_TZCPBJ numeric,
+  XLXSBJDMX_CPBJ numeric,
+  XLXSBJDMX_YXJG numeric,
+  XLXSBJDMX_TZQZDXJ numeric,
+  XLXSBJDMX_TZZDXJ numeric,
+  XLXSBJDMX_ZDXJ numeric,
+  XLXSBJDMX_ZDXJJCL numeric,
+  XLXSBJDMX_ZDXJBJDID char(30),
+  XLXSBJDMX_TZQBJJE numeric,
+  XLXSBJDMX_TZBJJE numeric,
+  XLXSBJDMX_BJJE numeric,
+  XLXSBJDMX_CJ numeric,
+  XLXSBJDMX_BJSDBZ char(1),
+  XLXSBJDMX_BJTJCZ varchar(20),
+  XLXSBJDMX_WGCPBZ char(1),
+  XLXSBJDMX_JGFBZ char(1),
+  XLXSBJDMX_DZSC char(1),
+  XLXSBJDMX_XDXLXHID char(40),
+  XLXSBJDMX_XDXLBZID char(20),
+  XLXSBJDMX_GYKH varchar(50),
+  XLXSBJDMX_CPMLMC varchar(100),
+  XLXSBJDMX_ZHCPMLMC varchar(100),
+  XLXSBJDMX_BZ varchar(500),
+  XLXSBJDMX_WHR varchar(50),
+  XLXSBJDMX_WHRID char(20),
+  XLXSBJDMX_WHSJ timestamp,
+  primary key (XLXSBJDMX_BJDID, XLXSBJDMX_XH)
+);
+
+-- colours (芯线颜色), shown with a line's colour id
+create table XLYSB (
+  XLYSB_XLYSID char(20) primary key,
+  XLYSB_XLYSMC varchar(50)
+);
+
+-- a line's quotation factors BJ01..BJ20 (XLXSBJDYZZ0_YZZ01..20), shown as TZYZ_BJ01..20
+create table XLXSBJDYZZ0 (
+  XLXSBJDYZZ0_BJDID char(30) not null,
+  XLXSBJDYZZ0_XH int not null,
+  XLXSBJDYZZ0_YZZ01 numeric, XLXSBJDYZZ0_YZZ02 numeric, XLXSBJDYZZ0_YZZ03 numeric, XLXSBJDYZZ0_YZZ04 numeric,
+  XLXSBJDYZZ0_YZZ05 numeric, XLXSBJDYZZ0_YZZ06 numeric, XLXSBJDYZZ0_YZZ07 numeric, XLXSBJDYZZ0_YZZ08 numeric,
+  XLXSBJDYZZ0_YZZ09 numeric, XLXSBJDYZZ0_YZZ10 numeric, XLXSBJDYZZ0_YZZ11 numeric, XLXSBJDYZZ0_YZZ12 numeric,
+  XLXSBJDYZZ0_YZZ13 numeric, XLXSBJDYZZ0_YZZ14 numeric, XLXSBJDYZZ0_YZZ15 numeric, XLXSBJDYZZ0_YZZ16 numeric,
+  XLXSBJDYZZ0_YZZ17 numeric, XLXSBJDYZZ0_YZZ18 numeric, XLXSBJDYZZ0_YZZ19 numeric, XLXSBJDYZZ0_YZZ20 numeric,
+  primary key (XLXSBJDYZZ0_BJDID, XLXSBJDYZZ0_XH)
+);
+
+-- quotation payment lines (付款明细), inserted by InsertFKMX when the quotation has none yet
+create table XLXSBJDFKMX (
+  XLXSBJDFKMX_BJDID char(30) not null,
+  XLXSBJDFKMX_XH int not null,
+  XLXSBJDFKMX_FKQXNR varchar(200),
+  XLXSBJDFKMX_FKFS char(10),
+  XLXSBJDFKMX_FKSM varchar(500),
+  XLXSBJDFKMX_FKJE numeric,
+  XLXSBJDFKMX_WHR varchar(50),
+  XLXSBJDFKMX_WHRID char(20),
+  XLXSBJDFKMX_WHSJ timestamp,
+  primary key (XLXSBJDFKMX_BJDID, XLXSBJDFKMX_XH)
+);

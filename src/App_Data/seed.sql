@@ -29,3 +29,77 @@ insert into XLXSBJXLGGTHB (XLXSBJXLGGTHB_XLGGID, XLXSBJXLGGTHB_XLGGIDCH) values
 insert into XLXSCLQD (XLXSCLQD_WPID, XLXSCLQD_JGCZBID, XLXSCLQD_JGCZBBBID, XLXSCLQD_XLXHID, XLXSCLQD_XLGGID, XLXSCLQD_XLBZID, XLXSCLQD_DYDJID) values
   ('ZZZZ', 'JG-YJV', 'V1', 'YJV', '4*10', 'GB', '0.6/1kV'),
   ('ZZZZ', 'JG-KVV', 'V1', 'KVV', '3*2.5', 'GB', '450/750V');
+
+-- the start user (Web.config) may open the default-voltage and quotation module
+insert into UserRight (UserId, UMID, CanOpen) values ('0001', 100860174, 'Y');
+
+-- the quotation workflow
+insert into WorkflowStep (WFID, WPID, WPName, BZSWID, XH) values
+  ('XLXSBJ_BJD', '0010', '报价录入', '0010', 1),
+  ('XLXSBJ_BJD', '0020', '报价审核', '0020', 2),
+  ('XLXSBJ_BJD', '0030', '报价反馈', '0030', 3),
+  ('XLXSBJ_BJD', 'ZZZZ', '结束', 'ZZZZ', 4);
+
+insert into XZQH (XZQH_XZQHID, XZQH_FID, XZQH_PROVINCE, XZQH_CITY, XZQH_COUNTY) values
+  ('320000', '86', '江苏省', '', ''),
+  ('320100', '320000', '江苏省', '南京市', ''),
+  ('320102', '320100', '江苏省', '南京市', '玄武区'),
+  ('330000', '86', '浙江省', '', ''),
+  ('330100', '330000', '浙江省', '杭州市', '');
+
+insert into XSY (XSY_TXY, XSY_GH, XSY_XSJLMC, XSY_XSBMID, XSY_TYBZ) values
+  ('张三', '0001', '李经理', 'XS01', 'N'),
+  ('王五', '0002', '李经理', 'XS01', 'N');
+
+insert into XSQY (XSQY_XSQYID, XSQY_XSQYMC, XSQY_TYBZ) values
+  ('HD', '华东', 'N'), ('HN', '华南', 'N');
+
+-- a quotation category with plain defaults
+insert into XLXSBJFL (XLXSBJFL_BJFLID, XLXSBJFL_BJFLMC, XLXSBJFL_MXBH, XLXSBJFL_BJDHQLY,
+  XLXSBJFL_BJJCLLX, XLXSBJFL_LJJCLLX, XLXSBJFL_CPBJMRXSWS,
+  XLXSBJFL_XSTZCPBJ, XLXSBJFL_XSTZZDXJ, XLXSBJFL_XSTZBJJE, XLXSBJFL_XSZDXJ,
+  XLXSBJFL_XSBJDHQLJ, XLXSBJFL_XSLJ, XLXSBJFL_XSJGBJJ, XLXSBJFL_XSJCL, XLXSBJFL_XSLJJCL, XLXSBJFL_XSJSJ,
+  XLXSBJFL_JLBJDHQ, XLXSBJFL_JYF, XLXSBJFL_BJHYF, XLXSBJFL_TZCLHQ, XLXSBJFL_XTCPBJYZ) values
+  ('XS01', '销售报价', 'BJD', '1', '1', '1', 2,
+   'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N');
+
+-- settings rows of the modules the code reads
+insert into XLXSBJPZ (XLXSBJPZ_UMID, XLXSBJPZ_BJDWQFZ, XLXSBJPZ_CLJGXSWS, XLXSBJPZ_XMMCCZCF, XLXSBJPZ_XSZBXX, XLXSBJPZ_ZDZD) values
+  (100860000, 'N', null, 'N', 'N', 'N'),
+  (100860014, 'N', 3, 'N', 'N', 'N'),
+  (100860063, 'N', null, 'N', 'N', 'N'),
+  (100860068, 'N', null, 'N', 'N', 'N');
+
+-- a price table of the quotation factors and two of its factors
+insert into XLXSJGB (XLXSJGB_JGBID, XLXSJGB_JGBMC, XLXSJGB_MXBH, XLXSJGB_TJYS) values
+  ('BJD01', '报价因子价格表', 'BJD', '1');
+
+insert into XLXSTZYZ (XLXSTZYZ_YZID, XLXSTZYZ_YZMC, XLXSTZYZ_JJFS, XLXSTZYZ_JGBID, XLXSTZYZ_MXBH, XLXSTZYZ_TJYS, XLXSTZYZ_BCYTJ) values
+  ('BJ01', '运费', 'JJ', 'BJD01', 'BJD', '1', 'N'),
+  ('BJ02', '加点', 'JD', 'BJD01', 'BJD', '1', 'N');
+
+-- colours
+insert into XLYSB (XLYSB_XLYSID, XLYSB_XLYSMC) values
+  ('BK', '黑色'), ('RD', '红色');
+
+-- a sample quotation with three lines
+insert into XLXSBJD (XLXSBJD_BJDID, XLXSBJD_BJRQ, XLXSBJD_BJFLID, XLXSBJD_TJ, XLXSBJD_LJ, XLXSBJD_ZJE, XLXSBJD_ZZL,
+  XLXSBJD_LRL, XLXSBJD_YSFY, XLXSBJD_FJS, XLXSBJD_KHID, XLXSBJD_KH, XLXSBJD_TXY, XLXSBJD_KHLXR, XLXSBJD_LXDH,
+  XLXSBJD_FKQXNR, XLXSBJD_XMMC, XLXSBJD_JZBJHS, XLXSBJD_KQZYZDBS, XLXSBJD_BZ, XLXSBJD_FZBZ,
+  XLXSBJD_SQR, XLXSBJD_SQRGH, XLXSBJD_SQRID, XLXSBJD_SQRQ, XLXSBJD_WHR, XLXSBJD_WHRID, XLXSBJD_WHSJ) values
+  ('BJ0001', '2024-05-06', 'XS01', 68000, 19000, 66730, 0,
+   0, 0, 0, 'KH0001', '华东电力工程有限公司', '管理员', '李工', '0571-88880000',
+   '货到30天付款', '变电站配套电缆', 'Y', 'N', '样例报价单', 'N',
+   '管理员', '0001', 'R0001', '2024-05-06 10:00:00', '管理员', '0001', '2024-05-06 10:00:00');
+
+insert into XLXSBJDMX (XLXSBJDMX_BJDID, XLXSBJDMX_XH, XLXSBJDMX_XSSX, XLXSBJDMX_BJCP, XLXSBJDMX_BJCPSD,
+  XLXSBJDMX_XLXHID, XLXSBJDMX_XLGGID, XLXSBJDMX_XLBZID, XLXSBJDMX_DYDJID, XLXSBJDMX_XLYSID, XLXSBJDMX_JLDW,
+  XLXSBJDMX_BJSL, XLXSBJDMX_JGBBJ, XLXSBJDMX_TZQCPBJ, XLXSBJDMX_TZCPBJ, XLXSBJDMX_CPBJ, XLXSBJDMX_YXJG,
+  XLXSBJDMX_TZQBJJE, XLXSBJDMX_TZBJJE, XLXSBJDMX_BJJE, XLXSBJDMX_BJSDBZ, XLXSBJDMX_WGCPBZ, XLXSBJDMX_JGFBZ,
+  XLXSBJDMX_CPMLMC, XLXSBJDMX_ZHCPMLMC, XLXSBJDMX_BZ, XLXSBJDMX_WHR, XLXSBJDMX_WHRID, XLXSBJDMX_WHSJ) values
+  ('BJ0001', 1, 1, 'YJV-0.6/1kV 4×10', 'N', 'YJV', '4*10', 'GB', '0.6/1kV', 'BK', '米',
+   500, 85.5, 85.5, 0, 85.5, 0, 42750, 0, 42750, 'N', 'N', 'N', '电力电缆', '电力电缆', '', '管理员', '0001', '2024-05-06 10:00:00'),
+  ('BJ0001', 2, 2, 'VV-0.6/1kV 3×2.5', 'N', 'VV', '3*2.5', 'GB', '0.6/1kV', 'BK', '米',
+   1000, 12.3, 12.3, 0, 12.3, 0, 12300, 0, 12300, 'N', 'N', 'N', '电力电缆', '电力电缆', '', '管理员', '0001', '2024-05-06 10:00:00'),
+  ('BJ0001', 3, 3, 'YJV-0.6/1kV 3×2.5', 'N', 'YJV', '3*2.5', 'GB', '0.6/1kV', 'BK', '米',
+   800, 14.6, 14.6, 0, 14.6, 0, 11680, 0, 11680, 'N', 'N', 'N', '电力电缆', '电力电缆', '', '管理员', '0001', '2024-05-06 10:00:00');

@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
+using BraraRia.N_MISPRO.MISPROAS;
 using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MODEL.Page;
 using System.Text;

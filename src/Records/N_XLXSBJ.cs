@@ -6,20 +6,14 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Collections.Generic;
-using BraraRia.N_WORKFLOW;
-using BraraRia.N_MODEL;
-using BraraRia.N_MODEL.Common;
 using BraraRia.N_CONTROL;
-using BraraRia.N_CONTROL.Public;
 using System.Web.Script.Serialization;
-using BraraRia.N_PUBLIC;
-using BraraRia.N_PUBLIC.Entity;
 using BraraRia.N_MODEL.Page;
 using Newtonsoft.Json;
 
 namespace BraraRia.Records
 {
-    public class XLBJDInfo : BDOBillBase
+    public partial class XLBJDInfo : BDOBillBase
     {
         private XLBJD_BDOBill entity = new XLBJD_BDOBill();
         public string TempXjDyTexts = "";
@@ -44,22 +38,7 @@ namespace BraraRia.Records
 
         public static bool AutoShowAttachments = true;    //是否自动显示附加信息
 
-        protected gtTextBox txtBJDID;   //报价单报价单编号
-        protected gtPager pgBar;
-        protected gtAjaxGridView detailGrid;
 
-        protected HiddenField txtXSSXFilter;
-        protected HiddenField txtXLXHIDFilter;
-        protected HiddenField txtXLGGIDFilter;
-        protected HiddenField txtXLBZIDFilter;
-        protected HiddenField txtDYDJIDFilter;
-        protected HiddenField txtXLYSIDFilter;
-        protected HiddenField txtBJCPFilter;
-        protected HiddenField txtCPMLFilter;
-        protected HiddenField compositeCategoryFilterField;
-        protected HiddenField txtJGBBJFilter;
-        protected HiddenField fixedPriceFilterField;
-        protected HiddenField txtBZFilter;
 
 
 
@@ -182,6 +161,23 @@ namespace BraraRia.Records
         public new MasterBDOBill Master
         {
             get { return (MasterBDOBill)this.Page.Master; }
+        }
+
+        /// <summary>
+        /// Hands the header entity, its lines, the grid, the pager and the master to the bill base
+        /// on every request; InitPage runs last.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            this.UMID = 100860174;
+            this.UMName = "线缆销售报价单";
+            this.WorkFlowId = "XLXSBJ_BJD";
+            this.CurMaster = Master;
+            this.CurEntity = entity;
+            this.CurDetail = entity.XLXSBJDMX;
+            this.ModuleGV = detailGrid;
+            this.PageBar = pgBar;
+            InitPage();
         }
 
 

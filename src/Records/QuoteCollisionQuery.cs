@@ -1,5 +1,4 @@
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_MODEL;
 namespace BraraRia.Records
 {
     /// <summary>

@@ -8,10 +8,8 @@ using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_MISPRO.Web;
 using System.Data;
 using Newtonsoft.Json.Linq;
-using BraraRia.N_PUBLIC;
 namespace BraraRia.Records
 {
     public partial class XLBJDInfo : BraraRia.N_MODEL.Page.BDOBillBase

@@ -5,13 +5,10 @@ using System.Web.UI.WebControls;
 using System.Data;
 using BraraRia.N_CONTROL;
 using BraraRia.N_MISPRO;
-using BraraRia.N_MISPRO.NData;
 using BraraRia.N_MISPRO.Data;
-using BraraRia.N_MISPRO.NPage;
 using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MODEL.Page;
 using BraraRia.N_WORKFLOW.TWorkflow;
-using BraraRia.N_MODEL.PageGenerate;
 using Newtonsoft.Json;
 
 namespace BraraRia.Records
@@ -316,7 +313,7 @@ namespace BraraRia.Records
                     MaterialUsageLinkButton.Visible = true;
                     if (CheckYLZDFP()) AllocateButton.Visible = true; else AllocateButton.Visible = false;
                     //如果启用主动取量，使用确认材料用量认领取量按钮
-                    if (TableCache.DSActiveModule.IsActiveModule(102109005))
+                    if (N_MISPRO.TableCache.DSActiveModule.IsActiveModule(102109005))
                     {
                         MaterialUsageLinkButton.Visible = true;
                         AllocateButton.Visible = false;

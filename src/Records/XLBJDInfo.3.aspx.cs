@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Collections.Generic;
 
 using BraraRia.N_MISPRO;
-using BraraRia.N_MISPRO.Page;
 using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MISPRO.Data;
 using Newtonsoft.Json.Linq;
@@ -142,7 +141,7 @@ namespace BraraRia.Records
                         aParaList.Add("sJGBTJYS", priceTableNoteBox.Text.Trim());
                         aParaList.Add("sTBJCLID", aBJFLXX.XLXSBJFL_TBJCLID);
                         aParaList.Add("sLBJCLID", aBJFLXX.XLXSBJFL_LBJCLID);
-                        aParaList.Add("sTJ", totalAmountBox.Text.Trim());
+                        aParaList.Add("sTJ", txtTJ.Text.Trim());
                         aParaList.Add("sLJ", unitAmountBox.Text.Trim());
                         aParaList.Add("sBJU003", GetOption(100860000, "BJU003"));
                         aParaList.Add("sBJU018", GetOption(100860000, "BJU018"));

@@ -9,10 +9,8 @@ using System.Web.UI;
 using BraraRia.N_MISPRO.TableCache;
 using System.Web.UI.WebControls;
 using System.Web;
-using BraraRia.N_WORKFLOW.Classes;
 using System.Web.UI.HtmlControls;
 using BraraRia.N_CONTROL;
-using BraraRia.N_MODEL.XingLeiXiaoShouBaoJIaDan.Model;
 using BraraRia.N_MODEL.Page;
 
 namespace BraraRia.Records

@@ -9,11 +9,8 @@ using System.Web.UI.HtmlControls;
 using System.Xml.Xsl;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MISPRO.Utility;
-using BraraRia.N_MODEL.Business;
-using BraraRia.N_MODEL.Class;
 using BraraRia.N_MODEL.Page;
 using BraraRia.N_CONTROL;
-using BraraRia.N_WORKFLOW.Web;
 namespace BraraRia.Records
 {
     public partial class XLBJDInfo : BDOBillBase

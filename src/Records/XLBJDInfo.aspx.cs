@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Utility;
-using BraraRia.N_MISPRO.Security;
 using BraraRia.N_CONTROL;
-using BraraRia.N_WORKFLOWA;
-using BraraRia.N_MISPROASA;
 using BraraRia.N_MODEL.Page;
 using System.Web.UI.WebControls;
 using BraraRia.Records;
@@ -420,7 +417,7 @@ namespace BraraRia.Records
                                 // Apart from the model ID, the travel lookup takes only form-level
                                 // values (region and the two amounts). New rows with the same
                                 // model therefore receive the same travel factors.
-                                ZZYZ_D1 = XLBJDUtils.GetYFYZZ(sYFFAID, regionIdField.Value, PJXHID, totalAmountBox.Value, unitAmountBox.Value);
+                                ZZYZ_D1 = XLBJDUtils.GetYFYZZ(sYFFAID, regionIdField.Value, PJXHID, txtTJ.Value, unitAmountBox.Value);
                                 foreach (string YZID in ZZYZ_D1.Keys)
                                 {
                                     string zzid = YZID;

@@ -9,15 +9,10 @@ using System.Data.SqlClient;
 
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using BraraRia.N_System;
 using BraraRia.N_MISPRO.Data;
-using BraraRia.N_MISPRO.Data.Utilities;
-using BraraRia.N_MISPRO.Doc;
-using BraraRia.N_MISPRO.Right;
 using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MODEL.Page;
 
-using BraraRia.N_MISPRO.AllOffice;
 using BraraRia.N_CONTROL;
 
 namespace BraraRia.Records
@@ -41,7 +36,7 @@ namespace BraraRia.Records
                 ((TextBox)BidTotalBox).Text = "N";
 
             // 保存旧加价
-            oldTotalAmountField.Value = totalAmountBox.Value.ToString();
+            oldTotalAmountField.Value = txtTJ.Value.ToString();
             txtOLDLJ.Value = unitAmountBox.Value.ToString();
 
             // 记录变更客户之前的客户
@@ -438,7 +433,7 @@ namespace BraraRia.Records
                                       ((CheckBox)includeTaxCheck).Checked,
                                       resultIdCombo.SelectedValue.Trim());
 
-                    totalAmountBox.Value = CMISproConvert.StrToFloat(dJLJ["TJ"], 0);
+                    txtTJ.Value = CMISproConvert.StrToFloat(dJLJ["TJ"], 0);
                     unitAmountBox.Value = CMISproConvert.StrToFloat(dJLJ["LJ"], 0);
                 }
             }
@@ -788,7 +783,7 @@ namespace BraraRia.Records
 
                                       "JLDCDiv.appendChild(iJLDCfrm);";
 
-                        this.AjaxRunScript("JLDC_EX", scri);
+                        this.AJAXRunScript(this, "JLDC_EX", scri);
                     }
                     else
                     {

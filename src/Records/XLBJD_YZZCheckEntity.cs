@@ -3,18 +3,10 @@ using System.Web.Hosting;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_COMMON.Assstr;
-using BraraRia.N_PUBLIC.AssIns;
-using BraraRia.N_COMMON.CommonDbOpt;
-using BraraRia.N_COMMON.CommonDbOpt.BaseComplexSelect;
-using BraraRia.N_WORKFLOW.CommonWorkFlow;
-using BraraRia.N_COMMON.ComStaticData;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Data.Odbc;
 using System.Security.Cryptography;
-using BraraRia.N_MISPRO.Ins;
-using BraraRia.N_COMMON.Control;
 
 namespace BraraRia.Records
 {

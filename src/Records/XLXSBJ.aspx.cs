@@ -11,11 +11,7 @@ using System.Web.UI.HtmlControls;
 using Newtonsoft.Json;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
-using BraraRia.N_MISPRO.UI;
-using BraraRia.N_MISPRO.UX;
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_WORKFLOW.Module_PageGenerator;
-using BraraRia.N_PUBLIC;
 using BraraRia.N_CONTROL;
 
 namespace BraraRia.Records
@@ -248,7 +244,7 @@ namespace BraraRia.Records
         protected gtComboBox resultIdCombo;
         protected System.Web.UI.WebControls.LinkButton lblTJ;
         protected gtLabel lblTJMH;
-        protected gtNumTextBox totalAmountBox;
+        protected gtNumTextBox txtTJ;
         protected System.Web.UI.WebControls.LinkButton lblLJ;
         protected gtLabel lblLJMH;
         protected gtNumTextBox unitAmountBox;

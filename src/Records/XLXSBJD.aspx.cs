@@ -10,10 +10,8 @@ using BraraRia.N_MISPRO;
 using BraraRia.N_CONTROL;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MISPRO.Utility;
-using BraraRia.N_WORKFLOW;
 using System.Collections.Generic;
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_MODEL;
 namespace BraraRia.Records
 {
     public partial class XLBJDInfo : BDOBillBase
@@ -54,7 +52,7 @@ namespace BraraRia.Records
                     //生成编级单号
                     sErrMsg = string.Empty;
                     newID = string.Empty;
-                    XLBJDUtils.GetBJDID(regionIdField.Value.Trim(), categoryCombo.SelectedValue.Trim(), usageUnitCombo.SelectedValue.Trim(), 100860000/*本地修旧*/, totalAmountBox.Value, ref newID, ref sErrMsg);
+                    XLBJDUtils.GetBJDID(regionIdField.Value.Trim(), categoryCombo.SelectedValue.Trim(), usageUnitCombo.SelectedValue.Trim(), 100860000/*本地修旧*/, txtTJ.Value, ref newID, ref sErrMsg);
 
                     // Any error text from numbering aborts the save before the applicant fields
                     // are touched.
@@ -111,9 +109,9 @@ namespace BraraRia.Records
             {
                 evaluationTypeCombo.SelectedValue = "";
             }
-            if (totalAmountBox.Visible == false)
+            if (txtTJ.Visible == false)
             {
-                totalAmountBox.Value = 0;
+                txtTJ.Value = 0;
             }
             if (unitAmountBox.Visible == false)
             {
@@ -223,8 +221,8 @@ namespace BraraRia.Records
                 oldJGBID = dsOLDBJD.Tables[0].Rows[0]["XLXSBJD_JGBID"].ToString().Trim();
             }
             sErrMsg = "";
-            bjflxx = XLBJDUtils.GetBJFLXX(categoryCombo.SelectedValue.Trim());
-            pzxx = XLBJDUtils.GetXLXSBJPZXX(100860000/*本地修旧*/);
+            quotationCategoryInfo = XLBJDUtils.GetBJFLXX(categoryCombo.SelectedValue.Trim());
+            parameterSettings = XLBJDUtils.GetXLXSBJPZXX(100860000/*本地修旧*/);
 
             // All writes through dberp happen in one transaction. Any exception rolls back
             // everything, shows sErrMsg with the exception text, and fails the save.
@@ -232,18 +230,18 @@ namespace BraraRia.Records
             {
                 dberp.BeginTrans();
 
-                // bWQFZ is true only for a copy that keeps the source's category and price book,
+                // isSpecialCopy is true only for a copy that keeps the source's category and price book,
                 // and only when the config flag is "Y". In that case the header price rows are
                 // copied verbatim instead of rebuilt.
-                bWQFZ = false;
+                isSpecialCopy = false;
                 if (!oldBJFLID.Equals("") && !oldBJFLID.Equals("")
                     && categoryCombo.SelectedValue.Trim().Equals(oldBJFLID)
                     && resultIdCombo.SelectedValue.Trim().Equals(oldJGBID)
                     && ctrlState.Value.Equals("C")
-                    && pzxx.XLXSBJPZ_BJDWQFZ.Equals("Y")
+                    && parameterSettings.XLXSBJPZ_BJDWQFZ.Equals("Y")
                     )
                 {
-                    bWQFZ = true;
+                    isSpecialCopy = true;
                 }
 
                 //处理表头
@@ -297,7 +295,7 @@ namespace BraraRia.Records
 
                 detailGrid.SaveDataInfo.SaveDataFlag = DSaveDataFlag.OK;
 
-                ShowBJSLYZZCheckOrZDFX(dberp, SQL, txtBJDID.Text.Trim(), categoryCombo.SelectedValue.Trim(), GetOption(100860000, "BJU003"), bjflxx.XLXSBJFL_XTCPBJYZ);
+                ShowBJSLYZZCheckOrZDFX(dberp, SQL, txtBJDID.Text.Trim(), categoryCombo.SelectedValue.Trim(), GetOption(100860000, "BJU003"), quotationCategoryInfo.XLXSBJFL_XTCPBJYZ);
 
                 ParameterSettings pzBase = XLBJDUtils.GetXLXSBJPZXX(100860068);
 
@@ -310,8 +308,8 @@ namespace BraraRia.Records
                     // from the value stored after the last save.
                     if (!txtOLDXM.Value.Equals(this.txtXM.Text.Trim()))
                     {
-                        DelXLXSBJZDCZ(dberp, SQL, this.txtBJDID.Text.Trim());
-                        InsXLXSBJZDCZ(dberp, SQL, this.txtBJDID.Text.Trim(), this.txtXM.Text.Trim(), CurSession);
+                        DeleteCategoryCheckRecords(dberp, SQL, this.txtBJDID.Text.Trim());
+                        InsertCategoryCheckRecords(dberp, SQL, this.txtBJDID.Text.Trim(), this.txtXM.Text.Trim(), CurSession);
                     }
                 }
                 //=================================================
@@ -346,7 +344,7 @@ namespace BraraRia.Records
 
             // These become the baseline for the total and unit amount comparison in edit mode on
             // the next save.
-            oldTotalAmountField.Value = this.totalAmountBox.Value.ToString();
+            oldTotalAmountField.Value = this.txtTJ.Value.ToString();
             txtOLDLJ.Value = this.unitAmountBox.Value.ToString();
             entity.sYBJDID = "";
             setFJXXControlState(attachmentPanel, false, txtBJDID.Text, true, "");
@@ -413,7 +411,7 @@ namespace BraraRia.Records
             {
                 // The source bill's material and item price rows are copied under the new bill
                 // number, stamped with the current maintainer and the current time.
-                if (ctrlState.Value.Equals("C") && bWQFZ)
+                if (ctrlState.Value.Equals("C") && isSpecialCopy)
                 {
                     SQL.Clear();
                     SQL.Add("insert into XLXSBJDCLHQ(XLXSBJDCLHQ_BJDID,XLXSBJDCLHQ_BJCLID,XLXSBJDCLHQ_WSJG,XLXSBJDCLHQ_HSJG,XLXSBJDCLHQ_WSJGF,XLXSBJDCLHQ_HSJGF,");
@@ -454,15 +452,15 @@ namespace BraraRia.Records
                     // nothing is inserted.
                     if (XLBJDUtils.IsJGEJGB(resultIdCombo.SelectedValue.Trim()))
                     {
-                        XLBJDUtils.InsertXLXSBJDCLHQ_WLHQ(dberp, SQL, bjflxx.XLXSBJFL_BJDHQLY, txtBJDID.Text.Trim(), this.quotationDateBox.Text.Trim(), includeTaxCheck.Checked, bjflxx.XLXSBJFL_TBJCLID, bjflxx.XLXSBJFL_LBJCLID, totalAmountBox.Value, unitAmountBox.Value, CurSession.UserName, CurSession.UserId, this.resultIdCombo.SelectedValue.Trim());
+                        XLBJDUtils.InsertXLXSBJDCLHQ_WLHQ(dberp, SQL, quotationCategoryInfo.XLXSBJFL_BJDHQLY, txtBJDID.Text.Trim(), this.quotationDateBox.Text.Trim(), includeTaxCheck.Checked, quotationCategoryInfo.XLXSBJFL_TBJCLID, quotationCategoryInfo.XLXSBJFL_LBJCLID, txtTJ.Value, unitAmountBox.Value, CurSession.UserName, CurSession.UserId, this.resultIdCombo.SelectedValue.Trim());
                     }
                     else
                     {
-                        if (bjflxx.JLBJDHQChecked())
+                        if (quotationCategoryInfo.JLBJDHQChecked())
                         {
-                            XLBJDUtils.InsertXLXSBJDCLHQ_WLHQ_WithJGBHQ(dberp, SQL, bjflxx.XLXSBJFL_BJDHQLY, txtBJDID.Text.Trim(), this.quotationDateBox.Text.Trim(), CurSession.UserName, CurSession.UserId, this.resultIdCombo.SelectedValue.Trim());
+                            XLBJDUtils.InsertXLXSBJDCLHQ_WLHQ_WithJGBHQ(dberp, SQL, quotationCategoryInfo.XLXSBJFL_BJDHQLY, txtBJDID.Text.Trim(), this.quotationDateBox.Text.Trim(), CurSession.UserName, CurSession.UserId, this.resultIdCombo.SelectedValue.Trim());
 
-                            XLBJDUtils.UpdateBJDHQByTLJ(dberp, SQL, txtBJDID.Text.Trim(), bjflxx.XLXSBJFL_TBJCLID, bjflxx.XLXSBJFL_LBJCLID, totalAmountBox.Value, unitAmountBox.Value, includeTaxCheck.Checked, CurSession.UserId, CurSession.UserName);
+                            XLBJDUtils.UpdateBJDHQByTLJ(dberp, SQL, txtBJDID.Text.Trim(), quotationCategoryInfo.XLXSBJFL_TBJCLID, quotationCategoryInfo.XLXSBJFL_LBJCLID, txtTJ.Value, unitAmountBox.Value, includeTaxCheck.Checked, CurSession.UserId, CurSession.UserName);
                         }
                     }
                 }
@@ -471,9 +469,9 @@ namespace BraraRia.Records
             {
                 // In edit mode the prices are redistributed only when the total or unit amount
                 // differs, as a string, from the values stored after the last save.
-                if (!oldTotalAmountField.Value.Equals(this.totalAmountBox.Value.ToString()) || !txtOLDLJ.Value.Equals(this.unitAmountBox.Value.ToString()))
+                if (!oldTotalAmountField.Value.Equals(this.txtTJ.Value.ToString()) || !txtOLDLJ.Value.Equals(this.unitAmountBox.Value.ToString()))
                 {
-                    XLBJDUtils.UpdateBJDHQByTLJ(dberp, SQL, txtBJDID.Text.Trim(), bjflxx.XLXSBJFL_TBJCLID, bjflxx.XLXSBJFL_LBJCLID, totalAmountBox.Value, unitAmountBox.Value, includeTaxCheck.Checked, CurSession.UserId, CurSession.UserName);
+                    XLBJDUtils.UpdateBJDHQByTLJ(dberp, SQL, txtBJDID.Text.Trim(), quotationCategoryInfo.XLXSBJFL_TBJCLID, quotationCategoryInfo.XLXSBJFL_LBJCLID, txtTJ.Value, unitAmountBox.Value, includeTaxCheck.Checked, CurSession.UserId, CurSession.UserName);
                 }
             }
         }

@@ -11,23 +11,9 @@ using System.Transactions;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MISPRO.Utility;
-using BraraRia.N_MISPRO.UYSDAL;
-using BraraRia.N_MISPROA.UDALERP;
-using BraraRia.N_MISPROA.UCACHE;
-using BraraRia.N_MISPROASA.U01119USBL;
-using BraraRia.N_MISPROASA.U01138USBL;
-using BraraRia.N_MISPROASA.U94000BL;
-using BraraRia.N_MISPROASA.U01119TCDAOTCB;
-using BraraRia.N_MISPROASA;
-using BraraRia.N_PUBLIC;
-using BraraRia.N_SOFT.CommonApp.BasicWeb;
-using BraraRia.N_MODEL.WS;
 using BraraRia.N_MODEL.Page;
 using BraraRia.N_CONTROL;
-using BraraRia.N_WORKFLOW;
-using BraraRia.NModelClass.Util;
 using Newtonsoft.Json.Linq;
-using BraraRia.TALTEVIA;
 
 namespace BraraRia.Records
 {
@@ -207,7 +193,7 @@ namespace BraraRia.Records
                     // lines from them.
                     XLBJDUtils.InsertXLXSBJDCLHQ_WLHQ(database, pSQL, pBJFLXX.XLXSBJFL_BJDHQLY, sBJDID,
                         quotationDateBox.Text.Trim(), includeTaxCheck.Checked, pBJFLXX.XLXSBJFL_TBJCLID, pBJFLXX.XLXSBJFL_LBJCLID,
-                        totalAmountBox.Value, unitAmountBox.Value, CurSession.UserName, CurSession.UserId);
+                        txtTJ.Value, unitAmountBox.Value, CurSession.UserName, CurSession.UserId);
 
                     sPROID = "2";
 
@@ -252,7 +238,7 @@ namespace BraraRia.Records
                         dicParam.Add("sJGBTJYS", priceTableNoteBox.Text.Trim());
                         dicParam.Add("sTBJCLID", pBJFLXX.XLXSBJFL_TBJCLID);
                         dicParam.Add("sLBJCLID", pBJFLXX.XLXSBJFL_LBJCLID);
-                        dicParam.Add("sTJ", totalAmountBox.Value.ToString());
+                        dicParam.Add("sTJ", txtTJ.Value.ToString());
                         dicParam.Add("sLJ", unitAmountBox.Value.ToString());
                         dicParam.Add("sBJU003", base.GetOption(100860000, "BJU003"));
                         dicParam.Add("sBJU018", base.GetOption(100860000, "BJU018"));

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using BraraRia.N_MISPRO.MISPROAS;
 using BraraRia.N_MISPRO.Utility;
 
 namespace BraraRia.N_CONTROL
@@ -19,6 +20,11 @@ namespace BraraRia.N_CONTROL
     /// <summary>A date and time, shown as yyyy-MM-dd HH:mm:ss.</summary>
     public class gtDateTime : TextBox
     {
+        public string Value
+        {
+            get { return Text; }
+            set { Text = value; }
+        }
     }
 
     public class gtCheckBox : CheckBox
@@ -45,10 +51,29 @@ namespace BraraRia.N_CONTROL
             Items.Clear();
         }
 
+        /// <summary>Choosing a value the list lacks adds it (a blank one clears the choice).</summary>
         public override string SelectedValue
         {
             get { return Items.Count == 0 && clearedValue != null ? clearedValue : base.SelectedValue; }
-            set { base.SelectedValue = value; }
+            set
+            {
+                if (Items.FindByValue(value ?? "") == null)
+                {
+                    if (string.IsNullOrEmpty(value)) { ClearSelection(); return; }
+                    Items.Add(new ListItem(value, value));
+                }
+                base.SelectedValue = value;
+            }
+        }
+
+        /// <summary>A statement whose rows (value, text) fill the list, after a blank item, on every request.</summary>
+        public string SQL { get; set; }
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            if (!string.IsNullOrEmpty(SQL))
+                TComboBox.SetComboBox("DBERP", this, SQL, true);
         }
     }
 
@@ -67,6 +92,12 @@ namespace BraraRia.N_CONTROL
     public class gtToolButton : Button, IPostBackEventHandler
     {
         public string MenuItems { get; set; }
+
+        public string Caption
+        {
+            get { return Text; }
+            set { Text = value; }
+        }
 
         public event MenuItemClickEventHandler MenuItemClick;
 

@@ -2,6 +2,9 @@
 // is opened with, and the one a page reads.
 using System;
 using System.Collections.Specialized;
+using System.Configuration;
+using System.Data;
+using BraraRia.N_MISPRO.Data;
 using System.Linq;
 using System.Web;
 
@@ -22,6 +25,18 @@ namespace BraraRia.N_MISPRO
         }
 
         public string UrlPath { get; set; }
+        public string Title { get; set; }
+
+        public TPageCallAction CallAction
+        {
+            get { return (TPageCallAction)Enum.Parse(typeof(TPageCallAction), values["CallAction"] ?? "PageInfoEdit"); }
+            set { values["CallAction"] = value.ToString(); }
+        }
+
+        public bool ContainsKey(string name)
+        {
+            return values[name] != null;
+        }
 
         internal int Count => values.Count;
 
@@ -57,8 +72,43 @@ namespace BraraRia.N_MISPRO
         Copy = 3
     }
 
+    /// <summary>How a dialog page is to be opened (passed to it as CallAction).</summary>
+    public enum TPageCallAction
+    {
+        PageInfoEdit, PageClear, caModalInfo, caModalEdit, pcaShowInfo, pcaNew
+    }
+
     /// <summary>The signed-in user: sign-in is not rebuilt, the user is the one Web.config names.</summary>
     public class CMISproSession
     {
+        public string UserId => ConfigurationManager.AppSettings["UserId"] ?? "";
+        public string UserName => ConfigurationManager.AppSettings["UserName"] ?? "";
+        public string RYID => ConfigurationManager.AppSettings["RYID"] ?? "";
+
+        /// <summary>A module's option (table Options of platform.sql); "" when it is not set.</summary>
+        public string GetOption(int umid, string key)
+        {
+            TDatabase db = TContextDatabases.GetDatabase("DBERP");
+            TSQL sql = new TSQL(db);
+            sql.Add("select OptionValue from Options where UMID = :UMID and OptionKey = :OptionKey");
+            sql.ParamByName("UMID").Value = umid;
+            sql.ParamByName("OptionKey").Value = key;
+            DataTable table = db.OpenDataSet(sql).Tables[0];
+            return table.Rows.Count > 0 ? table.Rows[0][0].ToString().Trim() : "";
+        }
+    }
+
+    public static class CMISproSessionManager
+    {
+        public static CMISproSession GetCurrentSession()
+        {
+            return new CMISproSession();
+        }
+    }
+
+    public static class ExcelUtils
+    {
+        /// <summary>The most rows an export may hold.</summary>
+        public const int ExportRecords = 65000;
     }
 }

@@ -181,23 +181,4 @@ namespace BraraRia.N_MISPRO.Data
             return p;
         }
     }
-
-    public static class CMISproDataBase
-    {
-        public static bool ExistsRecord(string dbName, string sql)
-        {
-            TDatabase db = TContextDatabases.GetDatabase(dbName);
-            TSQL query = new TSQL(db);
-            query.Add(sql);
-            return db.OpenDataSet(query).Tables[0].Rows.Count > 0;
-        }
-
-        /// <summary>"F in ('a','b')" for a comma list of values.</summary>
-        public static string GetWhereEqual(string field, string values)
-        {
-            IEnumerable<string> items = values.Split(',').Select(v => v.Trim()).Where(v => v != "")
-                .Select(v => "'" + v.Replace("'", "''") + "'");
-            return field + " in (" + string.Join(",", items) + ")";
-        }
-    }
 }

@@ -2,7 +2,7 @@
 // registered in Web.config): sends a file of the temp folder under FileName, then deletes it.
 using System.IO;
 using System.Web;
-using BraraRia.N_MISPRO.Utility;
+using BraraRia.N_MISPRO.MISPROAS;
 
 namespace BraraRia.N_MODEL.Dialog
 {

@@ -23,6 +23,9 @@ namespace BraraRia.N_MODEL.Page
         public int Umid { get; set; }
         public bool IsWorkFlow { get; set; }
         public bool UseWhr { get; set; }
+        public bool IsAttach { get; set; }
+        public string QuerySelSql { get; set; }
+        public string TreeQuerySelSql { get; set; }
         public string EntitySelSql { get; set; }
         public string InsertSql { get; set; }
         public string UpdateSql { get; set; }
@@ -78,6 +81,9 @@ namespace BraraRia.N_MODEL.Page
         internal List<ColumnMapAttribute> Columns { get; }
 
         public TParamList Param { get; } = new TParamList();
+
+        /// <summary>Whether the loaded record may be edited (a bill page offers Edit only then).</summary>
+        public bool fCanE { get; set; } = true;
 
         public TEntityTable EntityTable { get; } = new TEntityTable();
 
@@ -141,6 +147,30 @@ namespace BraraRia.N_MODEL.Page
             db.ExecSQL(Statement(db, sql));
         }
 
+        /// <summary>
+        /// Inserts or updates the record from the mapped controls: the attribute's InsertSql or
+        /// UpdateSql, or one built from the table and its columns (keys in the where clause).
+        /// </summary>
+        internal void SaveControls(TDatabase db, Control page, bool insert)
+        {
+            List<ColumnMapAttribute> columns = Columns.Where(c => FindControl(page, c.CtrlName) != null && c.Type != FieldType.ftKeyValue || c.IsKey).ToList();
+            string sql = insert ? Map.InsertSql : Map.UpdateSql;
+            if (string.IsNullOrEmpty(sql))
+                sql = insert
+                    ? "insert into " + Map.DbTableName + "(" + string.Join(",", columns.Select(c => c.DbField)) + ") values(" + string.Join(",", columns.Select(c => ":" + c.DbField)) + ")"
+                    : "update " + Map.DbTableName + " set " + string.Join(",", columns.Where(c => !c.IsKey).Select(c => c.DbField + "=:" + c.DbField))
+                      + " where " + string.Join(" and ", columns.Where(c => c.IsKey).Select(c => c.DbField + "=:" + c.DbField));
+            Execute(db, page, sql);
+        }
+
+        /// <summary>The value of the key column's control.</summary>
+        internal string KeyValue(Control page)
+        {
+            ColumnMapAttribute key = Columns.FirstOrDefault(c => c.IsKey);
+            Control control = key == null ? null : FindControl(page, key.CtrlName);
+            return control == null ? "" : GetValue(control);
+        }
+
         internal IEnumerable<Control> MappedControls(Control page)
         {
             return Columns.Select(c => FindControl(page, c.CtrlName)).Where(c => c != null);
@@ -199,6 +229,45 @@ namespace BraraRia.N_MODEL.Page
                     hidden.Value = text;
                     break;
             }
+        }
+    }
+}
+
+namespace BraraRia.N_MODEL.Page
+{
+    /// <summary>An entity whose rows form a tree (TableMap.TreeQuerySelSql).</summary>
+    public class TreeEntityManager : EntityManager
+    {
+    }
+}
+
+namespace BraraRia.N_MODEL.Page
+{
+    /// <summary>
+    /// A list of rows (a bill's lines): SetQuerySql builds the statement, Query runs it and keeps
+    /// page curPageIndex (from 1) of curPageSize rows in Entites, and the count of all in RecordCount.
+    /// </summary>
+    public class EntityObject
+    {
+        public int curPageIndex { get; set; } = 1;
+        public int curPageSize { get; set; } = 20;
+        public int RecordCount { get; private set; }
+        public DataTable Entites { get; private set; } = new DataTable();
+
+        public virtual QueryBuilder SetQuerySql()
+        {
+            return new QueryBuilder(TContextDatabases.GetDatabase("DBERP"));
+        }
+
+        public void Query()
+        {
+            DataTable all = TContextDatabases.GetDatabase("DBERP").OpenDataSet(SetQuerySql()).Tables[0];
+            RecordCount = all.Rows.Count;
+            int size = curPageSize > 0 ? curPageSize : Math.Max(1, RecordCount);
+            int page = Math.Min(Math.Max(1, curPageIndex), Math.Max(1, (RecordCount + size - 1) / size));
+            Entites = all.Clone();
+            foreach (DataRow row in all.Rows.Cast<DataRow>().Skip((page - 1) * size).Take(size))
+                Entites.ImportRow(row);
         }
     }
 }

@@ -64,3 +64,19 @@ namespace BraraRia.N_MODEL.Page
         }
     }
 }
+
+namespace BraraRia.N_MODEL.Page
+{
+    /// <summary>The bill's toolbar; its hidden fields txtDOCGRPID (attachments) and txtCustomize (the user's column layout).</summary>
+    public class MasterBDOBill : TMasterPage
+    {
+        internal void SetEditing(bool editing)
+        {
+            ToolButton("btnInsert").Enabled = !editing;
+            ToolButton("btnEdit").Enabled = !editing;
+            ToolButton("btnCopy").Enabled = !editing;
+            ToolButton("btnSave").Enabled = editing;
+            ToolButton("btnCancel").Enabled = editing;
+        }
+    }
+}

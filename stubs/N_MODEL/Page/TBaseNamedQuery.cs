@@ -11,6 +11,7 @@ namespace BraraRia.N_MODEL.Page
         public string Name { get; set; }
         public string Caption { get; set; }
         public string Value { get; set; } = "";
+        public bool Visible { get; set; } = true;
     }
 
     public class TBaseNamedQuery
@@ -19,7 +20,13 @@ namespace BraraRia.N_MODEL.Page
 
         public void AddFieldDefs(string name, string caption)
         {
-            Fields.Add(new TQueryField { Name = name, Caption = caption });
+            AddFieldDefs(name, caption, true);
+        }
+
+        /// <summary>A field shown among the conditions or not.</summary>
+        public void AddFieldDefs(string name, string caption, bool visible)
+        {
+            Fields.Add(new TQueryField { Name = name, Caption = caption, Visible = visible });
         }
 
         public TQueryField FieldByName(string name)

@@ -1,4 +1,4 @@
-// Stands in for the platform's Excel reader and writer (BraraRia.N_MISPRO.Utility), on NPOI.
+// Stands in for the platform's Excel reader and writer (BraraRia.N_MISPRO.Data), on NPOI.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -7,19 +7,22 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
 
-namespace BraraRia.N_MISPRO.Utility
+namespace BraraRia.N_MISPRO.Data
 {
     public enum NpoiColumnType
     {
-        Text
+        Text,
+        Numeric
     }
 
     public class NpoiColumnStyle
     {
         public string DataFormat { get; set; }
+        /// <summary>Width in pixels (0: the default).</summary>
+        public double ColWidth { get; set; }
     }
 
-    /// <summary>Comments on header cells, by column caption.</summary>
+    /// <summary>Comments on header cells, by column name.</summary>
     public class NpoiCellData
     {
         public Dictionary<string, string> CellComment { get; set; }
@@ -35,6 +38,12 @@ namespace BraraRia.N_MISPRO.Utility
 
     public static class TExcelData
     {
+        /// <summary>The column letter of a zero-based column index (0: A, 26: AA).</summary>
+        public static string ColIndexToReference(int index)
+        {
+            return CellReference.ConvertNumToColString(index);
+        }
+
         /// <summary>
         /// Reads the named columns of a sheet, found by their captions in the first row, as text.
         /// Rows with no value in any of them are left out unless keepEmptyRows.
@@ -101,9 +110,14 @@ namespace BraraRia.N_MISPRO.Utility
                         NpoiColumnStyle columnStyle;
                         if (sheetData.ColumnStyle != null && sheetData.ColumnStyle.TryGetValue(letter, out columnStyle))
                         {
-                            styles[c] = book.CreateCellStyle();
-                            styles[c].DataFormat = book.CreateDataFormat().GetFormat(columnStyle.DataFormat);
-                            sheet.SetDefaultColumnStyle(c, styles[c]);
+                            if (!string.IsNullOrEmpty(columnStyle.DataFormat))
+                            {
+                                styles[c] = book.CreateCellStyle();
+                                styles[c].DataFormat = book.CreateDataFormat().GetFormat(columnStyle.DataFormat);
+                                sheet.SetDefaultColumnStyle(c, styles[c]);
+                            }
+                            if (columnStyle.ColWidth > 0)
+                                sheet.SetColumnWidth(c, Math.Min(255 * 256, (int)(columnStyle.ColWidth * 256 / 7)));
                         }
                     }
                     int rowIndex = 0;
@@ -114,9 +128,9 @@ namespace BraraRia.N_MISPRO.Utility
                         for (int c = 0; c < table.Columns.Count; c++)
                         {
                             ICell cell = header.CreateCell(c);
-                            cell.SetCellValue(table.Columns[c].ColumnName);
+                            cell.SetCellValue(table.Columns[c].Caption);
                             string comment;
-                            if (cellData.CellComment != null && cellData.CellComment.TryGetValue(table.Columns[c].ColumnName, out comment))
+                            if (cellData != null && cellData.CellComment != null && cellData.CellComment.TryGetValue(table.Columns[c].ColumnName, out comment))
                             {
                                 IComment note = drawing.CreateCellComment(new HSSFClientAnchor(0, 0, 0, 0, c, 0, c + 2, 3));
                                 note.String = new HSSFRichTextString(comment);
@@ -130,10 +144,11 @@ namespace BraraRia.N_MISPRO.Utility
                         for (int c = 0; c < table.Columns.Count; c++)
                         {
                             ICell cell = row.CreateCell(c);
-                            NpoiColumnType type;
-                            bool text = sheetData.ColumnType != null && sheetData.ColumnType.TryGetValue(CellReference.ConvertNumToColString(c), out type) && type == NpoiColumnType.Text;
+                            NpoiColumnType type = NpoiColumnType.Text;
+                            bool typed = sheetData.ColumnType != null && sheetData.ColumnType.TryGetValue(CellReference.ConvertNumToColString(c), out type);
+                            bool numeric = typed && type == NpoiColumnType.Numeric || !typed && !(dataRow[c] is string);
                             double number;
-                            if (!text && dataRow[c] is IConvertible && !(dataRow[c] is string) && double.TryParse(dataRow[c].ToString(), out number))
+                            if (numeric && dataRow[c] != DBNull.Value && double.TryParse(dataRow[c].ToString(), out number))
                                 cell.SetCellValue(number);
                             else
                                 cell.SetCellValue(dataRow[c].ToString());

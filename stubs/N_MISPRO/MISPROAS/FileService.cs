@@ -1,8 +1,8 @@
-// Stands in for the platform's temporary files (BraraRia.N_MISPRO.Utility): a folder that
+// Stands in for the platform's temporary files (BraraRia.N_MISPRO.MISPROAS): a folder that
 // N_MODEL/Dialog/TempFileDownload.ashx serves from.
 using System.IO;
 
-namespace BraraRia.N_MISPRO.Utility
+namespace BraraRia.N_MISPRO.MISPROAS
 {
     public static class FileService
     {

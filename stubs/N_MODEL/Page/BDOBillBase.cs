@@ -1,0 +1,264 @@
+// Stands in for the platform's bill page (BraraRia.N_MODEL.Page): a header record (CurEntity)
+// with its lines (CurDetail in ModuleGV, paged by PageBar), the toolbar of MasterBDOBill, the
+// workflow of the bill, its attachments and the confirm questions.
+using System;
+using System.Data;
+using System.Linq;
+using System.Web.UI.HtmlControls;
+using BraraRia.N_CONTROL;
+using BraraRia.N_MISPRO;
+using BraraRia.N_MISPRO.Data;
+using BraraRia.N_WORKFLOW.TWorkflow;
+
+namespace BraraRia.N_MODEL.Page
+{
+    public class BDOBillBase : TBasePage
+    {
+        public MasterBDOBill CurMaster { get; set; }
+        public EntityManager CurEntity { get; set; }
+        public EntityObject CurDetail { get; set; }
+        public gtAjaxGridView ModuleGV { get; set; }
+        public gtPager PageBar { get; set; }
+        /// <summary>The bill's workflow (e.g. XLXSBJ_BJD).</summary>
+        public string WorkFlowId { get; set; }
+
+        protected CMISproSession CurSession => tSession;
+        public TConfirm Confirm { get; private set; }
+        protected TBillWorkFlow _CurWorkFlow { get; private set; }
+
+        public new TControlState ControlState
+        {
+            get { return (TControlState)(ViewState["BillState"] ?? TControlState.Browse); }
+            set { ViewState["BillState"] = value; }
+        }
+
+        public string GetOption(int umid, string key)
+        {
+            return CurSession.GetOption(umid, key);
+        }
+
+        /// <summary>
+        /// Call last in Page_Load. A first request opens a new bill (ControlState=Insert) or loads
+        /// the one InitQueryString names.
+        /// </summary>
+        protected void InitPage()
+        {
+            Confirm = new TConfirm(this);
+            _CurWorkFlow = new TBillWorkFlow(WorkFlowId);
+            CurMaster.ToolbarClick += Toolbar;
+            PageBar.PageChanged += (sender, e) => { InitQueryString(); BindDetail(); };
+            ModuleGV.HeaderMenuClick += (sender, e) => { if (Grid_BeforeHeaderMenuClick(sender, e)) Grid_OnHeaderMenuClick(sender, e); };
+            InitQueryString();
+            if (IsPostBack) return;
+            if (PageParam.GetRTrimString("ControlState") == "Insert")
+                OnNewRecorder();
+            else
+                LoadRecord();
+            SetControlState();
+        }
+
+        private void Toolbar(string command)
+        {
+            switch (command)
+            {
+                case "Insert":
+                    OnNewRecorder();
+                    break;
+                case "Edit":
+                    if (!Master_BeforeEditAction(this, EventArgs.Empty)) return;
+                    ControlState = TControlState.Edit;
+                    break;
+                case "Copy":
+                    OnCopyRecorder();
+                    break;
+                case "Save":
+                    Save();
+                    return;
+                case "Cancel":
+                case "Refresh":
+                    ControlState = TControlState.Browse;
+                    InitQueryString();
+                    LoadRecord();
+                    break;
+            }
+            SetControlState();
+        }
+
+        protected virtual void InitQueryString() { }
+
+        /// <summary>Loads the header into its controls and the current page of lines; no record: OnNullRecorder.</summary>
+        protected virtual void LoadRecord()
+        {
+            ControlState = TControlState.Browse;
+            if (!CurEntity.LoadControls(this))
+            {
+                CurEntity.ClearControls(this);
+                OnNullRecorder();
+            }
+            BindDetail();
+        }
+
+        private void BindDetail()
+        {
+            CurDetail.Query();
+            PageBar.RecordCount = CurDetail.RecordCount;
+            ModuleGV.DataSource = CurDetail.Entites;
+            ModuleGV.DataBind();
+        }
+
+        protected virtual void OnNewRecorder()
+        {
+            ControlState = TControlState.Insert;
+            CurEntity.ClearControls(this);
+            ModuleGV.DataSource = CurDetail.Entites.Clone();
+            ModuleGV.DataBind();
+            PageBar.RecordCount = 0;
+        }
+
+        protected virtual void OnCopyRecorder()
+        {
+            ControlState = TControlState.Copy;
+        }
+
+        protected virtual void OnNullRecorder() { }
+
+        protected virtual void ReportRecordSetAdd() { }
+
+        /// <summary>The header's controls can be changed while editing; lines while the bill may be edited.</summary>
+        protected virtual void SetControlState()
+        {
+            bool editing = ControlState != TControlState.Browse;
+            foreach (System.Web.UI.Control control in CurEntity.MappedControls(this))
+                if (control is System.Web.UI.WebControls.WebControl web) web.Enabled = editing;
+            ModuleGV.Enabled = editing;
+            CurMaster.SetEditing(editing);
+            if (!editing && !CurEntity.fCanE) CurMaster.ToolButton("btnEdit").Enabled = false;
+        }
+
+        protected virtual bool Master_BeforeEditAction(object sender, EventArgs e) { return true; }
+        protected virtual bool Master_BeforeSaveAction(object sender, EventArgs e) { return true; }
+
+        protected virtual bool Master_AfterSaveAction(object sender, EventArgs e)
+        {
+            ControlState = TControlState.Browse;
+            ShowMessage("保存成功！");
+            return true;
+        }
+
+        private void Save()
+        {
+            if (!Master_BeforeSaveAction(this, EventArgs.Empty)) return;
+            TDatabase db = CurEntity.Database();
+            db.BeginTrans();
+            try
+            {
+                CurEntity.SaveControls(db, this, ControlState != TControlState.Edit);
+                db.CommitTrans();
+            }
+            catch (Exception ex)
+            {
+                db.RollbackTrans();
+                ShowMessage("保存失败：" + ex.Message);
+                return;
+            }
+            Master_AfterSaveAction(this, EventArgs.Empty);
+        }
+
+        protected virtual bool Grid_BeforeHeaderMenuClick(object sender, AjaxGridViewMenuClickEventArgs e) { return true; }
+        protected virtual void Grid_OnHeaderMenuClick(object sender, AjaxGridViewMenuClickEventArgs e) { }
+
+        /// <summary>Full postbacks render every area anew, so an area needs no separate update.</summary>
+        protected void MenuAreaUpdate() { }
+        protected void FormAreaUpdate() { }
+        protected void RefreshForm() { }
+
+        #region dialogs
+        private void Open(string url, string[] args, int umid, string ownerButton)
+        {
+            TPageParams p = new TPageParams { UrlPath = url };
+            foreach (string arg in args)
+            {
+                int i = arg.IndexOf('=');
+                if (i > 0) p.AddString(arg.Substring(0, i), arg.Substring(i + 1));
+            }
+            if (umid != 0) p.AddString("UMID", umid.ToString());
+            if (ownerButton != null) p.AddString("OwnerButton", ownerButton);
+            OpenDialog(p);
+        }
+
+        protected void OpenDialogPage(string url, params string[] args) { Open(url, args, 0, null); }
+        protected void OpenDialogPageTitle(string url, string title, string[] args) { Open(url, args.Concat(new[] { "Title=" + title }).ToArray(), 0, null); }
+        protected void OpenModuleDialogPage(int umid, string url, params string[] args) { Open(url, args, umid, null); }
+        protected void OpenFuncModuleDialogPage(int umid, string url, params string[] args) { Open(url, args, umid, null); }
+        protected void OpenFuncModuleDialogPageRefresh(int umid, string url, string ownerButton, params string[] args) { Open(url, args, umid, ownerButton); }
+
+        /// <summary>Opens the page with its parameters; closing it clicks the opener's button.</summary>
+        protected void OpenDialogClickBtn(TPageParams pageParams, string ownerButton)
+        {
+            pageParams.AddString("OwnerButton", ownerButton);
+            if (!string.IsNullOrEmpty(pageParams.Title)) pageParams.AddString("Title", pageParams.Title);
+            OpenDialog(pageParams);
+        }
+
+        /// <summary>Opens a module's page (its URL in table ModuleUrl of platform.sql).</summary>
+        protected void OpenModuleDialog(int umid, TPageParams pageParams)
+        {
+            OpenModuleDialog(umid, pageParams, null);
+        }
+
+        protected void OpenModuleDialog(int umid, TPageParams pageParams, string ownerButton)
+        {
+            TDatabase db = TContextDatabases.GetDatabase("DBERP");
+            TSQL sql = new TSQL(db);
+            sql.Add("select Url from ModuleUrl where UMID = :UMID");
+            sql.ParamByName("UMID").Value = umid;
+            DataTable table = db.OpenDataSet(sql).Tables[0];
+            pageParams.UrlPath = table.Rows.Count > 0 ? table.Rows[0][0].ToString().Trim() : "";
+            pageParams.AddString("UMID", umid.ToString());
+            if (ownerButton != null) pageParams.AddString("OwnerButton", ownerButton);
+            OpenDialog(pageParams);
+        }
+        #endregion
+
+        #region attachments
+        private System.Web.UI.WebControls.HiddenField DocGroupField => (System.Web.UI.WebControls.HiddenField)CurMaster.FindControl("txtDOCGRPID");
+
+        private int DocGroupId
+        {
+            get { return BraraRia.N_MISPRO.Utility.CMISproConvert.StrToInt(DocGroupField.Value, 0); }
+            set { DocGroupField.Value = value.ToString(); }
+        }
+
+        /// <summary>Lists the files of the bill's document group in the panel.</summary>
+        protected void LoadFJXX(bool show, string mode, string billId, HtmlGenericControl panel, string ids)
+        {
+            panel.Visible = show;
+            panel.InnerHtml = string.Join("<br/>", TAttachments.Files(DocGroupId).Select(f => System.Web.HttpUtility.HtmlEncode(f)));
+        }
+
+        /// <summary>While editable, the panel offers to add files (the platform's upload dialog).</summary>
+        protected void setFJXXControlState(HtmlGenericControl panel, bool editable, string billId, bool keep, string ids)
+        {
+            panel.Attributes["data-editable"] = editable ? "Y" : "N";
+        }
+
+        /// <summary>Gives a saved bill a document group if it has none.</summary>
+        protected void SaveFJXXParams()
+        {
+            if (DocGroupId <= 0) DocGroupId = TAttachments.NewGroup(UMID, CurEntity.KeyValue(this));
+        }
+
+        /// <summary>The document group of a bill of this module, by the bill's key.</summary>
+        protected double GetDOCGRPID(string billId)
+        {
+            return TAttachments.GroupOf(UMID, billId);
+        }
+
+        /// <summary>Copies a document group's files into a new group; returns its id.</summary>
+        protected double[] CopyAttach(double docGroupId, int count)
+        {
+            return Enumerable.Range(0, count).Select(i => (double)TAttachments.Copy((int)docGroupId)).ToArray();
+        }
+        #endregion
+    }
+}
