@@ -168,7 +168,11 @@ create table XLXSBJFL (
   XLXSBJFL_XSYLRYZID char(10),
   XLXSBJFL_XSYKJJGHJ varchar(200),
   XLXSBJFL_XSYKJJGLM varchar(500),
-  XLXSBJFL_XSQYIDS varchar(200)
+  XLXSBJFL_XSQYIDS varchar(200),
+  XLXSBJFL_YCJSLM varchar(500),
+  XLXSBJFL_XJYYCLM varchar(500),
+  XLXSBJFL_SJYYCLM varchar(500),
+  XLXSBJFL_HJYYCLM varchar(500)
 );
 
 -- quotation parameter settings, one row per module (报价参数配置)
@@ -265,7 +269,8 @@ create table XLXSBJD (
   XLXSBJD_AWAITER varchar(200),
   XLXSBJD_WHR varchar(50),
   XLXSBJD_WHRID char(20),
-  XLXSBJD_WHSJ varchar(30)
+  XLXSBJD_WHSJ varchar(30),
+  XLXSBJD_DOCGRPID varchar(20)
 );
 
 -- quotation lines (线缆销售报价单明细), one per XH; XSSX is the display order

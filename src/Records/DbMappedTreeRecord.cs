@@ -1,7 +1,6 @@
 namespace BraraRia.Records
 {
     using System.Web;
-    using N_MODEL;
     using N_MODEL.Page;
 
     /// <summary>

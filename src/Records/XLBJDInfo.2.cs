@@ -3,12 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Web.UI.WebControls;
 using System.Data;
-using BraraRia.N_CONTROL;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_WORKFLOW.TWorkflow;
 using Newtonsoft.Json;
 
 namespace BraraRia.Records

@@ -10,7 +10,6 @@ using BraraRia.N_MISPRO.TableCache;
 using System.Web.UI.WebControls;
 using System.Web;
 using System.Web.UI.HtmlControls;
-using BraraRia.N_CONTROL;
 using BraraRia.N_MODEL.Page;
 
 namespace BraraRia.Records

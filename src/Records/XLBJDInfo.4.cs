@@ -10,7 +10,6 @@ using System.Xml.Xsl;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_CONTROL;
 namespace BraraRia.Records
 {
     public partial class XLBJDInfo : BDOBillBase

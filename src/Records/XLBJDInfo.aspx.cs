@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Utility;
-using BraraRia.N_CONTROL;
-using BraraRia.N_MODEL.Page;
 using System.Web.UI.WebControls;
-using BraraRia.Records;
 namespace BraraRia.Records
 {
     public partial class XLBJDInfo : BraraRia.N_MODEL.Page.BDOBillBase

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
 using System.Data;
+using System.Linq;
 
 namespace BraraRia.Records
 {
@@ -292,17 +293,24 @@ namespace BraraRia.Records
     }
 
     /// <summary>
-    /// 隐藏计算列名列表 (comma list of columns, and of the buttons and fields named by
-    /// SetProfitColumnVisibility, to hide) for a category and the three flags IsXjyFlag,
-    /// IsSjyFlag, IsHjyFlag
+    /// 隐藏计算列名列表: the columns, and the buttons named in SetProfitColumnVisibility, that a
+    /// category hides (XLXSBJFL_YCJSLM), with those it hides from inquiry, review and approval
+    /// clerks (XLXSBJFL_XJYYCLM, _SJYYCLM, _HJYYCLM) when the matching flag is set; comma list.
     /// </summary>
     public static string GetHidJSLMList(string sBJFLID, bool bXjy, bool bSjy, bool bHjy)
     {
-      // Not settled from the code yet: no table, column or QuotationCategory member holds the
-      // hidden list (which, by SetProfitColumnVisibility, also names buttons such as btnBJ and
-      // the field txtBZ, so it reads as configured data), and nothing in the project says what
-      // the three flags are or sets IsXjyFlag, IsSjyFlag, IsHjyFlag.
-      throw new NotImplementedException();
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select XLXSBJFL_YCJSLM, XLXSBJFL_XJYYCLM, XLXSBJFL_SJYYCLM, XLXSBJFL_HJYYCLM from XLXSBJFL where XLXSBJFL_BJFLID = :pBJFLID");
+      sql.ParamByName("pBJFLID").Value = sBJFLID;
+      DataSet ds = DBERP.OpenDataSet(sql);
+      if (ds.Tables[0].Rows.Count == 0) return "";
+      DataRow dr = ds.Tables[0].Rows[0];
+      List<string> lists = new List<string> { dr["XLXSBJFL_YCJSLM"].ToString().Trim() };
+      if (bXjy) lists.Add(dr["XLXSBJFL_XJYYCLM"].ToString().Trim());
+      if (bSjy) lists.Add(dr["XLXSBJFL_SJYYCLM"].ToString().Trim());
+      if (bHjy) lists.Add(dr["XLXSBJFL_HJYYCLM"].ToString().Trim());
+      return string.Join(",", lists.Where(l => l != ""));
     }
 
     /// <summary>

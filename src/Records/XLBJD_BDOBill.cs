@@ -27,7 +27,7 @@ namespace BraraRia.Records
        XLXSBJD_SQR,XLXSBJD_SQRGH,XLXSBJD_SQRID,XLXSBJD_SQRQ,XLXSBJD_SQDH,XLXSBJD_ZDQRRGH,XLXSBJD_ZDZDLX,
        XLXSBJD_ZT,XLXSBJD_FZBZ,XLXSBJD_YBJDIDS,XLXSBJD_PTBB,XLXSBJD_DRSJ,
        XLXSBJD_WFID,XLXSBJD_WFINST,XLXSBJD_WPID,XLXSBJD_HANDLER,XLXSBJD_AWAITER,
-       XLXSBJD_WHR,XLXSBJD_WHRID,XLXSBJD_WHSJ
+       XLXSBJD_WHR,XLXSBJD_WHRID,XLXSBJD_WHSJ,XLXSBJD_DOCGRPID
   from XLXSBJD
  where XLXSBJD_BJDID=:BJDID")]
     public class XLBJD_BDOBill : EntityManager
@@ -234,6 +234,10 @@ namespace BraraRia.Records
 
         [ColumnMap(DbField = "XLXSBJD_WHSJ", DbTitle = "维护时间", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 30, CtrlName = "modifiedTime")]
         public string WHSJ { get; set; }
+
+        /// <summary>The attachments' document group, kept in the master page's txtDOCGRPID.</summary>
+        [ColumnMap(DbField = "XLXSBJD_DOCGRPID", DbTitle = "附件组", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 0, CtrlName = "txtDOCGRPID")]
+        public string DOCGRPID { get; set; }
 
         /// <summary>
         /// 判断相同报价产品的报价不同: checks the lines of quotation sBJDID that quote the same product

@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 
 using Newtonsoft.Json;
 using BraraRia.N_MISPRO;
-using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MODEL.Page;
 using BraraRia.N_CONTROL;
 

@@ -12,7 +12,6 @@ using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MODEL.Page;
-using BraraRia.N_CONTROL;
 using Newtonsoft.Json.Linq;
 
 namespace BraraRia.Records

@@ -63,6 +63,17 @@ namespace Web.Tests.Records
         }
 
         [Fact]
+        public void RefreshListsTheAttachments()
+        {
+            Quotation("T-Q1A", 1);
+            string group = WebPage.Sql("insert into DocGroup (UMID, BillID) values (100860174, 'T-Q1A') returning DOCGRPID").Single();
+            WebPage.Sql("insert into DocFile (DOCGRPID, FileName) values (@p0, '技术协议.pdf'), (@p0, '图纸.dwg')", int.Parse(group));
+            WebPage.Sql("update XLXSBJD set XLXSBJD_DOCGRPID = @p0 where XLXSBJD_BJDID = 'T-Q1A'", group);
+            WebPage refreshed = WebPage.Open(Page + "?XLXSBJD_BJDID=T-Q1A").Click("btnRefresh");
+            Assert.Contains(">图纸.dwg<br/>技术协议.pdf<", refreshed.Html);
+        }
+
+        [Fact]
         public void ConfiguredStepsRemindOfCollisionsAndGetPaymentLines()
         {
             Quotation("T-Q1R", 1);
