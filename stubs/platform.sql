@@ -59,3 +59,13 @@ create table DocFile (
   Content bytea,
   primary key (DOCGRPID, FileName)
 );
+
+-- a user's column layout of a page's grid (MasterBDOBill's txtCustomize): a JSON list of the
+-- columns with V (shown, Y/N), F (field), C (caption) and W (width)
+create table GridLayout (
+  UserId varchar(20) not null,
+  PagePath varchar(200) not null,
+  GridId varchar(50) not null,
+  Layout text,
+  primary key (UserId, PagePath, GridId)
+);

@@ -361,3 +361,14 @@ create table XLXSBJDFKMX (
   XLXSBJDFKMX_WHSJ timestamp,
   primary key (XLXSBJDFKMX_BJDID, XLXSBJDFKMX_XH)
 );
+
+-- the lines of a price table (a product's prices)
+create table XLXSJGBMX (
+  XLXSJGBMX_JGBID char(20) not null,
+  XLXSJGBMX_XLXHID char(40) not null,
+  XLXSJGBMX_XLGGID char(40) not null,
+  XLXSJGBMX_XLBZID char(20) not null,
+  XLXSJGBMX_DYDJID char(20) not null,
+  XLXSJGBMX_BJ numeric,
+  primary key (XLXSJGBMX_JGBID, XLXSJGBMX_XLXHID, XLXSJGBMX_XLGGID, XLXSJGBMX_XLBZID, XLXSJGBMX_DYDJID)
+);

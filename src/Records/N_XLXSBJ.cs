@@ -331,13 +331,13 @@ namespace BraraRia.Records
         private QuoteProfitModel queryentity = new QuoteProfitModel();
         protected Table QueryTalbe;
         protected gtLabel GtLabel2;
-        protected gtComboBox SummaryTypeBox;
+        protected gtComboBox cbxHZFS;
         protected TableCell TableCell1;
-        protected gtCheckBox ShowDetailCheck;
+        protected gtCheckBox chkXSMX;
         protected TableCell TableCell2;
-        protected gtCheckBox ShowSubtotalCheck;
+        protected gtCheckBox chkXSXJ;
         protected TableCell TableCell3;
-        protected gtCheckBox ShowOuterSubtotalCheck;
+        protected gtCheckBox chkXSWCXJ;
         /// <summary>
         /// This cast throws InvalidCastException if the page's master is not a MasterSingleQuery.
         /// </summary>
@@ -373,7 +373,7 @@ namespace BraraRia.Records
         /// </summary>
         protected override Boolean QueryLogicValid()
         {
-            if (SummaryTypeBox.SelectedValue.Trim().Equals(""))
+            if (cbxHZFS.SelectedValue.Trim().Equals(""))
             {
                 this.ShowMessage("汇总方式不允许为空！");
                 return false;
@@ -387,14 +387,14 @@ namespace BraraRia.Records
         private void InitControl()
         {
             // Clearing first means a repeat call does not list the options twice.
-            SummaryTypeBox.ClearItems();
+            cbxHZFS.ClearItems();
             // The values "1" to "5" are what SelectedValue returns for the query. Keep them
             // unchanged when relabelling or reordering.
-            SummaryTypeBox.Items.Add(new ListItem("产品目录", "1"));
-            SummaryTypeBox.Items.Add(new ListItem("产品用途", "2"));
-            SummaryTypeBox.Items.Add(new ListItem("产品用途+铜铝产品", "3"));
-            SummaryTypeBox.Items.Add(new ListItem("非外购品按产品目录汇总+外购品合并汇总", "4"));
-            SummaryTypeBox.Items.Add(new ListItem("包号+产品目录", "5"));
+            cbxHZFS.Items.Add(new ListItem("产品目录", "1"));
+            cbxHZFS.Items.Add(new ListItem("产品用途", "2"));
+            cbxHZFS.Items.Add(new ListItem("产品用途+铜铝产品", "3"));
+            cbxHZFS.Items.Add(new ListItem("非外购品按产品目录汇总+外购品合并汇总", "4"));
+            cbxHZFS.Items.Add(new ListItem("包号+产品目录", "5"));
         }
     }
 }

@@ -7,5 +7,12 @@ namespace BraraRia.Records
     /// </summary>
     public class QuoteProfitModel : TBaseNamedQuery
     {
+        public QuoteProfitModel()
+        {
+            AddFieldDefs("HZFS", "汇总方式");
+            AddFieldDefs("XSMX", "显示明细");
+            AddFieldDefs("XSXJ", "显示小计");
+            AddFieldDefs("XSWCXJ", "显示外层小计");
+        }
     }
 }

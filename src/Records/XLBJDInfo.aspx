@@ -11,7 +11,7 @@
     <gt:gtButton ID="btnRefresh1" runat="server" Text="btnRefresh1" style="display:none" />
     <gt:gtToolButton ID="MaterialUsageLinkButton" runat="server" Text="材料用量" />
     <gt:gtToolButton ID="AllocateButton" runat="server" Text="分配" />
-    <gt:gtToolButton ID="AutoAnalysisButton" runat="server" Text="撞单分析" />
+    <gt:gtToolButton ID="AutoAnalysisButton" runat="server" Text="撞单分析" OnClick="btnZDFX_Click" />
     <gt:gtToolButton ID="FeedbackButton" runat="server" Text="反馈" />
     <gt:gtButton ID="btnReLoad" runat="server" Text="btnReLoad" style="display:none" />
     <gt:gtButton ID="btnRefreshOper" runat="server" Text="btnRefreshOper" style="display:none" />

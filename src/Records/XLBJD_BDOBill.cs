@@ -305,6 +305,7 @@ namespace BraraRia.Records
     /// order XSSX then XH), as the export runs it, and the inherited Query() runs it and keeps the
     /// page curPageIndex of curPageSize lines in Entites and the count of all in RecordCount.
     /// </summary>
+    [TableMap(DB = "DBERP", DbTableName = "XLXSBJDMX")]
     public class XLXSBJDMXEntity : EntityObject
     {
         private static readonly Regex FactorId = new Regex(@"^BJ(0[1-9]|1[0-9]|20)$", RegexOptions.IgnoreCase);

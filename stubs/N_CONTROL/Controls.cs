@@ -57,6 +57,7 @@ namespace BraraRia.N_CONTROL
             get { return Items.Count == 0 && clearedValue != null ? clearedValue : base.SelectedValue; }
             set
             {
+                clearedValue = null;
                 if (Items.FindByValue(value ?? "") == null)
                 {
                     if (string.IsNullOrEmpty(value)) { ClearSelection(); return; }
@@ -64,6 +65,22 @@ namespace BraraRia.N_CONTROL
                 }
                 base.SelectedValue = value;
             }
+        }
+
+        /// <summary>The user may clear the combo: a posted blank that the list lacks is added to it and chosen.</summary>
+        protected override bool LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
+        {
+            if (postCollection[postDataKey] == "" && Items.FindByValue("") == null)
+                Items.Insert(0, new ListItem("", ""));
+            return base.LoadPostData(postDataKey, postCollection);
+        }
+
+        /// <summary>Items that come again after ClearItems show the value chosen before, when they hold it.</summary>
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (clearedValue != null && Items.FindByValue(clearedValue) != null)
+                base.SelectedValue = clearedValue;
         }
 
         /// <summary>A statement whose rows (value, text) fill the list, after a blank item, on every request.</summary>

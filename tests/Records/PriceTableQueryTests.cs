@@ -48,7 +48,7 @@ namespace Web.Tests.Records
             Assert.Equal(new[] { "多规格查询时，规格精确匹配必须勾选！" }, page.Click("btnOK", Set(page, "txtXLGGID", "3*2.5,4*10")).Messages);
             WebPage ok = page.Click("btnOK", Set(page, "txtXLGGID", "3*2.5,4*10", "chkXLGGIDJQPP", "on", "cbxST", "GB"));
             Assert.Empty(ok.Messages);
-            Assert.Contains("window.close()", ok.Html);
+            Assert.Contains("if(o)o.click();window.close();", ok.Html);
             WebPage again = page.Get("XLJGB_PLDRQuery.aspx");
             Assert.Equal("3*2.5,4*10", again.Value("txtXLGGID"));
             Assert.Equal("GB", again.Fields[again.Name("cbxST")]);

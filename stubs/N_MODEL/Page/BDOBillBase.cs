@@ -5,6 +5,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
 using BraraRia.N_CONTROL;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
@@ -26,10 +27,21 @@ namespace BraraRia.N_MODEL.Page
         public TConfirm Confirm { get; private set; }
         protected TBillWorkFlow _CurWorkFlow { get; private set; }
 
+        /// <summary>Kept in ViewState, and as I, C, E or B in the page's hidden field ctrlState if it has one.</summary>
         public new TControlState ControlState
         {
             get { return (TControlState)(ViewState["BillState"] ?? TControlState.Browse); }
-            set { ViewState["BillState"] = value; }
+            set
+            {
+                ViewState["BillState"] = value;
+                if (FindControlDeep("ctrlState") is System.Web.UI.WebControls.HiddenField hidden)
+                    hidden.Value = value == TControlState.Insert ? "I" : value == TControlState.Copy ? "C" : value == TControlState.Edit ? "E" : "B";
+            }
+        }
+
+        private System.Web.UI.Control FindControlDeep(string id)
+        {
+            return Master == null ? null : EntityManager.FindControl(this, id);
         }
 
         public string GetOption(int umid, string key)
@@ -115,9 +127,11 @@ namespace BraraRia.N_MODEL.Page
             PageBar.RecordCount = 0;
         }
 
+        /// <summary>The copy keeps the shown values but not the key, which its save gives anew.</summary>
         protected virtual void OnCopyRecorder()
         {
             ControlState = TControlState.Copy;
+            CurEntity.ClearKey(this);
         }
 
         protected virtual void OnNullRecorder() { }
@@ -152,7 +166,11 @@ namespace BraraRia.N_MODEL.Page
             db.BeginTrans();
             try
             {
-                CurEntity.SaveControls(db, this, ControlState != TControlState.Edit);
+                bool insert = ControlState != TControlState.Edit;
+                CurEntity.SaveControls(db, this, insert);
+                string key = CurEntity.KeyValue(this);
+                if (insert && CurEntity.Map.IsWorkFlow) StartWorkFlow(db, key);
+                SaveDetail(db, key);
                 db.CommitTrans();
             }
             catch (Exception ex)
@@ -162,6 +180,59 @@ namespace BraraRia.N_MODEL.Page
                 return;
             }
             Master_AfterSaveAction(this, EventArgs.Empty);
+        }
+
+        /// <summary>A new bill enters its flow at the first step; the table keeps WFID, WFINST and WPID.</summary>
+        private void StartWorkFlow(TDatabase db, string key)
+        {
+            _CurWorkFlow.Start(db, key);
+            string table = CurEntity.Map.DbTableName;
+            TSQL sql = new TSQL(db);
+            sql.Add("update " + table + " set " + table + "_WFID=:WFID, " + table + "_WFINST=:WFINST, " + table + "_WPID=:WPID where " + CurEntity.KeyField + "=:KEY");
+            sql.ParamByName("WFID").Value = _CurWorkFlow.WFID;
+            sql.ParamByName("WFINST").Value = _CurWorkFlow.WFInst.ToString();
+            sql.ParamByName("WPID").Value = _CurWorkFlow.WPID;
+            sql.ParamByName("KEY").Value = key;
+            db.ExecSQL(sql);
+        }
+
+        /// <summary>
+        /// Writes the lines changed in the grid (EditAction I, U, D) to the lines' table: its rows
+        /// are keyed by <table>_<header key> and <table>_XH; a new row gets the next XH. A shown
+        /// value "id|name" is stored as its id.
+        /// </summary>
+        private void SaveDetail(TDatabase db, string key)
+        {
+            string table = CurDetail.GetType().GetCustomAttributes(typeof(TableMapAttribute), true).Cast<TableMapAttribute>().Select(m => m.DbTableName).FirstOrDefault();
+            if (table == null) return;
+            string owner = table + "_" + CurEntity.KeyField.Substring(CurEntity.KeyField.IndexOf('_') + 1), xh = table + "_XH";
+            TSQL sql = new TSQL(db);
+            sql.Add("select * from " + table + " where 1=0");
+            DataColumnCollection columns = db.OpenDataSet(sql).Tables[0].Columns;
+            string[] fields = ((System.Collections.IEnumerable)ModuleGV.Columns).Cast<DataControlField>().OfType<BoundField>().Select(c => c.DataField)
+                .Where(f => columns.Contains(f) && !f.Equals(owner, StringComparison.OrdinalIgnoreCase) && !f.Equals(xh, StringComparison.OrdinalIgnoreCase)).ToArray();
+            foreach (System.Web.UI.WebControls.GridViewRow row in ModuleGV.NewRows)
+            {
+                string action = row.Attributes["EditAction"];
+                if (action != "I" && action != "U" && action != "D") continue;
+                sql.Clear();
+                if (action == "D")
+                    sql.Add("delete from " + table + " where " + owner + "=:OWNER and " + xh + "=:XH");
+                else if (action == "U")
+                    sql.Add("update " + table + " set " + string.Join(",", fields.Select(f => f + "=:" + f)) + " where " + owner + "=:OWNER and " + xh + "=:XH");
+                else
+                    sql.Add("insert into " + table + "(" + owner + "," + xh + (fields.Length > 0 ? "," : "") + string.Join(",", fields) + ") select :OWNER, isnull(max(" + xh + "),0)+1"
+                        + string.Concat(fields.Select(f => ",:" + f)) + " from " + table + " where " + owner + "=:OWNER");
+                sql.ParamByName("OWNER").Value = key;
+                if (action != "I") sql.ParamByName("XH").Value = ModuleGV.GetValueByFieldName(xh, row).Trim();
+                foreach (string field in fields)
+                {
+                    string value = ModuleGV.GetValueByFieldName(field, row).Trim();
+                    if (value.Contains("|")) value = value.Substring(0, value.IndexOf('|')).Trim();
+                    sql.ParamByName(field).Value = value == "" ? null : value;
+                }
+                db.ExecSQL(sql);
+            }
         }
 
         protected virtual bool Grid_BeforeHeaderMenuClick(object sender, AjaxGridViewMenuClickEventArgs e) { return true; }

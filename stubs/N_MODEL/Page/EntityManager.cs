@@ -163,6 +163,15 @@ namespace BraraRia.N_MODEL.Page
             Execute(db, page, sql);
         }
 
+        internal void ClearKey(Control page)
+        {
+            Control control = KeyField == null ? null : FindControl(page, Columns.First(c => c.IsKey).CtrlName);
+            if (control != null) SetValue(control, "");
+        }
+
+        /// <summary>The key column.</summary>
+        internal string KeyField => Columns.FirstOrDefault(c => c.IsKey)?.DbField;
+
         /// <summary>The value of the key column's control.</summary>
         internal string KeyValue(Control page)
         {
