@@ -3,14 +3,20 @@
 -- cable models
 create table XLXHB (
   XLXHB_XLXHID char(40) primary key,
-  XLXHB_TYBZ char(1)
+  XLXHB_TYBZ char(1),
+  XLXHB_CPYT char(10),
+  XLXHB_DTCLID char(20),
+  XLXHB_XLGGJDGZ char(10)
 );
 
 -- voltage grades
 create table XLDYDJB (
   XLDYDJB_DYDJID char(20) primary key,
   XLDYDJB_XH int,
-  XLDYDJB_TYBZ char(1)
+  XLDYDJB_TYBZ char(1),
+  XLDYDJB_XXLXDY numeric,
+  XLDYDJB_XXXXDY numeric,
+  XLDYDJB_DYJLDW char(4)
 );
 
 -- default voltage of a model for a range of main-core sections
@@ -172,7 +178,10 @@ create table XLXSBJFL (
   XLXSBJFL_YCJSLM varchar(500),
   XLXSBJFL_XJYYCLM varchar(500),
   XLXSBJFL_SJYYCLM varchar(500),
-  XLXSBJFL_HJYYCLM varchar(500)
+  XLXSBJFL_HJYYCLM varchar(500),
+  XLXSBJFL_BZPFYZID char(10),
+  XLXSBJFL_CPWJPFYZID char(10),
+  XLXSBJFL_YFYZID char(10)
 );
 
 -- quotation parameter settings, one row per module (报价参数配置)
@@ -372,3 +381,97 @@ create table XLXSJGBMX (
   XLXSJGBMX_BJ numeric,
   primary key (XLXSJGBMX_JGBID, XLXSJGBMX_XLXHID, XLXSJGBMX_XLGGID, XLXSJGBMX_XLBZID, XLXSJGBMX_DYDJID)
 );
+
+-- factor groups and what they read.
+-- A group's table XLXSBJDYZZ<g> holds values (_YZZ) of factors (_YZID) of a factor price table
+-- (_JGBID, as XLXSTZYZ_JGBID); a blank (null) condition column matches any line, a tier is
+-- [_<x>XX, _<x>SX) with upper bound 0 for none; voltage tiers are in volts (XLDYDJB).
+
+
+-- the factors of a quotation category and how it uses them: read-only (ZDBZ, or at the steps of
+-- ZDWPIDLIST), subsidy (BTBZ), sales amount (XSJEBZ), negative (FSBZ)
+create table XLXSBJFLYZ (
+  XLXSBJFLYZ_BJFLID char(10) not null,
+  XLXSBJFLYZ_YZID char(10) not null,
+  XLXSBJFLYZ_ZDBZ char(1),
+  XLXSBJFLYZ_ZDWPIDLIST varchar(200),
+  XLXSBJFLYZ_BTBZ char(1),
+  XLXSBJFLYZ_XSJEBZ char(1),
+  XLXSBJFLYZ_FSBZ char(1),
+  primary key (XLXSBJFLYZ_BJFLID, XLXSBJFLYZ_YZID)
+);
+
+-- quotation extension settings (报价扩展信息设置): a field (DYZD), the steps (XSBZ) and categories (SYBJFLID) it is shown for
+create table XLXSBJKZXXSZ (
+  XLXSBJKZXXSZ_XH int primary key,
+  XLXSBJKZXXSZ_DYZD varchar(50),
+  XLXSBJKZXXSZ_XSBZ varchar(200),
+  XLXSBJKZXXSZ_SYBJFLID varchar(200)
+);
+
+-- specs as read by a model's spec rule: structure and conductor sections
+create table XLGGB (
+  XLGGB_XLGGID varchar(60) not null,
+  XLGGB_XLGGJDGZ char(10) not null,
+  XLGGB_XXJGID char(20),
+  XLGGB_DTJMZHID char(20),
+  primary key (XLGGB_XLGGID, XLGGB_XLGGJDGZ)
+);
+
+create table XLDTJMZHB (
+  XLDTJMZHB_DTJMZHID char(20) primary key,
+  XLDTJMZHB_DTJM1 numeric
+);
+
+-- group 空 (general), with the limits the factor dialogs show
+create table XLXSBJDYZZ (
+  XLXSBJDYZZ_JGBID char(20) not null, XLXSBJDYZZ_YZID char(10) not null,
+  XLXSBJDYZZ_YZZ numeric, XLXSBJDYZZ_MINC numeric, XLXSBJDYZZ_MAXC numeric,
+  primary key (XLXSBJDYZZ_JGBID, XLXSBJDYZZ_YZID)
+);
+-- group 1 by payment type
+create table XLXSBJDYZZ1 (XLXSBJDYZZ1_JGBID char(20) not null, XLXSBJDYZZ1_YZID char(10) not null, XLXSBJDYZZ1_PJLX char(10), XLXSBJDYZZ1_YZZ numeric);
+-- group 2 by conductor material, voltage and quantity; products of the uses in XLXSBJDYZZ2BSY1 are left out
+create table XLXSBJDYZZ2 (XLXSBJDYZZ2_JGBID char(20) not null, XLXSBJDYZZ2_YZID char(10) not null, XLXSBJDYZZ2_DTCLID char(20) default ' ',
+  XLXSBJDYZZ2_DYXX numeric not null default 0, XLXSBJDYZZ2_DYSX numeric not null default 0,
+  XLXSBJDYZZ2_BJSLXX numeric not null default 0, XLXSBJDYZZ2_BJSLSX numeric not null default 0, XLXSBJDYZZ2_YZZ numeric);
+create table XLXSBJDYZZ2BSY1 (XLXSBJDYZZ2BSY1_CPYT char(10) primary key);
+-- groups 3..M, the scoring and the freight factors: condition columns as their callers' arguments
+create table XLXSBJDYZZ3 (XLXSBJDYZZ3_JGBID char(20) not null, XLXSBJDYZZ3_YZID char(10) not null, XLXSBJDYZZ3_XLXHID char(40),
+  XLXSBJDYZZ3_BJSLXX numeric not null default 0, XLXSBJDYZZ3_BJSLSX numeric not null default 0, XLXSBJDYZZ3_YZZ numeric);
+create table XLXSBJDYZZ4 (XLXSBJDYZZ4_JGBID char(20) not null, XLXSBJDYZZ4_YZID char(10) not null, XLXSBJDYZZ4_XLXHID char(40), XLXSBJDYZZ4_YZZ numeric);
+create table XLXSBJDYZZ5 (XLXSBJDYZZ5_JGBID char(20) not null, XLXSBJDYZZ5_YZID char(10) not null, XLXSBJDYZZ5_XSQYID char(10), XLXSBJDYZZ5_XLXHID char(40),
+  XLXSBJDYZZ5_ZXJMXX numeric not null default 0, XLXSBJDYZZ5_ZXJMSX numeric not null default 0, XLXSBJDYZZ5_YZZ numeric);
+create table XLXSBJDYZZ6 (XLXSBJDYZZ6_JGBID char(20) not null, XLXSBJDYZZ6_YZID char(10) not null,
+  XLXSBJDYZZ6_BJSLXX numeric not null default 0, XLXSBJDYZZ6_BJSLSX numeric not null default 0, XLXSBJDYZZ6_YZZ numeric);
+create table XLXSBJDYZZ7 (XLXSBJDYZZ7_JGBID char(20) not null, XLXSBJDYZZ7_YZID char(10) not null, XLXSBJDYZZ7_XXJGID char(20),
+  XLXSBJDYZZ7_ZXJMXX numeric not null default 0, XLXSBJDYZZ7_ZXJMSX numeric not null default 0, XLXSBJDYZZ7_YZZ numeric);
+create table XLXSBJDYZZ8 (XLXSBJDYZZ8_JGBID char(20) not null, XLXSBJDYZZ8_YZID char(10) not null, XLXSBJDYZZ8_FKQXNR varchar(200), XLXSBJDYZZ8_YZZ numeric);
+create table XLXSBJDYZZ9 (XLXSBJDYZZ9_JGBID char(20) not null, XLXSBJDYZZ9_YZID char(10) not null, XLXSBJDYZZ9_XLXHID char(40),
+  XLXSBJDYZZ9_DYXX numeric not null default 0, XLXSBJDYZZ9_DYSX numeric not null default 0, XLXSBJDYZZ9_YZZ numeric);
+create table XLXSBJDYZZA (XLXSBJDYZZA_JGBID char(20) not null, XLXSBJDYZZA_YZID char(10) not null, XLXSBJDYZZA_XLXHID char(40), XLXSBJDYZZA_XLGGID char(40), XLXSBJDYZZA_YZZ numeric);
+create table XLXSBJDYZZB (XLXSBJDYZZB_JGBID char(20) not null, XLXSBJDYZZB_YZID char(10) not null, XLXSBJDYZZB_SYDWID char(20), XLXSBJDYZZB_YZZ numeric);
+create table XLXSBJDYZZC (XLXSBJDYZZC_JGBID char(20) not null, XLXSBJDYZZC_YZID char(10) not null, XLXSBJDYZZC_XLXHID char(40),
+  XLXSBJDYZZC_ZXJMXX numeric not null default 0, XLXSBJDYZZC_ZXJMSX numeric not null default 0, XLXSBJDYZZC_YZZ numeric);
+create table XLXSBJDYZZD (XLXSBJDYZZD_JGBID char(20) not null, XLXSBJDYZZD_YZID char(10) not null, XLXSBJDYZZD_XLYSID char(20), XLXSBJDYZZD_YZZ numeric);
+create table XLXSBJDYZZE (XLXSBJDYZZE_JGBID char(20) not null, XLXSBJDYZZE_YZID char(10) not null, XLXSBJDYZZE_XLXHID char(40),
+  XLXSBJDYZZE_ZXJMXX numeric not null default 0, XLXSBJDYZZE_ZXJMSX numeric not null default 0,
+  XLXSBJDYZZE_BJSLXX numeric not null default 0, XLXSBJDYZZE_BJSLSX numeric not null default 0, XLXSBJDYZZE_YZZ numeric);
+create table XLXSBJDYZZF (XLXSBJDYZZF_JGBID char(20) not null, XLXSBJDYZZF_YZID char(10) not null, XLXSBJDYZZF_XXJGID char(20),
+  XLXSBJDYZZF_BJSLXX numeric not null default 0, XLXSBJDYZZF_BJSLSX numeric not null default 0, XLXSBJDYZZF_YZZ numeric);
+create table XLXSBJDYZZG (XLXSBJDYZZG_JGBID char(20) not null, XLXSBJDYZZG_YZID char(10) not null, XLXSBJDYZZG_XXJGID char(20),
+  XLXSBJDYZZG_ZXJMXX numeric not null default 0, XLXSBJDYZZG_ZXJMSX numeric not null default 0,
+  XLXSBJDYZZG_BJSLXX numeric not null default 0, XLXSBJDYZZG_BJSLSX numeric not null default 0, XLXSBJDYZZG_YZZ numeric);
+create table XLXSBJDYZZH (XLXSBJDYZZH_JGBID char(20) not null, XLXSBJDYZZH_YZID char(10) not null, XLXSBJDYZZH_XLXHID char(40), XLXSBJDYZZH_XLYSID char(20),
+  XLXSBJDYZZH_ZXJMXX numeric not null default 0, XLXSBJDYZZH_ZXJMSX numeric not null default 0, XLXSBJDYZZH_YZZ numeric);
+create table XLXSBJDYZZK (XLXSBJDYZZK_JGBID char(20) not null, XLXSBJDYZZK_YZID char(10) not null, XLXSBJDYZZK_XLXHID char(40),
+  XLXSBJDYZZK_BJSLXX numeric not null default 0, XLXSBJDYZZK_BJSLSX numeric not null default 0, XLXSBJDYZZK_YZZ numeric);
+create table XLXSBJDYZZL (XLXSBJDYZZL_JGBID char(20) not null, XLXSBJDYZZL_YZID char(10) not null, XLXSBJDYZZL_XLBZID char(20),
+  XLXSBJDYZZL_BJSLXX numeric not null default 0, XLXSBJDYZZL_BJSLSX numeric not null default 0, XLXSBJDYZZL_YZZ numeric);
+create table XLXSBJDYZZM (XLXSBJDYZZM_JGBID char(20) not null, XLXSBJDYZZM_YZID char(10) not null,
+  XLXSBJDYZZM_DYXX numeric not null default 0, XLXSBJDYZZM_DYSX numeric not null default 0,
+  XLXSBJDYZZM_BJSLXX numeric not null default 0, XLXSBJDYZZM_BJSLSX numeric not null default 0, XLXSBJDYZZM_YZZ numeric);
+create table XLXSBJDBZPFYZZ (XLXSBJDBZPFYZZ_JGBID char(20) not null, XLXSBJDBZPFYZZ_YZID char(10) not null, XLXSBJDBZPFYZZ_XLXHID char(40), XLXSBJDBZPFYZZ_XLBZID char(20), XLXSBJDBZPFYZZ_YZZ numeric);
+create table XLXSBJDCPWJPFYZZ (XLXSBJDCPWJPFYZZ_JGBID char(20) not null, XLXSBJDCPWJPFYZZ_YZID char(10) not null, XLXSBJDCPWJPFYZZ_XLXHID char(40),
+  XLXSBJDCPWJPFYZZ_BJSLXX numeric not null default 0, XLXSBJDCPWJPFYZZ_BJSLSX numeric not null default 0, XLXSBJDCPWJPFYZZ_YZZ numeric);
+create table XLXSBJDYFYZZ (XLXSBJDYFYZZ_JGBID char(20) not null, XLXSBJDYFYZZ_YZID char(10) not null, XLXSBJDYFYZZ_XZQHID char(12), XLXSBJDYFYZZ_XLXHID char(40), XLXSBJDYFYZZ_YZZ numeric);

@@ -103,3 +103,34 @@ insert into XLXSBJDMX (XLXSBJDMX_BJDID, XLXSBJDMX_XH, XLXSBJDMX_XSSX, XLXSBJDMX_
    1000, 12.3, 12.3, 0, 12.3, 0, 12300, 0, 12300, 'N', 'N', 'N', '电力电缆', '电力电缆', '', '管理员', '0001', '2024-05-06 10:00:00'),
   ('BJ0001', 3, 3, 'YJV-0.6/1kV 3×2.5', 'N', 'YJV', '3*2.5', 'GB', '0.6/1kV', 'BK', '米',
    800, 14.6, 14.6, 0, 14.6, 0, 11680, 0, 11680, 'N', 'N', 'N', '电力电缆', '电力电缆', '', '管理员', '0001', '2024-05-06 10:00:00');
+
+-- voltages in volts for the voltage tiers
+update XLDYDJB set XLDYDJB_XXLXDY = 0.6, XLDYDJB_XXXXDY = 1, XLDYDJB_DYJLDW = 'kV' where XLDYDJB_DYDJID = '0.6/1kV';
+update XLDYDJB set XLDYDJB_XXLXDY = 8.7, XLDYDJB_XXXXDY = 15, XLDYDJB_DYJLDW = 'kV' where XLDYDJB_DYDJID = '8.7/15kV';
+update XLDYDJB set XLDYDJB_XXLXDY = 26, XLDYDJB_XXXXDY = 35, XLDYDJB_DYJLDW = 'kV' where XLDYDJB_DYDJID = '26/35kV';
+update XLDYDJB set XLDYDJB_XXLXDY = 450, XLDYDJB_XXXXDY = 750, XLDYDJB_DYJLDW = 'V' where XLDYDJB_DYDJID = '450/750V';
+
+-- a project category for East China only with four factors of groups 空, 3 (by quantity), 4 (by model)
+-- and 9 (by voltage), and the export category 04 (quoted without tax)
+insert into XLXSBJFL (XLXSBJFL_BJFLID, XLXSBJFL_BJFLMC, XLXSBJFL_MXBH, XLXSBJFL_BJDHQLY,
+  XLXSBJFL_BJJCLLX, XLXSBJFL_LJJCLLX, XLXSBJFL_CPBJMRXSWS, XLXSBJFL_XTCPBJYZ, XLXSBJFL_XSQYIDS) values
+  ('XS02', '工程报价', 'BJD', '1', '1', '1', 2, 'N', 'HD'),
+  ('04', '出口报价', 'BJD', '1', '1', '1', 2, 'N', null);
+
+insert into XLXSTZYZ (XLXSTZYZ_YZID, XLXSTZYZ_YZMC, XLXSTZYZ_JJFS, XLXSTZYZ_JGBID, XLXSTZYZ_MXBH, XLXSTZYZ_TJYS, XLXSTZYZ_BCYTJ) values
+  ('BJ03', '管理费', 'JD', 'BJD01', 'BJD', '', 'N'),
+  ('BJ04', '批量优惠', 'KD', 'BJD01', 'BJD', '3', 'N'),
+  ('BJ05', '型号折扣', 'KD', 'BJD01', 'BJD', '4', 'N'),
+  ('BJ06', '高压加点', 'JD', 'BJD01', 'BJD', '9', 'N');
+
+insert into XLXSBJFLYZ (XLXSBJFLYZ_BJFLID, XLXSBJFLYZ_YZID) values
+  ('XS02', 'BJ03'), ('XS02', 'BJ04'), ('XS02', 'BJ05'), ('XS02', 'BJ06');
+
+insert into XLXSBJDYZZ (XLXSBJDYZZ_JGBID, XLXSBJDYZZ_YZID, XLXSBJDYZZ_YZZ, XLXSBJDYZZ_MINC, XLXSBJDYZZ_MAXC) values
+  ('BJD01', 'BJ03', 2.5, 0, 10);
+insert into XLXSBJDYZZ3 (XLXSBJDYZZ3_JGBID, XLXSBJDYZZ3_YZID, XLXSBJDYZZ3_BJSLXX, XLXSBJDYZZ3_BJSLSX, XLXSBJDYZZ3_YZZ) values
+  ('BJD01', 'BJ04', 0, 1000, 0.5), ('BJD01', 'BJ04', 1000, 0, 1.5);
+insert into XLXSBJDYZZ4 (XLXSBJDYZZ4_JGBID, XLXSBJDYZZ4_YZID, XLXSBJDYZZ4_XLXHID, XLXSBJDYZZ4_YZZ) values
+  ('BJD01', 'BJ05', 'YJV', 3), ('BJD01', 'BJ05', null, 1);
+insert into XLXSBJDYZZ9 (XLXSBJDYZZ9_JGBID, XLXSBJDYZZ9_YZID, XLXSBJDYZZ9_DYXX, XLXSBJDYZZ9_DYSX, XLXSBJDYZZ9_YZZ) values
+  ('BJD01', 'BJ06', 10000, 0, 2);

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
+using BraraRia.N_MISPRO.Utility;
 
 namespace BraraRia.Records
 {
@@ -26,15 +30,62 @@ namespace BraraRia.Records
     /// 按报价数量校验因子值: the factor lists that need checking, under keys such as sTJYSList2,
     /// sTJYSList3, sTJYSList6; empty when nothing needs checking
     /// </summary>
+    /// <remarks>
+    /// The category's factors of the groups taken by quantity (XLXSTZYZ_TJYS 2, 3, 6, E, F, G, H,
+    /// M) whose stored value on some line (XLXSBJDYZZ0) is not what the group gives for the line's
+    /// quantity now, under "sTJYSList" + group as a comma list of factor IDs.
+    /// </remarks>
     public static Dictionary<string, string> BJSLYZZCheck(TDatabase dberp, QueryBuilder SQL, string sBJDID, string sBJFLID, string sBJU003)
     {
-      throw new NotImplementedException();
+      Dictionary<string, List<string>> dicCheck = new Dictionary<string, List<string>>();
+      SQL.Clear();
+      SQL.Add("select XLXSTZYZ_YZID,XLXSTZYZ_TJYS from XLXSTZYZ where XLXSTZYZ_MXBH='BJD' and XLXSTZYZ_TJYS in ('2','3','6','E','F','G','H','M')");
+      SQL.Add("   and exists(select 1 from XLXSBJFLYZ where XLXSBJFLYZ_BJFLID=:pBJFLID and XLXSBJFLYZ_YZID=XLXSTZYZ_YZID)");
+      SQL.Add(" order by XLXSTZYZ_YZID");
+      SQL.ParamByName("pBJFLID").Value = sBJFLID;
+      DataTable factors = dberp.OpenDataSet(SQL).Tables[0];
+      if (factors.Rows.Count > 0)
+      {
+        DataRow head;
+        DataTable lines = XLBJDUtils.GetBJDMXForYZZ(dberp, sBJDID, out head);
+        foreach (DataRow line in lines.Rows)
+        {
+          double fSL = CMISproConvert.StrToFloat(line["XLXSBJDMX_BJSL"].ToString(), 0);
+          Dictionary<string, Dictionary<string, double>> dicGroup = new Dictionary<string, Dictionary<string, double>>();
+          foreach (DataRow factor in factors.Rows)
+          {
+            string sYZID = factor["XLXSTZYZ_YZID"].ToString().Trim(), sTJYS = factor["XLXSTZYZ_TJYS"].ToString().Trim();
+            string sColumn = XLBJDUtils.YZZColumn(sYZID);
+            if (sColumn == null) continue;
+            if (!dicGroup.ContainsKey(sTJYS)) dicGroup[sTJYS] = XLBJDUtils.GetBJDYZZByTJYS(sTJYS, sYZID, sBJFLID, sBJU003, sBJDID, head, line, fSL);
+            double fYZZ;
+            if (!dicGroup[sTJYS].TryGetValue(sYZID, out fYZZ)) fYZZ = 0;
+            if (Math.Abs(fYZZ - CMISproConvert.StrToFloat(line[sColumn].ToString(), 0)) < 0.000001) continue;
+            if (!dicCheck.ContainsKey(sTJYS)) dicCheck[sTJYS] = new List<string>();
+            if (!dicCheck[sTJYS].Contains(sYZID)) dicCheck[sTJYS].Add(sYZID);
+          }
+        }
+      }
+      return dicCheck.ToDictionary(g => "sTJYSList" + g.Key, g => string.Join(",", g.Value));
     }
 
-    /// <summary>校验并更新按报价数量取值的因子值</summary>
+    /// <summary>
+    /// 校验并更新按报价数量取值的因子值: the factors BJSLYZZCheck finds take the values their
+    /// groups give (AddXLXSBJDYZZ0) and the quotation is recalculated (CalcAfterBJDYZZChange);
+    /// an error is thrown, for the caller's transaction to roll back.
+    /// </summary>
     public static void Check_UpdBJSLYZZ(TDatabase dberp, QueryBuilder SQL, string sBJDID, string sBJFLID, string sBJU002, string sBJU003)
     {
-      throw new NotImplementedException();
+      Dictionary<string, string> dicTJYSList = BJSLYZZCheck(dberp, SQL, sBJDID, sBJFLID, sBJU003);
+      if (dicTJYSList.Count == 0) return;
+      string sErrMsg = "";
+      XLBJDUtils.AddXLXSBJDYZZ0(dberp, sBJDID, sBJFLID, sBJU003, dicTJYSList, false, "", 0, false, false, false, ref sErrMsg);
+      if (sErrMsg.Equals(""))
+      {
+        CMISproSession session = CMISproSessionManager.GetCurrentSession();
+        CalcAfterBJDYZZChange(dberp, SQL, sBJDID, 1, "", false, false, false, "", DateTime.MinValue, sBJU002, sBJU003, session.UserId, session.UserName, ref sErrMsg);
+      }
+      if (!sErrMsg.Equals("")) throw new Exception(sErrMsg);
     }
 
     /// <summary>更新材料损耗 (sSHLX: "QTCLSH" other losses, "DTCLSH" conductor losses)</summary>
@@ -43,10 +94,17 @@ namespace BraraRia.Records
       throw new NotImplementedException();
     }
 
-    /// <summary>计算报价单铜铝重量</summary>
+    /// <summary>
+    /// 计算报价单铜铝重量: the quotation's total weight (XLXSBJD_ZZL) is the sum over its lines of
+    /// the material weight per quotation unit (XLXSBJDMX_CLZL) times the quantity.
+    /// </summary>
     public static void CalBJDTLZL(TDatabase dberp, QueryBuilder SQL, string sBJDID)
     {
-      throw new NotImplementedException();
+      SQL.Clear();
+      SQL.Add("update XLXSBJD set XLXSBJD_ZZL=(select isnull(sum(isnull(XLXSBJDMX_CLZL,0)*isnull(XLXSBJDMX_BJSL,0)),0) from XLXSBJDMX where XLXSBJDMX_BJDID=XLXSBJD_BJDID)");
+      SQL.Add(" where XLXSBJD_BJDID=:pBJDID");
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      dberp.ExecSQL(SQL);
     }
   }
 }

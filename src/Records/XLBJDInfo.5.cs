@@ -87,10 +87,84 @@ namespace BraraRia.Records
         }
         private void Round_TZBJ() { throw new NotImplementedException(); }
         private void TZBJByModule(string sKey) { throw new NotImplementedException(); }
-        private void ReBuildYZColByBJFL(string sYZList, string sTJYSList, string sYZWPIDList, string sReadOnlyYZ, string sZDWPIDList) { throw new NotImplementedException(); }
-        private void ReBuildJJColByBJFL(string sTJJJ, string sTBJJJ, int iDecimalPlaces, string sJJColList) { throw new NotImplementedException(); }
-        private bool YXLRBJCP(string sLRBJCPWPID, string sWPID) { throw new NotImplementedException(); }
-        private void SetcbxJGBID() { throw new NotImplementedException(); }
+        /// <summary>
+        /// The factor columns follow the category: the TZYZ_ columns of the previous one go, and each
+        /// factor of sYZList ("因子ID|因子名称" items, as GetBJDYZ gives them) gets a column TZYZ_&lt;ID&gt;
+        /// titled with its name. A factor listed in sYZWPIDList ("因子ID|step;step") shows only at
+        /// those steps; it is read-only when sReadOnlyYZ names it or sZDWPIDList lists the current
+        /// step for it. The groups (sTJYSList) do not change the columns.
+        /// </summary>
+        private void ReBuildYZColByBJFL(string sYZList, string sTJYSList, string sYZWPIDList, string sReadOnlyYZ, string sZDWPIDList)
+        {
+            DataControlFieldCollection columns = ((GridView)detailGrid).Columns;
+            for (int i = columns.Count - 1; i >= 0; i--)
+                if (((BoundField)columns[i]).DataField.StartsWith("TZYZ_")) columns.RemoveAt(i);
+            string sWPID = txtWPID.Value.Trim();
+            foreach (string sYZ in sYZList.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string sYZID = sYZ.Split('|')[0].Trim();
+                gtAjaxGridViewColumn column = new gtAjaxGridViewColumn();
+                columns.Add(column);
+                column.DataField = "TZYZ_" + sYZID;
+                column.HeaderText = sYZ.Contains("|") ? sYZ.Substring(sYZ.IndexOf('|') + 1).Trim() : sYZID;
+                column.EditType = TEditType.Number;
+                column.Visible = (YZSteps(sYZWPIDList, sYZID) ?? new[] { sWPID }).Contains(sWPID);
+                column.ReadOnly = sReadOnlyYZ.Split(',').Any(r => r.Split('|')[0].Trim().Equals(sYZID))
+                    || (YZSteps(sZDWPIDList, sYZID) ?? new string[0]).Contains(sWPID);
+            }
+        }
+
+        /// <summary>The steps that sList ("因子ID|step;step" items) gives the factor; null when it lists none.</summary>
+        private static string[] YZSteps(string sList, string sYZID)
+        {
+            string sItem = sList.Split(',').FirstOrDefault(i => i.Split('|')[0].Trim().Equals(sYZID) && i.Contains("|"));
+            return sItem == null ? null : sItem.Substring(sItem.IndexOf('|') + 1).Split(';').Select(w => w.Trim()).ToArray();
+        }
+
+        /// <summary>
+        /// 净价列: the price-list net price (XLXSBJDMX_JGBJJ) takes the category's caption sTJJJ
+        /// (XLXSBJFL_TZJGBBJ) and the market material cost (XLXSBJDMX_BJDHQCLCB) the caption sTBJJJ
+        /// (XLXSBJFL_TZBJDHQLJ), their own when the category gives none; both show iDecimalPlaces
+        /// decimals. The columns of sJJColList (the category's hidden columns) are hidden, the two
+        /// net-price columns shown otherwise.
+        /// </summary>
+        private void ReBuildJJColByBJFL(string sTJJJ, string sTBJJJ, int iDecimalPlaces, string sJJColList)
+        {
+            string[] hidden = sJJColList.Split(',').Select(c => c.Trim()).ToArray();
+            foreach (string[] jj in new[] { new[] { "XLXSBJDMX_JGBJJ", sTJJJ, "价格表净价" }, new[] { "XLXSBJDMX_BJDHQCLCB", sTBJJJ, "报价单行情材料成本" } })
+            {
+                gtAjaxGridViewColumn column = detailGrid.FindColumnByFieldName(jj[0]);
+                column.HeaderText = jj[1].Trim().Equals("") ? jj[2] : jj[1].Trim();
+                column.NumberDecimalPlace = iDecimalPlaces;
+                column.Visible = !hidden.Contains(jj[0]);
+            }
+            foreach (string sCol in hidden)
+                if (detailGrid.FindColumnByFieldName(sCol) != null) detailGrid.FindColumnByFieldName(sCol).Visible = false;
+        }
+
+        /// <summary>Filed products may be entered at the current step sWPID when the category lists no steps or lists it.</summary>
+        private bool YXLRBJCP(string sLRBJCPWPID, string sWPID)
+        {
+            return sLRBJCPWPID.Trim().Equals("") || ("," + sLRBJCPWPID.Replace(" ", "") + ",").Contains("," + sWPID.Trim() + ",");
+        }
+
+        /// <summary>
+        /// 价格表: the price tables (XLXSJGB) of the category's kind of lines (XLXSBJFL_MXBH), after a
+        /// blank item; the chosen one stays chosen when the new list holds it.
+        /// </summary>
+        private void SetcbxJGBID()
+        {
+            TDatabase db = TContextDatabases.GetDatabase("DBERP");
+            QueryBuilder sql = new QueryBuilder(db);
+            sql.Add("select XLXSJGB_JGBID,XLXSJGB_JGBMC from XLXSJGB");
+            sql.Add(" where XLXSJGB_MXBH=(select XLXSBJFL_MXBH from XLXSBJFL where XLXSBJFL_BJFLID=:pBJFLID) order by XLXSJGB_JGBID");
+            sql.ParamByName("pBJFLID").Value = categoryCombo.SelectedValue.Trim();
+            DataTable table = db.OpenDataSet(sql).Tables[0];
+            resultIdCombo.ClearItems();
+            resultIdCombo.Items.Add(new ListItem("", ""));
+            foreach (DataRow dr in table.Rows)
+                resultIdCombo.Items.Add(new ListItem(dr["XLXSJGB_JGBMC"].ToString().Trim(), dr["XLXSJGB_JGBID"].ToString().Trim()));
+        }
         private Dictionary<string, string> GetTLJByRQ(string sRQ, string sBJFLID, bool bHS, string sJGBID) { throw new NotImplementedException(); }
         /// <summary>
         /// A copy saved with its lines (CanCopyMX "Y") takes over the source's lines and their

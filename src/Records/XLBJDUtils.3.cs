@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
+using BraraRia.N_MISPRO.Utility;
 using System.Data;
 using System.Linq;
 
@@ -23,7 +24,7 @@ namespace BraraRia.Records
     /// </summary>
     public static string GetBJFLSYYFYZID(string sBJFLID)
     {
-      throw new NotImplementedException();
+      return GetBJFLSYYZ(sBJFLID, "XLXSBJFL_YFYZID");
     }
 
     /// <summary>
@@ -31,7 +32,7 @@ namespace BraraRia.Records
     /// </summary>
     public static string GetBJFLSYBZPFYZID(string sBJFLID)
     {
-      throw new NotImplementedException();
+      return GetBJFLSYYZ(sBJFLID, "XLXSBJFL_BZPFYZID");
     }
 
     /// <summary>
@@ -39,16 +40,71 @@ namespace BraraRia.Records
     /// </summary>
     public static string GetBJFLSYCPWJPFYZID(string sBJFLID)
     {
-      throw new NotImplementedException();
+      return GetBJFLSYYZ(sBJFLID, "XLXSBJFL_CPWJPFYZID");
+    }
+
+    /// <summary>The factor that the category's column sYZIDField names, as "因子ID|因子名称"; "" when none.</summary>
+    private static string GetBJFLSYYZ(string sBJFLID, string sYZIDField)
+    {
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select XLXSTZYZ_YZID,XLXSTZYZ_YZMC from XLXSBJFL,XLXSTZYZ");
+      sql.Add(" where XLXSBJFL_BJFLID=:pBJFLID and XLXSTZYZ_YZID=" + sYZIDField + " and XLXSTZYZ_MXBH='BJD'");
+      sql.ParamByName("pBJFLID").Value = (sBJFLID ?? "").Trim();
+      DataTable table = DBERP.OpenDataSet(sql).Tables[0];
+      if (table.Rows.Count == 0) return "";
+      return table.Rows[0]["XLXSTZYZ_YZID"].ToString().Trim() + "|" + table.Rows[0]["XLXSTZYZ_YZMC"].ToString().Trim();
     }
 
     /// <summary>
     /// 根据报价分类ID获取报价单因子列表: keys BJDYZ, TJYSList, YZWPIDList, ReadOnlyYZ, ZDWPIDList,
     /// PFYZ, BZPFYZ, BTYZ, XSJEYZ, FSYZ (every key present, "" when empty)
     /// </summary>
+    /// <remarks>
+    /// From the category's factors (XLXSBJFLYZ with XLXSTZYZ), in factor order: BJDYZ every factor
+    /// as "因子ID|因子名称"; TJYSList the groups (XLXSTZYZ_TJYS, "空" for none) wrapped in commas,
+    /// ",空,3,"; YZWPIDList "因子ID|step;step" for a factor shown only at the steps of its
+    /// XLXSTZYZ_WPIDLIST, ZDWPIDList the same for the steps of XLXSBJFLYZ_ZDWPIDLIST at which it is
+    /// read-only; ReadOnlyYZ the factors read-only at every step (XLXSBJFLYZ_ZDBZ); PFYZ the scoring
+    /// factors (adjusted by module 100860080); BZPFYZ the category's standard scoring factor;
+    /// BTYZ, XSJEYZ and FSYZ those the category flags (XLXSBJFLYZ_BTBZ, _XSJEBZ, _FSBZ).
+    /// </remarks>
     public static Dictionary<string, string> GetBJDYZ(string sBJFLID)
     {
-      throw new NotImplementedException();
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select XLXSTZYZ_YZID,XLXSTZYZ_YZMC,XLXSTZYZ_TJYS,XLXSTZYZ_WPIDLIST,XLXSTZYZ_TJMDID,");
+      sql.Add("       XLXSBJFLYZ_ZDBZ,XLXSBJFLYZ_ZDWPIDLIST,XLXSBJFLYZ_BTBZ,XLXSBJFLYZ_XSJEBZ,XLXSBJFLYZ_FSBZ");
+      sql.Add("  from XLXSBJFLYZ,XLXSTZYZ");
+      sql.Add(" where XLXSBJFLYZ_BJFLID=:pBJFLID and XLXSTZYZ_YZID=XLXSBJFLYZ_YZID and XLXSTZYZ_MXBH='BJD'");
+      sql.Add(" order by XLXSTZYZ_YZID");
+      sql.ParamByName("pBJFLID").Value = (sBJFLID ?? "").Trim();
+      DataTable table = DBERP.OpenDataSet(sql).Tables[0];
+
+      Dictionary<string, List<string>> lists = new Dictionary<string, List<string>>();
+      foreach (string key in new[] { "BJDYZ", "TJYSList", "YZWPIDList", "ReadOnlyYZ", "ZDWPIDList", "PFYZ", "BTYZ", "XSJEYZ", "FSYZ" })
+        lists.Add(key, new List<string>());
+      foreach (DataRow dr in table.Rows)
+      {
+        string sYZ = dr["XLXSTZYZ_YZID"].ToString().Trim() + "|" + dr["XLXSTZYZ_YZMC"].ToString().Trim();
+        string sYZID = dr["XLXSTZYZ_YZID"].ToString().Trim();
+        string sTJYS = dr["XLXSTZYZ_TJYS"].ToString().Trim().Equals("") ? "空" : dr["XLXSTZYZ_TJYS"].ToString().Trim();
+        lists["BJDYZ"].Add(sYZ);
+        if (!lists["TJYSList"].Contains(sTJYS)) lists["TJYSList"].Add(sTJYS);
+        if (!dr["XLXSTZYZ_WPIDLIST"].ToString().Trim().Equals(""))
+          lists["YZWPIDList"].Add(sYZID + "|" + dr["XLXSTZYZ_WPIDLIST"].ToString().Trim().Replace(",", ";"));
+        if (!dr["XLXSBJFLYZ_ZDWPIDLIST"].ToString().Trim().Equals(""))
+          lists["ZDWPIDList"].Add(sYZID + "|" + dr["XLXSBJFLYZ_ZDWPIDLIST"].ToString().Trim().Replace(",", ";"));
+        if (dr["XLXSBJFLYZ_ZDBZ"].ToString().Trim().Equals("Y")) lists["ReadOnlyYZ"].Add(sYZ);
+        if (dr["XLXSTZYZ_TJMDID"].ToString().Trim().Equals("100860080")) lists["PFYZ"].Add(sYZ);
+        if (dr["XLXSBJFLYZ_BTBZ"].ToString().Trim().Equals("Y")) lists["BTYZ"].Add(sYZ);
+        if (dr["XLXSBJFLYZ_XSJEBZ"].ToString().Trim().Equals("Y")) lists["XSJEYZ"].Add(sYZ);
+        if (dr["XLXSBJFLYZ_FSBZ"].ToString().Trim().Equals("Y")) lists["FSYZ"].Add(sYZ);
+      }
+      Dictionary<string, string> dicBJDYZ = lists.ToDictionary(l => l.Key, l => string.Join(",", l.Value));
+      if (!dicBJDYZ["TJYSList"].Equals("")) dicBJDYZ["TJYSList"] = "," + dicBJDYZ["TJYSList"] + ",";
+      dicBJDYZ.Add("BZPFYZ", GetBJFLSYBZPFYZID(sBJFLID));
+      return dicBJDYZ;
     }
 
     #endregion
@@ -58,10 +114,136 @@ namespace BraraRia.Records
     /// <summary>
     /// 按调整因子列表(dicTJYSList: "sTJYSList…" -> 因子ID)重写报价单的因子值(XLXSBJDYZZ0)；出错时 sErrMsg 非空
     /// </summary>
+    /// <remarks>
+    /// Each key names a factor group after "sTJYSList" (空 or 0, 1..9, A..M, PFBZ, PFCPWJ, YF), its
+    /// value the factor IDs (comma list, "ID|name" allowed; for PFBZ, PFCPWJ and YF the factor ID
+    /// is also the scheme). For every line (those of sXHList when bByXHList) each listed factor
+    /// BJnn gets, in XLXSBJDYZZ0_YZZnn, the value its group gives for the line as the page gives
+    /// it to new lines, 0 when the group gives none. A non-zero fBJSL stands for the lines'
+    /// quantities. The line's factor row is added when missing.
+    /// </remarks>
     public static void AddXLXSBJDYZZ0(TDatabase dberp, string sBJDID, string sBJFLID, string sBJU003, Dictionary<string, string> dicTJYSList,
       bool bByXHList, string sXHList, double fBJSL, bool bOption1, bool bOption2, bool bOption3, ref string sErrMsg)
     {
-      throw new NotImplementedException();
+      try
+      {
+        QueryBuilder sql = new QueryBuilder(dberp);
+        DataRow head;
+        DataTable lines = GetBJDMXForYZZ(dberp, sBJDID, out head);
+        string sXHs = "," + (sXHList ?? "").Replace(" ", "") + ",";
+        foreach (DataRow line in lines.Rows)
+        {
+          string sXH = line["XLXSBJDMX_XH"].ToString().Trim();
+          if (bByXHList && !sXHs.Contains("," + sXH + ",")) continue;
+          double fSL = fBJSL != 0 ? fBJSL : CMISproConvert.StrToFloat(line["XLXSBJDMX_BJSL"].ToString(), 0);
+          Dictionary<string, double> dicYZZ = new Dictionary<string, double>();
+          foreach (KeyValuePair<string, string> item in dicTJYSList)
+          {
+            string sTJYS = item.Key.StartsWith("sTJYSList") ? item.Key.Substring("sTJYSList".Length) : item.Key;
+            foreach (string sYZ in (item.Value ?? "").Split(','))
+            {
+              string sYZID = sYZ.Split('|')[0].Trim();
+              if (YZZColumn(sYZID) == null) continue;
+              double fYZZ;
+              dicYZZ[sYZID] = GetBJDYZZByTJYS(sTJYS, sYZID, sBJFLID, sBJU003, sBJDID, head, line, fSL).TryGetValue(sYZID, out fYZZ) ? fYZZ : 0;
+            }
+          }
+          if (dicYZZ.Count == 0) continue;
+
+          sql.Clear();
+          sql.Add("insert into XLXSBJDYZZ0(XLXSBJDYZZ0_BJDID,XLXSBJDYZZ0_XH) select :pBJDID,:pXH");
+          sql.Add(" where not exists(select 1 from XLXSBJDYZZ0 where XLXSBJDYZZ0_BJDID=:pBJDID and XLXSBJDYZZ0_XH=:pXH)");
+          sql.ParamByName("pBJDID").Value = sBJDID;
+          sql.ParamByName("pXH").Value = CMISproConvert.StrToInt(sXH);
+          dberp.ExecSQL(sql);
+          sql.Clear();
+          sql.Add("update XLXSBJDYZZ0 set " + string.Join(",", dicYZZ.Keys.Select(k => YZZColumn(k) + "=:p" + k)));
+          sql.Add(" where XLXSBJDYZZ0_BJDID=:pBJDID and XLXSBJDYZZ0_XH=:pXH");
+          foreach (KeyValuePair<string, double> yzz in dicYZZ) sql.ParamByName("p" + yzz.Key).Value = yzz.Value;
+          sql.ParamByName("pBJDID").Value = sBJDID;
+          sql.ParamByName("pXH").Value = CMISproConvert.StrToInt(sXH);
+          dberp.ExecSQL(sql);
+        }
+      }
+      catch (Exception ex)
+      {
+        sErrMsg = "更新因子值出错：" + ex.Message;
+      }
+    }
+
+    /// <summary>
+    /// A quotation's lines with their factor values (XLXSBJDYZZ0_YZZ01..20) and, in head, its
+    /// header row as GetBJDYZZByTJYS reads it; no lines when the quotation does not exist.
+    /// </summary>
+    internal static DataTable GetBJDMXForYZZ(TDatabase dberp, string sBJDID, out DataRow head)
+    {
+      QueryBuilder sql = new QueryBuilder(dberp);
+      sql.Add("select XLXSBJD_PJLX,XLXSBJD_FKQXNR,XLXSBJD_SYDWID,XLXSBJD_XSQYID,XLXSBJD_XZQHID,isnull(XLXSBJD_TJ,0) as XLXSBJD_TJ,isnull(XLXSBJD_LJ,0) as XLXSBJD_LJ");
+      sql.Add("  from XLXSBJD where XLXSBJD_BJDID=:pBJDID");
+      sql.ParamByName("pBJDID").Value = sBJDID;
+      DataTable table = dberp.OpenDataSet(sql).Tables[0];
+      head = table.Rows.Count > 0 ? table.Rows[0] : null;
+      sql.Clear();
+      sql.Add("select XLXSBJDMX_XH,XLXSBJDMX_XLXHID,XLXSBJDMX_XLGGID,XLXSBJDMX_XLBZID,XLXSBJDMX_DYDJID,XLXSBJDMX_XLYSID,XLXSBJDMX_JLDW,");
+      sql.Add("       isnull(XLXSBJDMX_BJSL,0) as XLXSBJDMX_BJSL,XLXSBJDMX_WGCPBZ");
+      for (int i = 1; i <= 20; i++) sql.Add(string.Format("      ,isnull(XLXSBJDYZZ0_YZZ{0},0) as XLXSBJDYZZ0_YZZ{0}", i.ToString().PadLeft(2, '0')));
+      sql.Add("  from XLXSBJDMX left join XLXSBJDYZZ0 on XLXSBJDYZZ0_BJDID=XLXSBJDMX_BJDID and XLXSBJDYZZ0_XH=XLXSBJDMX_XH");
+      sql.Add(" where XLXSBJDMX_BJDID=:pBJDID and exists(select 1 from XLXSBJD where XLXSBJD_BJDID=:pBJDID) order by XLXSBJDMX_XH");
+      sql.ParamByName("pBJDID").Value = sBJDID;
+      return dberp.OpenDataSet(sql).Tables[0];
+    }
+
+    /// <summary>The XLXSBJDYZZ0 column of a quotation factor: BJnn -> XLXSBJDYZZ0_YZZnn (01..20); null for another ID.</summary>
+    internal static string YZZColumn(string sYZID)
+    {
+      int n;
+      if (sYZID.Length == 4 && sYZID.StartsWith("BJ") && int.TryParse(sYZID.Substring(2), out n) && n >= 1 && n <= 20)
+        return "XLXSBJDYZZ0_YZZ" + sYZID.Substring(2);
+      return null;
+    }
+
+    /// <summary>
+    /// The values a factor group (XLXSTZYZ_TJYS; PFBZ, PFCPWJ, YF with the factor as scheme) gives
+    /// for a quotation line, with the arguments the page passes for a new line; head is the
+    /// quotation's row (PJLX, FKQXNR, SYDWID, XSQYID, XZQHID, TJ, LJ). Like the page, groups 2, 3, 6,
+    /// E, F, G, H, K, L and M give nothing for a zero quantity.
+    /// </summary>
+    internal static Dictionary<string, double> GetBJDYZZByTJYS(string sTJYS, string sYZID, string sBJFLID, string sBJU003, string sBJDID, DataRow head, DataRow line, double fSL)
+    {
+      string XH = line["XLXSBJDMX_XLXHID"].ToString().Trim(), GG = line["XLXSBJDMX_XLGGID"].ToString().Trim();
+      string BZ = line["XLXSBJDMX_XLBZID"].ToString().Trim(), DY = line["XLXSBJDMX_DYDJID"].ToString().Trim();
+      string YS = line["XLXSBJDMX_XLYSID"].ToString().Trim(), JLDW = line["XLXSBJDMX_JLDW"].ToString().Trim();
+      if (fSL == 0 && new[] { "2", "3", "6", "E", "F", "G", "H", "K", "L", "M" }.Contains(sTJYS)) return new Dictionary<string, double>();
+      Dictionary<string, string> xxjg = new[] { "7", "C", "E", "F", "G", "H" }.Contains(sTJYS) ? GetXXJGIDByXLGGID(GG, XH) : null;
+      double fZXJM = xxjg == null ? 0 : CMISproConvert.StrToFloat(xxjg["ZXJM"]);
+      switch (sTJYS)
+      {
+        case "": case "空": case "0": return GetBJDYZZ0(sBJFLID, line["XLXSBJDMX_WGCPBZ"].ToString().Trim().Equals("Y"), false, JLDW, sBJU003, XH, GG, BZ, DY, sBJDID);
+        case "1": return GetBJDYZZ1(sBJFLID, head["XLXSBJD_PJLX"].ToString().Trim(), JLDW, sBJU003, XH, GG, BZ, DY, sBJDID);
+        case "2": return GetBJDYZZ2(sBJFLID, DY, fSL, XH, JLDW, sBJU003, GG, BZ, sBJDID);
+        case "3": return GetBJDYZZ3(sBJFLID, fSL, XH, GG, BZ, DY, JLDW, sBJU003, sBJDID);
+        case "4": return GetBJDYZZ4(sBJFLID, XH, JLDW, sBJU003, GG, BZ, DY, sBJDID);
+        case "5": return GetBJDYZZ5(sBJFLID, head["XLXSBJD_XSQYID"].ToString().Trim(), XH, BZ, DY, CMISproConvert.StrToFloat(GetZXJMByXLGGID(GG, XH)), JLDW, sBJU003, GG, sBJDID);
+        case "6": return GetBJDYZZ6(sBJFLID, fSL, JLDW, sBJU003, sBJDID);
+        case "7": return GetBJDYZZ7(sBJFLID, XH, DY, xxjg["XXJGID"], fZXJM, JLDW, sBJU003, GG, BZ, sBJDID);
+        case "8": return GetBJDYZZ8(sBJFLID, head["XLXSBJD_FKQXNR"].ToString().Trim(), JLDW, sBJU003, XH, GG, BZ, DY, sBJDID);
+        case "9": return GetBJDYZZ9(sBJFLID, XH, DY, JLDW, sBJU003, GG, BZ, sBJDID);
+        case "A": return GetBJDYZZA(sBJFLID, XH, GG, BZ, DY, JLDW, sBJU003, sBJDID);
+        case "B": return GetBJDYZZB(sBJFLID, head["XLXSBJD_SYDWID"].ToString().Trim(), JLDW, sBJU003, XH, GG, BZ, DY, sBJDID);
+        case "C": return GetBJDYZZC(sBJDID, sBJFLID, XH, DY, fZXJM, JLDW, sBJU003, GG, BZ);
+        case "D": return GetBJDYZZD(sBJFLID, YS, JLDW, sBJU003, XH, GG, BZ, DY, sBJDID);
+        case "E": return GetBJDYZZE(sBJFLID, XH, DY, fZXJM, fSL, JLDW, sBJU003, GG, BZ, sBJDID);
+        case "F": return GetBJDYZZF(sBJFLID, XH, DY, xxjg["XXJGID"], fSL, JLDW, sBJU003, sBJDID);
+        case "G": return GetBJDYZZG(sBJFLID, XH, DY, xxjg["XXJGID"], fZXJM, fSL, JLDW, sBJU003, sBJDID);
+        case "H": return GetBJDYZZH(sBJFLID, XH, DY, YS, fZXJM, fSL, JLDW, sBJU003, sBJDID);
+        case "K": return GetBJDYZZK(sBJFLID, fSL, JLDW, sBJU003, XH, GG, BZ, DY, sBJDID);
+        case "L": return GetBJDYZZL(sBJFLID, BZ, fSL, JLDW, sBJU003, XH, GG, DY, sBJDID);
+        case "M": return GetBJDYZZM(sBJFLID, XH, DY, fSL, JLDW, sBJU003, GG, BZ, sBJDID);
+        case "PFBZ": return GetBJDBZPFYZZ(sYZID, XH, GG, BZ, DY, JLDW, sBJU003, sBJDID);
+        case "PFCPWJ": return GetBJDCPWJPFYZZ(sYZID, XH, GG, BZ, DY, JLDW, sBJU003, sBJDID, fSL);
+        case "YF": return GetYFYZZ(sYZID, head["XLXSBJD_XZQHID"].ToString().Trim(), XH, CMISproConvert.StrToFloat(head["XLXSBJD_TJ"].ToString()), CMISproConvert.StrToFloat(head["XLXSBJD_LJ"].ToString()));
+        default: return new Dictionary<string, double>();
+      }
     }
 
     /// <summary>
@@ -77,145 +259,247 @@ namespace BraraRia.Records
     /// <summary>3：标准产品_优惠控制</summary>
     public static Dictionary<string, double> GetBJDYZZ3(string sBJFLID, double fBJSL, string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sBJDJLDW, string sBJU003, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZ3", sBJFLID, "3", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLXHID", sXLXHID, "BJSL", fBJSL);
     }
 
     /// <summary>4：折扣及优惠控制</summary>
     public static Dictionary<string, double> GetBJDYZZ4(string sBJFLID, string sXLXHID, string sBJDJLDW, string sBJU003, string sXLGGID, string sXLBZID, string sDYDJID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZ4", sBJFLID, "4", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLXHID", sXLXHID);
     }
 
     /// <summary>5：标准产品_通知单折扣</summary>
     public static Dictionary<string, double> GetBJDYZZ5(string sBJFLID, string sXSQYID, string sXLXHID, string sXLBZID, string sDYDJID, double fZXJM, string sBJDJLDW, string sBJU003, string sXLGGID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZ5", sBJFLID, "5", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XSQYID", sXSQYID, "XLXHID", sXLXHID, "ZXJM", fZXJM);
     }
 
     /// <summary>6：标准产品_其他备件小计</summary>
     public static Dictionary<string, double> GetBJDYZZ6(string sBJFLID, double fBJSL, string sBJDJLDW, string sBJU003, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZ6", sBJFLID, "6", "", sBJDJLDW, sBJU003, "", "", "", "", sBJDID, "BJSL", fBJSL);
     }
 
     /// <summary>7：标准产品_估计毛利率</summary>
     public static Dictionary<string, double> GetBJDYZZ7(string sBJFLID, string sXLXHID, string sDYDJID, string sXXJGID, double fZXJM, string sBJDJLDW, string sBJU003, string sXLGGID, string sXLBZID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZ7", sBJFLID, "7", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XXJGID", sXXJGID, "ZXJM", fZXJM);
     }
 
     /// <summary>8：标准产品_反馈区选内容 (by the payment terms sFKQXNR)</summary>
     public static Dictionary<string, double> GetBJDYZZ8(string sBJFLID, string sFKQXNR, string sBJDJLDW, string sBJU003, string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZ8", sBJFLID, "8", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "FKQXNR", sFKQXNR);
     }
 
     /// <summary>9：标准产品_估计成本系数</summary>
     public static Dictionary<string, double> GetBJDYZZ9(string sBJFLID, string sXLXHID, string sDYDJID, string sBJDJLDW, string sBJU003, string sXLGGID, string sXLBZID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZ9", sBJFLID, "9", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLXHID", sXLXHID, "DY", sDYDJID);
     }
 
     /// <summary>A：标准备件_价格系数</summary>
     public static Dictionary<string, double> GetBJDYZZA(string sBJFLID, string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sBJDJLDW, string sBJU003, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZA", sBJFLID, "A", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLXHID", sXLXHID, "XLGGID", sXLGGID);
     }
 
     /// <summary>B：标准配置件_价格 (by the sales unit sSYDWID)</summary>
     public static Dictionary<string, double> GetBJDYZZB(string sBJFLID, string sSYDWID, string sBJDJLDW, string sBJU003, string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZB", sBJFLID, "B", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "SYDWID", sSYDWID);
     }
 
     /// <summary>C：标准产品_分摊价 (the quotation ID comes first here)</summary>
     public static Dictionary<string, double> GetBJDYZZC(string sBJDID, string sBJFLID, string sXLXHID, string sDYDJID, double fZXJM, string sBJDJLDW, string sBJU003, string sXLGGID, string sXLBZID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZC", sBJFLID, "C", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLXHID", sXLXHID, "ZXJM", fZXJM);
     }
 
     /// <summary>D：标准产品_成本 (by the colour sXLYSID)</summary>
     public static Dictionary<string, double> GetBJDYZZD(string sBJFLID, string sXLYSID, string sBJDJLDW, string sBJU003, string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZD", sBJFLID, "D", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLYSID", sXLYSID);
     }
 
     /// <summary>E：标准产品_折现毛利</summary>
     public static Dictionary<string, double> GetBJDYZZE(string sBJFLID, string sXLXHID, string sDYDJID, double fZXJM, double fBJSL, string sBJDJLDW, string sBJU003, string sXLGGID, string sXLBZID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZE", sBJFLID, "E", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLXHID", sXLXHID, "ZXJM", fZXJM, "BJSL", fBJSL);
     }
 
     /// <summary>F：标准产品_配置毛利率</summary>
     public static Dictionary<string, double> GetBJDYZZF(string sBJFLID, string sXLXHID, string sDYDJID, string sXXJGID, double fBJSL, string sBJDJLDW, string sBJU003, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZF", sBJFLID, "F", "", sBJDJLDW, sBJU003, sXLXHID, "", "", sDYDJID, sBJDID, "XXJGID", sXXJGID, "BJSL", fBJSL);
     }
 
     /// <summary>G：标准产品_安调比</summary>
     public static Dictionary<string, double> GetBJDYZZG(string sBJFLID, string sXLXHID, string sDYDJID, string sXXJGID, double fZXJM, double fBJSL, string sBJDJLDW, string sBJU003, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZG", sBJFLID, "G", "", sBJDJLDW, sBJU003, sXLXHID, "", "", sDYDJID, sBJDID, "XXJGID", sXXJGID, "ZXJM", fZXJM, "BJSL", fBJSL);
     }
 
     /// <summary>H：标准产品_反向折现标杆</summary>
     public static Dictionary<string, double> GetBJDYZZH(string sBJFLID, string sXLXHID, string sDYDJID, string sXLYSID, double fZXJM, double fBJSL, string sBJDJLDW, string sBJU003, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZH", sBJFLID, "H", "", sBJDJLDW, sBJU003, sXLXHID, "", "", sDYDJID, sBJDID, "XLXHID", sXLXHID, "XLYSID", sXLYSID, "ZXJM", fZXJM);
     }
 
     /// <summary>K：标准产品_成本系数</summary>
     public static Dictionary<string, double> GetBJDYZZK(string sBJFLID, double fBJSL, string sBJDJLDW, string sBJU003, string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZK", sBJFLID, "K", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLXHID", sXLXHID, "BJSL", fBJSL);
     }
 
     /// <summary>L：标准产品_特殊服务费</summary>
     public static Dictionary<string, double> GetBJDYZZL(string sBJFLID, string sXLBZID, double fBJSL, string sBJDJLDW, string sBJU003, string sXLXHID, string sXLGGID, string sDYDJID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZL", sBJFLID, "L", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLBZID", sXLBZID, "BJSL", fBJSL);
     }
 
     /// <summary>M</summary>
     public static Dictionary<string, double> GetBJDYZZM(string sBJFLID, string sXLXHID, string sDYDJID, double fBJSL, string sBJDJLDW, string sBJU003, string sXLGGID, string sXLBZID, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYZZM", sBJFLID, "M", "", sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "DY", sDYDJID, "BJSL", fBJSL);
     }
 
     /// <summary>B：标准备件_评分值 (by the standard scoring scheme sBZPFFAID)</summary>
     public static Dictionary<string, double> GetBJDBZPFYZZ(string sBZPFFAID, string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sBJDJLDW, string sBJU003, string sBJDID)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDBZPFYZZ", "", "", sBZPFFAID, sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLXHID", sXLXHID, "XLBZID", sXLBZID);
     }
 
     /// <summary>C：标准产品_其他备件评分值 (by the product scoring scheme sPFFAID)</summary>
     public static Dictionary<string, double> GetBJDCPWJPFYZZ(string sPFFAID, string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sBJDJLDW, string sBJU003, string sBJDID, double fBJSL)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDCPWJPFYZZ", "", "", sPFFAID, sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID, sBJDID, "XLXHID", sXLXHID, "BJSL", fBJSL);
     }
 
-    /// <summary>D：差旅/运费因子 by the freight scheme, the region (行政区划) and the copper and aluminium prices</summary>
+    /// <summary>
+    /// Reads a factor group's table sTable (its rows: _JGBID, _YZID, _YZZ and the conditions) for
+    /// the category's factors (sBJFLID; the group sTJYS gives every one of them 0 first) or, with
+    /// sYZID, for that one factor. conds are pairs (condition, value): a text value matches the
+    /// column of that name or a blank one, the more specific row first; a number falls in the tier
+    /// [_&lt;name&gt;XX, _&lt;name&gt;SX) (upper bound 0: none); "DY" puts the voltage grade's
+    /// voltage in the tier [_DYXX, _DYSX) as GetBJDYZZ2 does. Each factor takes its first row; a
+    /// JJ factor is converted like GetBJDYZZ0's.
+    /// </summary>
+    private static Dictionary<string, double> GetGroupYZZ(string sTable, string sBJFLID, string sTJYS, string sYZID, string sBJDJLDW, string sBJU003,
+      string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sBJDID, params object[] conds)
+    {
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select " + sTable + "_YZZ as YZZ," + sTable + "_YZID as YZID,XLXSTZYZ_JJFS from " + sTable + ",XLXSTZYZ");
+      sql.Add(" where XLXSTZYZ_JGBID=" + sTable + "_JGBID and XLXSTZYZ_YZID=" + sTable + "_YZID and XLXSTZYZ_MXBH='BJD'");
+      if (sYZID.Equals(""))
+      {
+        sql.Add("   and exists(select 1 from XLXSBJFLYZ where XLXSBJFLYZ_BJFLID=:pBJFLID and XLXSBJFLYZ_YZID=XLXSTZYZ_YZID)");
+        sql.ParamByName("pBJFLID").Value = sBJFLID.Trim();
+      }
+      else
+      {
+        sql.Add("   and XLXSTZYZ_YZID=:pYZID");
+        sql.ParamByName("pYZID").Value = sYZID.Trim();
+      }
+      string sOrder = "0";
+      for (int i = 0; i + 1 < conds.Length; i += 2)
+      {
+        string sCol = sTable + "_" + conds[i], sPar = "p" + conds[i];
+        if (conds[i].Equals("DY"))
+        {
+          string sDY = "(select (case when XLDYDJB_XXLXDY>XLDYDJB_XXXXDY then XLDYDJB_XXLXDY else XLDYDJB_XXXXDY end)*(case XLDYDJB_DYJLDW when 'V' then 1 else 1000 end)"
+            + " from XLDYDJB where XLDYDJB_DYDJID=:pDY)";
+          sql.Add("   and " + sCol + "XX<=" + sDY + " and (" + sCol + "SX=0 or " + sCol + "SX>" + sDY + ")");
+          sql.ParamByName(sPar).Value = ((string)conds[i + 1] ?? "").Trim();
+        }
+        else if (conds[i + 1] is double)
+        {
+          sql.Add("   and " + sCol + "XX<=:" + sPar + " and (" + sCol + "SX=0 or " + sCol + "SX>:" + sPar + ")");
+          sql.ParamByName(sPar).Value = conds[i + 1];
+        }
+        else
+        {
+          sql.Add("   and (" + sCol + "=:" + sPar + " or isnull(" + sCol + ",' ')=' ')");
+          sql.ParamByName(sPar).Value = ((string)conds[i + 1] ?? "").Trim();
+          sOrder += "+case when isnull(" + sCol + ",' ')=' ' then 1 else 0 end";
+        }
+      }
+      sql.Add(" order by " + sTable + "_YZID," + sOrder);
+      DataSet myData = DBERP.OpenDataSet(sql);
+
+      Dictionary<string, double> dicBJDYZZ = sYZID.Equals("") ? InitdicYZZ(sBJFLID, sTJYS) : new Dictionary<string, double> { { sYZID.Trim(), 0 } };
+      CMISproSession mis = CMISproSessionManager.GetCurrentSession();
+      double ratio = string.IsNullOrEmpty(mis.GetOption(100860000, "BJU055")) ? 0 : double.Parse(mis.GetOption(100860000, "BJU055")) / 100;
+      bool vHS = GetBJDHSBZ(sBJDID);
+      List<string> done = new List<string>();
+      foreach (DataRow dr in myData.Tables[0].Rows)
+      {
+        string sID = dr["YZID"].ToString().Trim();
+        if (done.Contains(sID)) continue;
+        done.Add(sID);
+        double dBJDYZZ = CMISproConvert.StrToFloat(dr["YZZ"].ToString());
+        if (dr["XLXSTZYZ_JJFS"].ToString().Trim() == "JJ")
+        {
+          dBJDYZZ = dBJDYZZ * GetHSBL(sBJDJLDW, sBJU003, sXLXHID, sXLGGID, sXLBZID, sDYDJID);
+          if (!vHS && ratio != 0.0) dBJDYZZ = dBJDYZZ / NumberUtils.RoundX(1 + ratio, 6);
+        }
+        dicBJDYZZ[sID] = dBJDYZZ;
+      }
+      return dicBJDYZZ;
+    }
+
+    /// <summary>
+    /// D：差旅/运费因子 by the freight scheme, the region (行政区划) and the copper and aluminium
+    /// prices: the value of factor sYFFAID (XLXSBJDYFYZZ) for the region and the model, a row of
+    /// the exact region and model before one that leaves them blank; 0 when none. The prices do
+    /// not enter the value.
+    /// </summary>
     public static Dictionary<string, double> GetYFYZZ(string sYFFAID, string sXZQHID, string sXLXHID, double fTJ, double fLJ)
     {
-      throw new NotImplementedException();
+      return GetGroupYZZ("XLXSBJDYFYZZ", "", "", sYFFAID, "", "", sXLXHID, "", "", "", "", "XZQHID", sXZQHID, "XLXHID", sXLXHID);
     }
 
-    /// <summary>报价单是否含税 (XLXSBJD_JZBJHS)</summary>
+    /// <summary>报价单是否含税 (XLXSBJD_JZBJHS "Y"); a quotation not saved yet has the header's default, tax included</summary>
     public static bool GetBJDHSBZ(string sBJDID)
     {
-      throw new NotImplementedException();
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select XLXSBJD_JZBJHS from XLXSBJD where XLXSBJD_BJDID=:pBJDID");
+      sql.ParamByName("pBJDID").Value = (sBJDID ?? "").Trim();
+      DataTable table = DBERP.OpenDataSet(sql).Tables[0];
+      return table.Rows.Count == 0 || table.Rows[0][0].ToString().Trim().Equals("Y");
     }
 
-    /// <summary>计量单位的换算比例, by the quotation unit and the calculation unit option BJU003</summary>
+    /// <summary>
+    /// 计量单位的换算比例, by the quotation unit and the calculation unit option BJU003: a factor
+    /// given per BJU003 unit is worth this many times as much per quotation unit, e.g. 100 from
+    /// 米 to 百米, 0.001 from 千米 to 米. 1 when either unit is not a length.
+    /// </summary>
     public static double GetHSBL(string sBJDJLDW, string sBJU003, string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID)
     {
-      throw new NotImplementedException();
+      double fBJDDW = GetLenM(GetsJSDW(sBJDJLDW, sBJU003)), fJSDW = GetLenM(GetsJSDW(sBJU003, ""));
+      return fBJDDW > 0 && fJSDW > 0 ? fBJDDW / fJSDW : 1;
     }
 
-    /// <summary>原材料计算单位 (M, Km or a key of GetLenJLDWTD for length units)</summary>
+    /// <summary>Metres in a unit of GetsJSDW ("M", "Km" or a key of GetLenJLDWTD); 0 for any other unit.</summary>
+    private static double GetLenM(string sJSDW)
+    {
+      if (sJSDW.Equals("M")) return 1;
+      if (sJSDW.Equals("Km")) return 1000;
+      return GetLenJLDWTD().ContainsKey(sJSDW) ? GetLenJLDWTD()[sJSDW] : 0;
+    }
+
+    /// <summary>
+    /// 原材料计算单位 (M, Km or a key of GetLenJLDWTD for length units): the quotation unit, or BJU003
+    /// when it is blank; 米 and M give "M", 千米, 公里 and KM give "Km", any other unit is itself.
+    /// </summary>
     public static string GetsJSDW(string sBJDJLDW, string sBJU003)
     {
-      throw new NotImplementedException();
+      string sDW = (sBJDJLDW ?? "").Trim().Equals("") ? (sBJU003 ?? "").Trim() : sBJDJLDW.Trim();
+      if (sDW.Equals("米") || sDW.ToUpper().Equals("M")) return "M";
+      if (sDW.Equals("千米") || sDW.Equals("公里") || sDW.ToUpper().Equals("KM")) return "Km";
+      return sDW;
     }
 
     #endregion
@@ -223,15 +507,36 @@ namespace BraraRia.Records
     #region 产品信息
 
     /// <summary>按规格和型号取系列结构: keys XXJGID and ZXJM (主芯截面)</summary>
+    /// <remarks>
+    /// The spec's form (XLXSBJXLGGTHB_XLGGIDCH) read by the model's spec rule (XLXHB_XLGGJDGZ, '0'
+    /// when none) in XLGGB: its structure XLGGB_XXJGID and its first conductor section
+    /// (XLDTJMZHB_DTJM1); "" and "0" when the spec is not there.
+    /// </remarks>
     public static Dictionary<string, string> GetXXJGIDByXLGGID(string sXLGGID, string sXLXHID)
     {
-      throw new NotImplementedException();
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select XLGGB_XXJGID,isnull(XLDTJMZHB_DTJM1,0) as ZXJM from XLXSBJXLGGTHB");
+      sql.Add("  join XLGGB on XLGGB_XLGGID=XLXSBJXLGGTHB_XLGGIDCH");
+      sql.Add("   and XLGGB_XLGGJDGZ=isnull((select XLXHB_XLGGJDGZ from XLXHB where XLXHB_XLXHID=:pXLXHID),'0')");
+      sql.Add("  left join XLDTJMZHB on XLDTJMZHB_DTJMZHID=XLGGB_DTJMZHID");
+      sql.Add(" where XLXSBJXLGGTHB_XLGGID=:pXLGGID");
+      sql.ParamByName("pXLXHID").Value = (sXLXHID ?? "").Trim();
+      sql.ParamByName("pXLGGID").Value = (sXLGGID ?? "").Trim();
+      DataTable table = DBERP.OpenDataSet(sql).Tables[0];
+      Dictionary<string, string> dicXXJG = new Dictionary<string, string> { { "XXJGID", "" }, { "ZXJM", "0" } };
+      if (table.Rows.Count > 0)
+      {
+        dicXXJG["XXJGID"] = table.Rows[0]["XLGGB_XXJGID"].ToString().Trim();
+        dicXXJG["ZXJM"] = CMISproConvert.StrToFloat(table.Rows[0]["ZXJM"].ToString(), 0).ToString(System.Globalization.CultureInfo.InvariantCulture);
+      }
+      return dicXXJG;
     }
 
-    /// <summary>按规格和型号取主芯截面</summary>
+    /// <summary>按规格和型号取主芯截面 (as GetXXJGIDByXLGGID's ZXJM)</summary>
     public static string GetZXJMByXLGGID(string sXLGGID, string sXLXHID)
     {
-      throw new NotImplementedException();
+      return GetXXJGIDByXLGGID(sXLGGID, sXLXHID)["ZXJM"];
     }
 
     /// <summary>产品所用结构是否存在; on true iSYXH, fPXCD and fPTCD are filled</summary>
@@ -268,28 +573,103 @@ namespace BraraRia.Records
 
     #region 报价单
 
-    /// <summary>价格表是否为 JGE 价格表 (chooses the JGE material pages and price headers)</summary>
+    /// <summary>价格表是否为 JGE 价格表 (XLXSJGB_MXBH 'JGE'; chooses the JGE material pages and price headers)</summary>
     public static bool IsJGEJGB(string sJGBID)
     {
-      throw new NotImplementedException();
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select 1 from XLXSJGB where XLXSJGB_JGBID=:pJGBID and XLXSJGB_MXBH='JGE'");
+      sql.ParamByName("pJGBID").Value = (sJGBID ?? "").Trim();
+      return DBERP.OpenDataSet(sql).Tables[0].Rows.Count > 0;
     }
 
-    /// <summary>生成报价单号; on failure sErrMsg is not empty</summary>
+    /// <summary>
+    /// 生成报价单号: prefix + year + running number by the category's numbering rule
+    /// (XLXSBJDBHGZ) for the region, else for its parent regions, else for region ' '; the
+    /// running number goes on per prefix and year (XLXSBJDBHLSH). The usage unit, module and
+    /// copper price do not enter the number. On failure sErrMsg is not empty.
+    /// </summary>
     public static void GetBJDID(string sXZQHID, string sBJFLID, string sSYDWID, int umid, double fTJ, ref string sNewID, ref string sErrMsg)
     {
-      throw new NotImplementedException();
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      DataTable rule = null;
+      string sXZQH = (sXZQHID ?? "").Trim();
+      for (int i = 0; i < 10; i++)
+      {
+        sql.Clear();
+        sql.Add("select XLXSBJDBHGZ_QZ, isnull(XLXSBJDBHGZ_LSHWS,4) as XLXSBJDBHGZ_LSHWS from XLXSBJDBHGZ where XLXSBJDBHGZ_BJFLID=:pBJFLID and XLXSBJDBHGZ_XZQHID=:pXZQHID");
+        sql.ParamByName("pBJFLID").Value = (sBJFLID ?? "").Trim();
+        sql.ParamByName("pXZQHID").Value = sXZQH.Equals("") ? " " : sXZQH;
+        rule = DBERP.OpenDataSet(sql).Tables[0];
+        if (rule.Rows.Count > 0 || sXZQH.Equals("")) break;
+        sql.Clear();
+        sql.Add("select XZQH_FID from XZQH where XZQH_XZQHID=:pXZQHID");
+        sql.ParamByName("pXZQHID").Value = sXZQH;
+        DataTable parent = DBERP.OpenDataSet(sql).Tables[0];
+        sXZQH = parent.Rows.Count > 0 ? parent.Rows[0][0].ToString().Trim() : "";
+      }
+      if (rule.Rows.Count == 0)
+      {
+        sErrMsg = string.Format("报价分类【{0}】在所在地【{1}】没有报价单编号规则，无法生成报价单号！", (sBJFLID ?? "").Trim(), (sXZQHID ?? "").Trim());
+        return;
+      }
+
+      string sQZ = rule.Rows[0]["XLXSBJDBHGZ_QZ"].ToString().Trim() + DateTime.Now.Year.ToString();
+      // The running number is raised and read in one transaction, so two saves never get the same one.
+      DBERP.BeginTrans();
+      try
+      {
+        sql.Clear();
+        sql.Add("update XLXSBJDBHLSH set XLXSBJDBHLSH_LSH=XLXSBJDBHLSH_LSH+1 where XLXSBJDBHLSH_QZ=:pQZ");
+        sql.ParamByName("pQZ").Value = sQZ;
+        if (DBERP.ExecSQL(sql) == 0)
+        {
+          sql.Clear();
+          sql.Add("insert into XLXSBJDBHLSH(XLXSBJDBHLSH_QZ,XLXSBJDBHLSH_LSH) values(:pQZ,1)");
+          sql.ParamByName("pQZ").Value = sQZ;
+          DBERP.ExecSQL(sql);
+        }
+        sql.Clear();
+        sql.Add("select XLXSBJDBHLSH_LSH from XLXSBJDBHLSH where XLXSBJDBHLSH_QZ=:pQZ");
+        sql.ParamByName("pQZ").Value = sQZ;
+        string sLSH = DBERP.OpenDataSet(sql).Tables[0].Rows[0][0].ToString().Trim();
+        DBERP.CommitTrans();
+        sNewID = sQZ + sLSH.PadLeft(CMISproConvert.StrToInt(rule.Rows[0]["XLXSBJDBHGZ_LSHWS"].ToString(), 4), '0');
+      }
+      catch (Exception ex)
+      {
+        DBERP.RollbackTrans();
+        sErrMsg = "生成报价单号出错：" + ex.Message;
+      }
     }
 
-    /// <summary>取报价单的原(根)报价单号, the root a branch copy is numbered under</summary>
+    /// <summary>
+    /// 取报价单的原(根)报价单号, the root a branch copy is numbered under: the root a branch keeps
+    /// in XLXSBJD_YBJDIDS, else the number before a branch suffix "-NN" ("R-07" -> "R"), else
+    /// the number itself.
+    /// </summary>
     public static string GetYBJDID(string sBJDID)
     {
-      throw new NotImplementedException();
+      string sID = (sBJDID ?? "").Trim();
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select XLXSBJD_YBJDIDS from XLXSBJD where XLXSBJD_BJDID=:pBJDID and isnull(XLXSBJD_YBJDIDS,' ')<>' '");
+      sql.ParamByName("pBJDID").Value = sID;
+      DataTable table = DBERP.OpenDataSet(sql).Tables[0];
+      if (table.Rows.Count > 0) return table.Rows[0][0].ToString().Trim();
+      int i = sID.LastIndexOf('-');
+      if (i > 0 && i < sID.Length - 1 && sID.Substring(i + 1).All(char.IsDigit)) return sID.Substring(0, i);
+      return sID;
     }
 
     /// <summary>报价扩展信息设置 (XLXSBJKZXXSZ rows: DYZD, XSBZ, SYBJFLID ...)</summary>
     public static DataSet GetKZXX()
     {
-      throw new NotImplementedException();
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select XLXSBJKZXXSZ_XH,XLXSBJKZXXSZ_DYZD,XLXSBJKZXXSZ_XSBZ,XLXSBJKZXXSZ_SYBJFLID from XLXSBJKZXXSZ order by XLXSBJKZXXSZ_XH");
+      return DBERP.OpenDataSet(sql);
     }
 
     /// <summary>
@@ -339,16 +719,32 @@ namespace BraraRia.Records
       DBERP.ExecSQL(sql);
     }
 
-    /// <summary>更新调价标志 (sLX: "Insert" after saving a copied quotation)</summary>
+    /// <summary>
+    /// 更新调价标志 (sLX: "Insert" after saving a copied quotation): the lines' price-adjustment
+    /// operation (XLXSBJDMX_BJTJCZ) becomes sLX.
+    /// </summary>
     public static void UpdateTJBZ(TDatabase dberp, QueryBuilder SQL, string sBJDID, string sLX)
     {
-      throw new NotImplementedException();
+      SQL.Clear();
+      SQL.Add("update XLXSBJDMX set XLXSBJDMX_BJTJCZ=:pLX where XLXSBJDMX_BJDID=:pBJDID");
+      SQL.ParamByName("pLX").Value = sLX;
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      dberp.ExecSQL(SQL);
     }
 
-    /// <summary>按报价单明细批量同步规格替换表(XLXSBJXLGGTHB)</summary>
+    /// <summary>
+    /// 按报价单明细批量同步规格替换表(XLXSBJXLGGTHB): each spec of the lines that the table lacks
+    /// is added with its display form, '*' shown as '×' ("3*2.5" -> "3×2.5").
+    /// </summary>
     public static void SyncXLXSBJXLGGTHB_ByXLXSBJDMX_Batch(TDatabase dberp, CMISproSession CurSession, string sBJDID)
     {
-      throw new NotImplementedException();
+      QueryBuilder sql = new QueryBuilder(dberp);
+      sql.Add("insert into XLXSBJXLGGTHB(XLXSBJXLGGTHB_XLGGID,XLXSBJXLGGTHB_XLGGIDCH)");
+      sql.Add("select distinct XLXSBJDMX_XLGGID,replace(rtrim(XLXSBJDMX_XLGGID),'*','×') from XLXSBJDMX");
+      sql.Add(" where XLXSBJDMX_BJDID=:pBJDID and isnull(XLXSBJDMX_XLGGID,' ')<>' '");
+      sql.Add("   and not exists(select 1 from XLXSBJXLGGTHB where XLXSBJXLGGTHB_XLGGID=XLXSBJDMX_XLGGID)");
+      sql.ParamByName("pBJDID").Value = sBJDID;
+      dberp.ExecSQL(sql);
     }
 
     #endregion
@@ -394,30 +790,119 @@ namespace BraraRia.Records
 
     #region 报价单行情 (材料、物料)
 
-    /// <summary>插入报价单材料行情(XLXSBJDCLHQ)和物料行情(XLXSBJDWLHQ) from the price table sJGBID</summary>
+    /// <summary>The header price tables: material prices (CL, by BJCLID) and goods prices (WL, by WLID).</summary>
+    private static readonly string[][] HQTables = { new[] { "CL", "BJCLID" }, new[] { "WL", "WLID" } };
+
+    /// <summary>
+    /// 插入报价单材料行情(XLXSBJDCLHQ)和物料行情(XLXSBJDWLHQ) that the quotation lacks: with
+    /// 报价单行情来源 "1" and a price table, the price table's own prices; otherwise the market
+    /// prices (XLXSBJCLHQ, XLXSBJWLHQ) last set on or before the quotation date. Then the copper
+    /// and aluminium prices (UpdateBJDHQByTLJ).
+    /// </summary>
     public static void InsertXLXSBJDCLHQ_WLHQ(TDatabase dberp, QueryBuilder SQL, string sBJDHQLY, string sBJDID, string sBJRQ, bool bHS, string sTBJCLID, string sLBJCLID,
       double fTJ, double fLJ, string sWHR, string sWHRID, string sJGBID)
     {
-      throw new NotImplementedException();
+      if ((sBJDHQLY ?? "").Trim().Equals("1") && !(sJGBID ?? "").Trim().Equals(""))
+        InsertXLXSBJDCLHQ_WLHQ_WithJGBHQ(dberp, SQL, sBJDHQLY, sBJDID, sBJRQ, sWHR, sWHRID, sJGBID);
+      else
+      {
+        DateTime dtBJRQ;
+        if (!DateTime.TryParse(sBJRQ, out dtBJRQ)) dtBJRQ = DateTime.Today;
+        foreach (string[] t in HQTables)
+        {
+          SQL.Clear();
+          SQL.Add(string.Format("insert into XLXSBJD{0}HQ(XLXSBJD{0}HQ_BJDID,XLXSBJD{0}HQ_{1},XLXSBJD{0}HQ_WSJG,XLXSBJD{0}HQ_HSJG,XLXSBJD{0}HQ_WHR,XLXSBJD{0}HQ_WHRID,XLXSBJD{0}HQ_WHSJ)", t[0], t[1]));
+          SQL.Add(string.Format("select :pBJDID,XLXSBJ{0}HQ_{1},XLXSBJ{0}HQ_WSJG,XLXSBJ{0}HQ_HSJG,:pWHR,:pWHRID,:pWHSJ from XLXSBJ{0}HQ a", t[0], t[1]));
+          SQL.Add(string.Format(" where XLXSBJ{0}HQ_RQ=(select max(XLXSBJ{0}HQ_RQ) from XLXSBJ{0}HQ b where b.XLXSBJ{0}HQ_{1}=a.XLXSBJ{0}HQ_{1} and b.XLXSBJ{0}HQ_RQ<=:pBJRQ)", t[0], t[1]));
+          SQL.Add(string.Format("   and not exists(select 1 from XLXSBJD{0}HQ where XLXSBJD{0}HQ_BJDID=:pBJDID and XLXSBJD{0}HQ_{1}=a.XLXSBJ{0}HQ_{1})", t[0], t[1]));
+          SQL.ParamByName("pBJDID").Value = sBJDID;
+          SQL.ParamByName("pBJRQ").Value = dtBJRQ;
+          SQL.ParamByName("pWHR").Value = sWHR;
+          SQL.ParamByName("pWHRID").Value = sWHRID;
+          SQL.ParamByName("pWHSJ").Value = DateTime.Now;
+          dberp.ExecSQL(SQL);
+        }
+      }
+      UpdateBJDHQByTLJ(dberp, SQL, sBJDID, sTBJCLID, sLBJCLID, fTJ, fLJ, bHS, sWHRID, sWHR);
     }
 
-    /// <summary>插入报价单材料行情和物料行情, without a price table</summary>
+    /// <summary>插入报价单材料行情和物料行情 by the quotation's own price table (XLXSBJD_JGBID)</summary>
     public static void InsertXLXSBJDCLHQ_WLHQ(TDatabase dberp, QueryBuilder SQL, string sBJDHQLY, string sBJDID, string sBJRQ, bool bHS, string sTBJCLID, string sLBJCLID,
       double fTJ, double fLJ, string sWHR, string sWHRID)
     {
-      throw new NotImplementedException();
+      SQL.Clear();
+      SQL.Add("select isnull(XLXSBJD_JGBID,' ') from XLXSBJD where XLXSBJD_BJDID=:pBJDID");
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      DataTable table = dberp.OpenDataSet(SQL).Tables[0];
+      string sJGBID = table.Rows.Count > 0 ? table.Rows[0][0].ToString().Trim() : "";
+      InsertXLXSBJDCLHQ_WLHQ(dberp, SQL, sBJDHQLY, sBJDID, sBJRQ, bHS, sTBJCLID, sLBJCLID, fTJ, fLJ, sWHR, sWHRID, sJGBID);
     }
 
-    /// <summary>插入报价单材料行情和物料行情 from the price table's own market prices</summary>
+    /// <summary>插入报价单材料行情和物料行情 that the quotation lacks, from the price table's own prices (XLXSJGBCLHQ, XLXSJGBWLHQ)</summary>
     public static void InsertXLXSBJDCLHQ_WLHQ_WithJGBHQ(TDatabase dberp, QueryBuilder SQL, string sBJDHQLY, string sBJDID, string sBJRQ, string sWHR, string sWHRID, string sJGBID)
     {
-      throw new NotImplementedException();
+      foreach (string[] t in HQTables)
+      {
+        SQL.Clear();
+        SQL.Add(string.Format("insert into XLXSBJD{0}HQ(XLXSBJD{0}HQ_BJDID,XLXSBJD{0}HQ_{1},XLXSBJD{0}HQ_WSJG,XLXSBJD{0}HQ_HSJG,XLXSBJD{0}HQ_WSJGF,XLXSBJD{0}HQ_HSJGF,", t[0], t[1]));
+        SQL.Add(string.Format("       XLXSBJD{0}HQ_JGYBJCLID1,XLXSBJD{0}HQ_WSJG1,XLXSBJD{0}HQ_HSJG1,XLXSBJD{0}HQ_JGBL1,XLXSBJD{0}HQ_WHR,XLXSBJD{0}HQ_WHRID,XLXSBJD{0}HQ_WHSJ)", t[0]));
+        SQL.Add(string.Format("select :pBJDID,XLXSJGB{0}HQ_{1},XLXSJGB{0}HQ_WSJG,XLXSJGB{0}HQ_HSJG,XLXSJGB{0}HQ_WSJGF,XLXSJGB{0}HQ_HSJGF,", t[0], t[1]));
+        SQL.Add(string.Format("       XLXSJGB{0}HQ_JGYBJCLID1,XLXSJGB{0}HQ_WSJG1,XLXSJGB{0}HQ_HSJG1,XLXSJGB{0}HQ_JGBL1,:pWHR,:pWHRID,:pWHSJ", t[0]));
+        SQL.Add(string.Format("  from XLXSJGB{0}HQ where XLXSJGB{0}HQ_JGBID=:pJGBID", t[0]));
+        SQL.Add(string.Format("   and not exists(select 1 from XLXSBJD{0}HQ where XLXSBJD{0}HQ_BJDID=:pBJDID and XLXSBJD{0}HQ_{1}=XLXSJGB{0}HQ_{1})", t[0], t[1]));
+        SQL.ParamByName("pBJDID").Value = sBJDID;
+        SQL.ParamByName("pJGBID").Value = sJGBID;
+        SQL.ParamByName("pWHR").Value = sWHR;
+        SQL.ParamByName("pWHRID").Value = sWHRID;
+        SQL.ParamByName("pWHSJ").Value = DateTime.Now;
+        dberp.ExecSQL(SQL);
+      }
     }
 
-    /// <summary>按铜价、铝价更新报价单的材料行情</summary>
+    /// <summary>
+    /// 按铜价、铝价更新报价单的材料行情: the copper price goes to material sTBJCLID and the
+    /// aluminium price to sLBJCLID (a row is added when missing), as the price with tax when bHS
+    /// and otherwise without, the other one by the tax rate (option BJU055, percent); the
+    /// material and goods prices that follow either material are reckoned again.
+    /// </summary>
     public static void UpdateBJDHQByTLJ(TDatabase dberp, QueryBuilder SQL, string sBJDID, string sTBJCLID, string sLBJCLID, double fTJ, double fLJ, bool bHS, string sWHRID, string sWHR)
     {
-      throw new NotImplementedException();
+      double ratio = CMISproConvert.StrToFloat(CMISproSessionManager.GetCurrentSession().GetOption(100860000, "BJU055"), 0) / 100;
+      UpdateBJDHQByCL(dberp, SQL, sBJDID, sTBJCLID, fTJ, bHS, ratio, sWHRID, sWHR);
+      UpdateBJDHQByCL(dberp, SQL, sBJDID, sLBJCLID, fLJ, bHS, ratio, sWHRID, sWHR);
+    }
+
+    private static void UpdateBJDHQByCL(TDatabase dberp, QueryBuilder SQL, string sBJDID, string sBJCLID, double fJG, bool bHS, double ratio, string sWHRID, string sWHR)
+    {
+      if ((sBJCLID ?? "").Trim().Equals("")) return;
+      double fWSJG = bHS ? NumberUtils.RoundX(fJG / (1 + ratio), BJCLPriceDecimal) : fJG;
+      double fHSJG = bHS ? fJG : NumberUtils.RoundX(fJG * (1 + ratio), BJCLPriceDecimal);
+      List<string> statements = new List<string>();
+      statements.Add("update XLXSBJDCLHQ set XLXSBJDCLHQ_WSJG=:pWSJG,XLXSBJDCLHQ_HSJG=:pHSJG,XLXSBJDCLHQ_WHR=:pWHR,XLXSBJDCLHQ_WHRID=:pWHRID,XLXSBJDCLHQ_WHSJ=:pWHSJ"
+        + " where XLXSBJDCLHQ_BJDID=:pBJDID and XLXSBJDCLHQ_BJCLID=:pBJCLID");
+      statements.Add("insert into XLXSBJDCLHQ(XLXSBJDCLHQ_BJDID,XLXSBJDCLHQ_BJCLID,XLXSBJDCLHQ_WSJG,XLXSBJDCLHQ_HSJG,XLXSBJDCLHQ_WHR,XLXSBJDCLHQ_WHRID,XLXSBJDCLHQ_WHSJ)"
+        + " select :pBJDID,:pBJCLID,:pWSJG,:pHSJG,:pWHR,:pWHRID,:pWHSJ"
+        + " where not exists(select 1 from XLXSBJDCLHQ where XLXSBJDCLHQ_BJDID=:pBJDID and XLXSBJDCLHQ_BJCLID=:pBJCLID)");
+      // the prices that follow the material: the fixed part + the material's price * ratio
+      foreach (string[] t in HQTables)
+        statements.Add(string.Format("update XLXSBJD{0}HQ set XLXSBJD{0}HQ_WSJG1=:pWSJG,XLXSBJD{0}HQ_HSJG1=:pHSJG,"
+          + "XLXSBJD{0}HQ_WSJG=isnull(XLXSBJD{0}HQ_WSJGF,0)+:pWSJG*isnull(XLXSBJD{0}HQ_JGBL1,0),"
+          + "XLXSBJD{0}HQ_HSJG=isnull(XLXSBJD{0}HQ_HSJGF,0)+:pHSJG*isnull(XLXSBJD{0}HQ_JGBL1,0),"
+          + "XLXSBJD{0}HQ_WHR=:pWHR,XLXSBJD{0}HQ_WHRID=:pWHRID,XLXSBJD{0}HQ_WHSJ=:pWHSJ"
+          + " where XLXSBJD{0}HQ_BJDID=:pBJDID and XLXSBJD{0}HQ_JGYBJCLID1=:pBJCLID", t[0]));
+      foreach (string statement in statements)
+      {
+        SQL.Clear();
+        SQL.Add(statement);
+        SQL.ParamByName("pWSJG").Value = fWSJG;
+        SQL.ParamByName("pHSJG").Value = fHSJG;
+        SQL.ParamByName("pWHR").Value = sWHR;
+        SQL.ParamByName("pWHRID").Value = sWHRID;
+        SQL.ParamByName("pWHSJ").Value = DateTime.Now;
+        SQL.ParamByName("pBJDID").Value = sBJDID;
+        SQL.ParamByName("pBJCLID").Value = sBJCLID.Trim();
+        dberp.ExecSQL(SQL);
+      }
     }
 
     #endregion
