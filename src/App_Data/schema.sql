@@ -268,7 +268,7 @@ create table XLXSBJD (
   XLXSBJD_ZDZDLX varchar(500),
   XLXSBJD_ZT char(1),
   XLXSBJD_FZBZ char(1),
-  XLXSBJD_YBJDIDS varchar(200),
+  XLXSBJD_YBJDIDS char(200),
   XLXSBJD_PTBB varchar(20),
   XLXSBJD_DRSJ varchar(30),
   XLXSBJD_WFID char(20),
@@ -287,7 +287,7 @@ create table XLXSBJDMX (
   XLXSBJDMX_BJDID char(30) not null,
   XLXSBJDMX_XH int not null,
   XLXSBJDMX_XSSX int,
-  XLXSBJDMX_BJCP varchar(200),
+  XLXSBJDMX_BJCP char(200),
   XLXSBJDMX_BJCPSD char(1),
   XLXSBJDMX_XLXHID char(40),
   XLXSBJDMX_XLGGID char(40),
@@ -475,3 +475,86 @@ create table XLXSBJDBZPFYZZ (XLXSBJDBZPFYZZ_JGBID char(20) not null, XLXSBJDBZPF
 create table XLXSBJDCPWJPFYZZ (XLXSBJDCPWJPFYZZ_JGBID char(20) not null, XLXSBJDCPWJPFYZZ_YZID char(10) not null, XLXSBJDCPWJPFYZZ_XLXHID char(40),
   XLXSBJDCPWJPFYZZ_BJSLXX numeric not null default 0, XLXSBJDCPWJPFYZZ_BJSLSX numeric not null default 0, XLXSBJDCPWJPFYZZ_YZZ numeric);
 create table XLXSBJDYFYZZ (XLXSBJDYFYZZ_JGBID char(20) not null, XLXSBJDYFYZZ_YZID char(10) not null, XLXSBJDYFYZZ_XZQHID char(12), XLXSBJDYFYZZ_XLXHID char(40), XLXSBJDYFYZZ_YZZ numeric);
+
+-- quotation numbering and the quotation's header prices
+
+-- numbering rules (报价单编号规则): per category and region a prefix; a region without a rule
+-- of its own takes its parent region's (XZQH_FID), then the category's rule for region ' '.
+-- A number is prefix + year (yyyy) + running number of LSHWS digits.
+create table XLXSBJDBHGZ (
+  XLXSBJDBHGZ_BJFLID char(10) not null,
+  XLXSBJDBHGZ_XZQHID char(12) not null,
+  XLXSBJDBHGZ_QZ varchar(20) not null,
+  XLXSBJDBHGZ_LSHWS int,
+  primary key (XLXSBJDBHGZ_BJFLID, XLXSBJDBHGZ_XZQHID)
+);
+
+-- running numbers (报价单编号流水号): the last number given per prefix and year (QZ = prefix + yyyy)
+create table XLXSBJDBHLSH (
+  XLXSBJDBHLSH_QZ varchar(30) primary key,
+  XLXSBJDBHLSH_LSH int not null
+);
+
+-- a quotation's material prices (报价单材料行情) and goods prices (报价单物料行情): without
+-- tax (WSJG) and with tax (HSJG); a price that follows another material (JGYBJCLID1) is
+-- the fixed part (WSJGF/HSJGF) plus that material's price (WSJG1/HSJG1) times JGBL1
+create table XLXSBJDCLHQ (
+  XLXSBJDCLHQ_BJDID char(30) not null,
+  XLXSBJDCLHQ_BJCLID char(20) not null,
+  XLXSBJDCLHQ_WSJG numeric, XLXSBJDCLHQ_HSJG numeric, XLXSBJDCLHQ_WSJGF numeric, XLXSBJDCLHQ_HSJGF numeric,
+  XLXSBJDCLHQ_JGYBJCLID1 char(20), XLXSBJDCLHQ_WSJG1 numeric, XLXSBJDCLHQ_HSJG1 numeric, XLXSBJDCLHQ_JGBL1 numeric,
+  XLXSBJDCLHQ_WHR varchar(50), XLXSBJDCLHQ_WHRID char(20), XLXSBJDCLHQ_WHSJ timestamp,
+  primary key (XLXSBJDCLHQ_BJDID, XLXSBJDCLHQ_BJCLID)
+);
+
+create table XLXSBJDWLHQ (
+  XLXSBJDWLHQ_BJDID char(30) not null,
+  XLXSBJDWLHQ_WLID char(20) not null,
+  XLXSBJDWLHQ_WSJG numeric, XLXSBJDWLHQ_HSJG numeric, XLXSBJDWLHQ_WSJGF numeric, XLXSBJDWLHQ_HSJGF numeric,
+  XLXSBJDWLHQ_JGYBJCLID1 char(20), XLXSBJDWLHQ_WSJG1 numeric, XLXSBJDWLHQ_HSJG1 numeric, XLXSBJDWLHQ_JGBL1 numeric,
+  XLXSBJDWLHQ_WHR varchar(50), XLXSBJDWLHQ_WHRID char(20), XLXSBJDWLHQ_WHSJ timestamp,
+  primary key (XLXSBJDWLHQ_BJDID, XLXSBJDWLHQ_WLID)
+);
+
+-- market prices of materials and goods by date (报价材料行情, 报价物料行情): a quotation takes
+-- the latest on or before its date
+create table XLXSBJCLHQ (
+  XLXSBJCLHQ_BJCLID char(20) not null,
+  XLXSBJCLHQ_RQ date not null,
+  XLXSBJCLHQ_WSJG numeric,
+  XLXSBJCLHQ_HSJG numeric,
+  primary key (XLXSBJCLHQ_BJCLID, XLXSBJCLHQ_RQ)
+);
+
+create table XLXSBJWLHQ (
+  XLXSBJWLHQ_WLID char(20) not null,
+  XLXSBJWLHQ_RQ date not null,
+  XLXSBJWLHQ_WSJG numeric,
+  XLXSBJWLHQ_HSJG numeric,
+  primary key (XLXSBJWLHQ_WLID, XLXSBJWLHQ_RQ)
+);
+
+-- a price table's own material and goods prices (价格表行情), columns as the quotation's
+create table XLXSJGBCLHQ (
+  XLXSJGBCLHQ_JGBID char(20) not null,
+  XLXSJGBCLHQ_BJCLID char(20) not null,
+  XLXSJGBCLHQ_WSJG numeric, XLXSJGBCLHQ_HSJG numeric, XLXSJGBCLHQ_WSJGF numeric, XLXSJGBCLHQ_HSJGF numeric,
+  XLXSJGBCLHQ_JGYBJCLID1 char(20), XLXSJGBCLHQ_WSJG1 numeric, XLXSJGBCLHQ_HSJG1 numeric, XLXSJGBCLHQ_JGBL1 numeric,
+  primary key (XLXSJGBCLHQ_JGBID, XLXSJGBCLHQ_BJCLID)
+);
+
+create table XLXSJGBWLHQ (
+  XLXSJGBWLHQ_JGBID char(20) not null,
+  XLXSJGBWLHQ_WLID char(20) not null,
+  XLXSJGBWLHQ_WSJG numeric, XLXSJGBWLHQ_HSJG numeric, XLXSJGBWLHQ_WSJGF numeric, XLXSJGBWLHQ_HSJGF numeric,
+  XLXSJGBWLHQ_JGYBJCLID1 char(20), XLXSJGBWLHQ_WSJG1 numeric, XLXSJGBWLHQ_HSJG1 numeric, XLXSJGBWLHQ_JGBL1 numeric,
+  primary key (XLXSJGBWLHQ_JGBID, XLXSJGBWLHQ_WLID)
+);
+
+-- the materials a category splits out at the quotation date's market price (报价分类报价日行情材料);
+-- Master_BeforeSaveAction reads it (a category with any gets the result id ZZZZZZZZ)
+create table XLXSBJFLBJRHQCL (
+  XLXSBJFLBJRHQCL_BJFLID char(10) not null,
+  XLXSBJFLBJRHQCL_BJCLID char(20) not null,
+  primary key (XLXSBJFLBJRHQCL_BJFLID, XLXSBJFLBJRHQCL_BJCLID)
+);

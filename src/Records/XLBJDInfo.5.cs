@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using BraraRia.N_CONTROL;
 using BraraRia.N_MISPRO;
 using BraraRia.N_MISPRO.Data;
+using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MODEL.Page;
 
 namespace BraraRia.Records
@@ -165,7 +166,28 @@ namespace BraraRia.Records
             foreach (DataRow dr in table.Rows)
                 resultIdCombo.Items.Add(new ListItem(dr["XLXSJGB_JGBMC"].ToString().Trim(), dr["XLXSJGB_JGBID"].ToString().Trim()));
         }
-        private Dictionary<string, string> GetTLJByRQ(string sRQ, string sBJFLID, bool bHS, string sJGBID) { throw new NotImplementedException(); }
+        /// <summary>
+        /// The copper (TJ) and aluminium (LJ) prices of the quotation date: the latest market
+        /// prices (XLXSBJCLHQ) on or before it of the category's copper and aluminium materials,
+        /// with or without tax; 0 where there is none.
+        /// </summary>
+        private Dictionary<string, string> GetTLJByRQ(string sRQ, string sBJFLID, bool bHS, string sJGBID)
+        {
+            QuotationCategory category = XLBJDUtils.GetBJFLXX(sBJFLID);
+            Dictionary<string, string> prices = new Dictionary<string, string>();
+            TDatabase db = TContextDatabases.GetDatabase("DBERP");
+            QueryBuilder sql = new QueryBuilder(db);
+            foreach (KeyValuePair<string, string> material in new Dictionary<string, string> { { "TJ", category.XLXSBJFL_TBJCLID }, { "LJ", category.XLXSBJFL_LBJCLID } })
+            {
+                sql.Clear();
+                sql.Add("select top 1 XLXSBJCLHQ_WSJG, XLXSBJCLHQ_HSJG from XLXSBJCLHQ where XLXSBJCLHQ_BJCLID = :pBJCLID and XLXSBJCLHQ_RQ <= :pRQ order by XLXSBJCLHQ_RQ desc");
+                sql.ParamByName("pBJCLID").Value = material.Value;
+                sql.ParamByName("pRQ").Value = CMISproConvert.ConvertDate(sRQ);
+                DataSet ds = db.OpenDataSet(sql);
+                prices[material.Key] = ds.Tables[0].Rows.Count == 0 ? "0" : ds.Tables[0].Rows[0][bHS ? "XLXSBJCLHQ_HSJG" : "XLXSBJCLHQ_WSJG"].ToString().Trim();
+            }
+            return prices;
+        }
         /// <summary>
         /// A copy saved with its lines (CanCopyMX "Y") takes over the source's lines and their
         /// factor values under its own number, in the save's transaction.

@@ -209,7 +209,7 @@ namespace BraraRia.N_MODEL.Page
             TSQL sql = new TSQL(db);
             sql.Add("select * from " + table + " where 1=0");
             DataColumnCollection columns = db.OpenDataSet(sql).Tables[0].Columns;
-            string[] fields = ((System.Collections.IEnumerable)ModuleGV.Columns).Cast<DataControlField>().OfType<BoundField>().Select(c => c.DataField)
+            string[] fields = Enumerable.Range(0, ModuleGV.Columns.Count).Select(i => ModuleGV.Columns[i].DataField)
                 .Where(f => columns.Contains(f) && !f.Equals(owner, StringComparison.OrdinalIgnoreCase) && !f.Equals(xh, StringComparison.OrdinalIgnoreCase)).ToArray();
             foreach (System.Web.UI.WebControls.GridViewRow row in ModuleGV.NewRows)
             {
