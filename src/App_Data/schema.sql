@@ -558,3 +558,13 @@ create table XLXSBJFLBJRHQCL (
   XLXSBJFLBJRHQCL_BJCLID char(20) not null,
   primary key (XLXSBJFLBJRHQCL_BJFLID, XLXSBJFLBJRHQCL_BJCLID)
 );
+
+-- two-character pieces of a quotation's project name (for collision checks)
+create table XLXSBJZDCZ (
+  XLXSBJZDCZ_BJDID char(30) not null,
+  XLXSBJZDCZ_XMCZ varchar(10) not null,
+  XLXSBJZDCZ_WHR varchar(50),
+  XLXSBJZDCZ_WHRID char(20),
+  XLXSBJZDCZ_WHSJ timestamp,
+  primary key (XLXSBJZDCZ_BJDID, XLXSBJZDCZ_XMCZ)
+);

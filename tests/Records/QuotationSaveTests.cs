@@ -87,6 +87,23 @@ namespace Web.Tests.Records
         }
 
         [Fact]
+        public void SavingKeepsTheProjectNameInPiecesWhenConfigured()
+        {
+            WebPage.Sql("update XLXSBJPZ set XLXSBJPZ_XMMCCZCF = 'Y' where XLXSBJPZ_UMID = 100860068");
+            try
+            {
+                WebPage page = WebPage.Open(Page + "?ControlState=Insert");
+                string id = page.Click("btnSave", Set(page, "txtKH", "客户", "txtXM", "变电站A", "categoryCombo", "XS01")).Value("txtBJDID");
+                Assert.Equal(new[] { "变电", "电站", "站A" }.OrderBy(x => x, System.StringComparer.Ordinal),
+                    WebPage.Sql("select XLXSBJZDCZ_XMCZ from XLXSBJZDCZ where XLXSBJZDCZ_BJDID = @p0", id).OrderBy(x => x, System.StringComparer.Ordinal));
+            }
+            finally
+            {
+                WebPage.Sql("update XLXSBJPZ set XLXSBJPZ_XMMCCZCF = 'N' where XLXSBJPZ_UMID = 100860068");
+            }
+        }
+
+        [Fact]
         public void ACategoryWithoutANumberRuleIsRefusedAndNothingStored()
         {
             string before = WebPage.Sql("select count(*) from XLXSBJD").Single();
