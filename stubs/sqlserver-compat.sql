@@ -10,3 +10,7 @@ returns int language sql immutable as $$ select length(rtrim(value)) $$;
 
 -- + on strings
 create operator + (leftarg = text, rightarg = text, function = textcat);
+
+-- RoundFix(value, digits): rounds half away from zero
+create or replace function RoundFix(value numeric, digits int)
+returns numeric language sql immutable as $$ select round(value, digits) $$;

@@ -139,3 +139,36 @@ insert into XLXSBJDYZZ9 (XLXSBJDYZZ9_JGBID, XLXSBJDYZZ9_YZID, XLXSBJDYZZ9_DYXX, 
 -- the sample category numbers its quotations BJ + year + 4 digits in every region
 insert into XLXSBJDBHGZ (XLXSBJDBHGZ_BJFLID, XLXSBJDBHGZ_XZQHID, XLXSBJDBHGZ_QZ, XLXSBJDBHGZ_LSHWS) values
   ('XS01', ' ', 'BJ', 4);
+
+-- the pages of other modules that the header links and the quote menu's module items open (OpenModuleDialog)
+insert into ModuleUrl (UMID, Url) values
+  (100860080, '../Components/N_XLXSBJ/BJPF_FDList.aspx'),
+  (100956000, '../Components/N_SQKH/KHDJInfo.aspx'),
+  (100958000, '../Components/N_SQXM/SQXMDJInfo.aspx'),
+  (102579012, '../Components/N_XLBJCL/XLBJD_CLZLList.aspx');
+
+-- the quote menu's factors: freight (adjusted by module 100860071), standard and product scoring
+-- (module 100860080) and the section-ratio formula; a category that uses them with 管理费
+insert into XLXSTZYZ (XLXSTZYZ_YZID, XLXSTZYZ_YZMC, XLXSTZYZ_JJFS, XLXSTZYZ_JGBID, XLXSTZYZ_MXBH, XLXSTZYZ_TJYS, XLXSTZYZ_BCYTJ, XLXSTZYZ_TJMDID) values
+  ('BJ07', '运费', 'JD', 'BJD01', 'BJD', '', 'N', 100860071),
+  ('BJ08', '标准评分', 'JD', 'BJD01', 'BJD', '', 'N', 100860080),
+  ('BJ09', '产品评分', 'KD', 'BJD01', 'BJD', '', 'N', 100860080),
+  ('BJ10', '截面比系数', 'JD', 'BJD01', 'BJD', '', 'N', null);
+
+insert into XLXSBJFL (XLXSBJFL_BJFLID, XLXSBJFL_BJFLMC, XLXSBJFL_MXBH, XLXSBJFL_BJDHQLY, XLXSBJFL_BJJCLLX, XLXSBJFL_LJJCLLX,
+  XLXSBJFL_CPBJMRXSWS, XLXSBJFL_XTCPBJYZ, XLXSBJFL_BZPFYZID, XLXSBJFL_CPWJPFYZID, XLXSBJFL_YFYZID, XLXSBJFL_JMBGSYZID, XLXSBJFL_JMBGSBM) values
+  ('XS03', '项目报价', 'BJD', '1', '1', '1', 2, 'N', 'BJ08', 'BJ09', 'BJ07', 'BJ10', '截面比公式');
+
+insert into XLXSBJFLYZ (XLXSBJFLYZ_BJFLID, XLXSBJFLYZ_YZID) values
+  ('XS03', 'BJ03'), ('XS03', 'BJ07'), ('XS03', 'BJ08'), ('XS03', 'BJ09');
+
+-- scores: YJV 2 points, any other model 1; the product score 1.5; freight in Xuanwu 3%, whose
+-- freight rule takes the values without a dialog
+insert into XLXSBJDBZPFYZZ (XLXSBJDBZPFYZZ_JGBID, XLXSBJDBZPFYZZ_YZID, XLXSBJDBZPFYZZ_XLXHID, XLXSBJDBZPFYZZ_XLBZID, XLXSBJDBZPFYZZ_YZZ) values
+  ('BJD01', 'BJ08', 'YJV', null, 2), ('BJD01', 'BJ08', null, null, 1);
+insert into XLXSBJDCPWJPFYZZ (XLXSBJDCPWJPFYZZ_JGBID, XLXSBJDCPWJPFYZZ_YZID, XLXSBJDCPWJPFYZZ_XLXHID, XLXSBJDCPWJPFYZZ_YZZ) values
+  ('BJD01', 'BJ09', null, 1.5);
+insert into XLXSBJDYFYZZ (XLXSBJDYFYZZ_JGBID, XLXSBJDYFYZZ_YZID, XLXSBJDYFYZZ_XZQHID, XLXSBJDYFYZZ_XLXHID, XLXSBJDYFYZZ_YZZ) values
+  ('BJD01', 'BJ07', '320102', null, 3);
+insert into XLXSBJDQYFZB (XLXSBJDQYFZB_XZQHID, XLXSBJDQYFZB_YFJSFS, XLXSBJDQYFZB_TCPBL, XLXSBJDQYFZB_LCPBL) values
+  ('320102', ' ', 0, 0);

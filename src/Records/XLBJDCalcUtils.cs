@@ -10,20 +10,47 @@ namespace BraraRia.Records
 {
   /// <summary>
   /// 报价单计算: the recalculations the quotation page runs after factor values, quantities or
-  /// materials change. The members land as NotImplementedException until the jobs that reach
-  /// them (save and copy, quote menu) give them their work. Parameters that every caller fills
-  /// with a literal are named after the position they hold.
+  /// materials change. Parameters that every caller fills with a literal are named after the
+  /// position they hold.
   /// </summary>
   public static class XLBJDCalcUtils
   {
     /// <summary>
     /// 因子值变更后重算报价单 (lines of sXHList, "" for all); on failure sErrMsg is not empty
     /// </summary>
+    /// <remarks>
+    /// The lines are reckoned by XLBJDUtils.UpdateBJDMX with the quotation's category (its rate
+    /// types and decimals) and the page's decimals, the header's totals with them; the reckoned
+    /// lines are stamped with the user as their maintainer.
+    /// </remarks>
     public static void CalcAfterBJDYZZChange(TDatabase dberp, QueryBuilder SQL, string sBJDID, int iJSLX, string sXHList,
       bool bOption1, bool bOption2, bool bOption3, string sOption, DateTime dtOption,
       string sBJU002, string sBJU003, string sUserId, string sUserName, ref string sErrMsg)
     {
-      throw new NotImplementedException();
+      try
+      {
+        SQL.Clear();
+        SQL.Add("select XLXSBJD_BJFLID from XLXSBJD where XLXSBJD_BJDID=:pBJDID");
+        SQL.ParamByName("pBJDID").Value = sBJDID;
+        DataTable head = dberp.OpenDataSet(SQL).Tables[0];
+        string sBJFLID = head.Rows.Count > 0 ? head.Rows[0][0].ToString().Trim() : "";
+        QuotationCategory category = XLBJDUtils.GetBJFLXX(sBJFLID);
+        bool bByXHList = !(sXHList ?? "").Trim().Equals("");
+        XLBJDUtils.UpdateBJDMX(dberp, SQL, sBJFLID, sBJDID, XLBJDInfo.DecimalPlaces, category.XLXSBJFL_BJJCLLX, category.XLXSBJFL_LJJCLLX,
+          category.XLXSBJFL_CPBJMRXSWS, sXHList, iJSLX, bOption1, bOption2, bOption3, sOption, dtOption, bByXHList);
+        SQL.Clear();
+        SQL.Add("update XLXSBJDMX set XLXSBJDMX_WHR=:pWHR,XLXSBJDMX_WHRID=:pWHRID,XLXSBJDMX_WHSJ=:pWHSJ");
+        SQL.Add(" where XLXSBJDMX_BJDID=:pBJDID and isnull(XLXSBJDMX_BJSDBZ,'N')<>'Y'" + (bByXHList ? " and " + CMISproDataBase.GetWhereEqual("XLXSBJDMX_XH", sXHList) : ""));
+        SQL.ParamByName("pWHR").Value = sUserName;
+        SQL.ParamByName("pWHRID").Value = sUserId;
+        SQL.ParamByName("pWHSJ").Value = DateTime.Now;
+        SQL.ParamByName("pBJDID").Value = sBJDID;
+        dberp.ExecSQL(SQL);
+      }
+      catch (Exception ex)
+      {
+        sErrMsg = "重算报价单出错：" + ex.Message;
+      }
     }
 
     /// <summary>
@@ -88,10 +115,39 @@ namespace BraraRia.Records
       if (!sErrMsg.Equals("")) throw new Exception(sErrMsg);
     }
 
-    /// <summary>更新材料损耗 (sSHLX: "QTCLSH" other losses, "DTCLSH" conductor losses)</summary>
+    /// <summary>
+    /// 更新材料损耗 (sSHLX: "QTCLSH" other losses, "DTCLSH" conductor losses): the material lists
+    /// (XLXSCLQD, WPID 'ZZZZ') of the quotation's products take as the cost a loss is reckoned on
+    /// (XLXSCLQD_JGBWSCB without tax, _JGBHSCB with tax) the cost of their conductor materials
+    /// (XLXSCLQDMX_DTBZ "Y") or of their other materials: usage times the price table's material
+    /// price (XLXSJGBCLHQ).
+    /// </summary>
     public static void UpdateCLSH(TDatabase dberp, QueryBuilder SQL, string sJGBID, string sBJDID, string sSHLX)
     {
-      throw new NotImplementedException();
+      string sCost = "(select isnull(sum(isnull(XLXSCLQDMX_CLYL,0)*isnull(XLXSJGBCLHQ_{0},0)),0) from XLXSCLQDMX"
+        + " left join XLXSJGBCLHQ on XLXSJGBCLHQ_JGBID=:pJGBID and XLXSJGBCLHQ_BJCLID=XLXSCLQDMX_BJCLID"
+        + " where XLXSCLQDMX_CLQDID=XLXSCLQD_ID and isnull(XLXSCLQDMX_DTBZ,'N')" + (sSHLX.Equals("DTCLSH") ? "=" : "<>") + "'Y')";
+      SQL.Clear();
+      SQL.Add("update XLXSCLQD set XLXSCLQD_JGBWSCB=" + string.Format(sCost, "WSJG") + ",XLXSCLQD_JGBHSCB=" + string.Format(sCost, "HSJG"));
+      SQL.Add(" where XLXSCLQD_WPID='ZZZZ' and exists(select 1 from XLXSBJDMX where XLXSBJDMX_BJDID=:pBJDID and XLXSBJDMX_XLXHID=XLXSCLQD_XLXHID");
+      SQL.Add("   and XLXSBJDMX_XLGGID=XLXSCLQD_XLGGID and XLXSBJDMX_XLBZID=XLXSCLQD_XLBZID and XLXSBJDMX_DYDJID=XLXSCLQD_DYDJID)");
+      SQL.ParamByName("pJGBID").Value = (sJGBID ?? "").Trim();
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      dberp.ExecSQL(SQL);
+    }
+
+    /// <summary>
+    /// 计算报价单合计: the quotation's total amount (XLXSBJD_ZJE) is the sum of its lines' amounts
+    /// (XLXSBJDMX_BJJE), and its total weight follows them (CalBJDTLZL).
+    /// </summary>
+    public static void UpdateBJDHJ(TDatabase dberp, QueryBuilder SQL, string sBJDID)
+    {
+      SQL.Clear();
+      SQL.Add("update XLXSBJD set XLXSBJD_ZJE=(select isnull(sum(isnull(XLXSBJDMX_BJJE,0)),0) from XLXSBJDMX where XLXSBJDMX_BJDID=XLXSBJD_BJDID)");
+      SQL.Add(" where XLXSBJD_BJDID=:pBJDID");
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      dberp.ExecSQL(SQL);
+      CalBJDTLZL(dberp, SQL, sBJDID);
     }
 
     /// <summary>

@@ -71,8 +71,21 @@ namespace BraraRia.Records
             pager.RecordCount = lines.RecordCount;
         }
 
-        private void btnOnlyRefresh_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void btnRefreshDRBJDMX_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
+        /// <summary>只刷新: the quotation and its current page of lines again as stored, in browse state.</summary>
+        private void btnOnlyRefresh_Click(object sender, EventArgs e)
+        {
+            InitQueryString();
+            LoadRecord();
+            SetControlState();
+        }
+
+        /// <summary>刷新重算后的明细: the header's totals follow the stored lines (XLBJDCalcUtils.UpdateBJDHJ), then the page shows them.</summary>
+        private void btnRefreshDRBJDMX_Click(object sender, EventArgs e)
+        {
+            TDatabase db = TContextDatabases.GetDatabase("DBERP");
+            XLBJDCalcUtils.UpdateBJDHJ(db, new QueryBuilder(db), txtBJDID.Text.Trim());
+            btnOnlyRefresh_Click(sender, e);
+        }
         /// <summary>Copy with lines: the copy's lines are taken over from the source when it is saved.</summary>
         private void btnCopyEx_Click(object sender, EventArgs e)
         {
@@ -86,8 +99,40 @@ namespace BraraRia.Records
         {
             OpenDialogPage("XLBJD_ZDFXList.aspx", "ZCBJDH=" + txtBJDID.Text.Trim(), "BJFL=" + categoryCombo.SelectedValue.Trim());
         }
-        private void Round_TZBJ() { throw new NotImplementedException(); }
-        private void TZBJByModule(string sKey) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 取整 (quote menu key "0"): each unlocked line's adjustment amount (XLXSBJDMX_TZBJJE)
+        /// becomes what rounds its amount before adjustment to whole yuan (1234.56 gets 0.44), and
+        /// the quotation is recalculated.
+        /// </summary>
+        private void Round_TZBJ()
+        {
+            TDatabase db = TContextDatabases.GetDatabase("DBERP");
+            QueryBuilder sql = new QueryBuilder(db);
+            sql.Add("update XLXSBJDMX set XLXSBJDMX_TZBJJE=RoundFix(RoundFix(isnull(XLXSBJDMX_BJSL,0)*isnull(XLXSBJDMX_CPBJ,0),2),0)-RoundFix(isnull(XLXSBJDMX_BJSL,0)*isnull(XLXSBJDMX_CPBJ,0),2)");
+            sql.Add(" where XLXSBJDMX_BJDID=:pBJDID and isnull(XLXSBJDMX_BJSDBZ,'N')<>'Y'");
+            sql.ParamByName("pBJDID").Value = txtBJDID.Text.Trim();
+            db.ExecSQL(sql);
+            string resultInfo = "";
+            XLBJDCalcUtils.CalcAfterBJDYZZChange(db, sql, txtBJDID.Text.Trim(), 1, "", false, false, false, "", DateTime.MinValue,
+                GetOption(100860000, "BJU002"), GetOption(100860000, "BJU003"), CurSession.UserId, CurSession.UserName, ref resultInfo);
+            ShowMessage(resultInfo.Equals("") ? "取整完成！" : "取整失败！" + resultInfo);
+            btnOnlyRefresh_Click(null, null);
+        }
+
+        /// <summary>
+        /// 按模块调整报价 (quote menu keys without "BJ" other than "0" are module numbers): opens the
+        /// module's page for the quotation, its category and its checked lines (none: all);
+        /// closing it clicks btnRefresh1.
+        /// </summary>
+        private void TZBJByModule(string sKey)
+        {
+            TPageParams pageParams = new TPageParams();
+            pageParams.AddString("BJDID", txtBJDID.Text.Trim());
+            pageParams.AddString("BJFLID", categoryCombo.SelectedValue.Trim());
+            pageParams.AddString("BJDXHList", string.Join(",", detailGrid.CheckedRows.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(r => detailGrid.GetValueByFieldName("XLXSBJDMX_XH", CMISproConvert.StrToInt(r)).Trim())));
+            OpenModuleDialog(CMISproConvert.StrToInt(sKey), pageParams, btnRefresh1.ClientID);
+        }
         /// <summary>
         /// The factor columns follow the category: the TZYZ_ columns of the previous one go, and each
         /// factor of sYZList ("因子ID|因子名称" items, as GetBJDYZ gives them) gets a column TZYZ_&lt;ID&gt;
@@ -240,7 +285,57 @@ namespace BraraRia.Records
             }
             return lines.Rows.Count;
         }
-        private void InsertCLCBandJJYZ(TControlState state, string sBJDID, string sJGBID, string sUserId, string sUserName, string sBJU003, bool bHS) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 插入材料成本和净价因子: gives each line of the quotation that has none a net-price factor
+        /// row (XLXSBJDJJYZ) and a material cost row (XLXSBJDCLCB): the materials of the line's
+        /// finished material list (XLXSCLQD at 'ZZZZ', XLXSCLQDMX), at most 80, with their usage and
+        /// the quotation's price of each (XLXSBJDCLHQ, with or without tax).
+        /// </summary>
+        private void InsertCLCBandJJYZ(TControlState state, string sBJDID, string sJGBID, string sUserId, string sUserName, string sBJU003, bool bHS)
+        {
+            TDatabase db = TContextDatabases.GetDatabase("DBERP");
+            QueryBuilder sql = new QueryBuilder(db);
+            sql.Add("insert into XLXSBJDJJYZ(XLXSBJDJJYZ_BJDID, XLXSBJDJJYZ_XH) select XLXSBJDMX_BJDID, XLXSBJDMX_XH from XLXSBJDMX");
+            sql.Add(" where XLXSBJDMX_BJDID = :pBJDID and not exists (select 1 from XLXSBJDJJYZ where XLXSBJDJJYZ_BJDID = XLXSBJDMX_BJDID and XLXSBJDJJYZ_XH = XLXSBJDMX_XH)");
+            sql.ParamByName("pBJDID").Value = sBJDID;
+            db.ExecSQL(sql);
+
+            sql.Clear();
+            sql.Add("select XLXSBJDMX_XH, XLXSBJDMX_XLXHID, XLXSBJDMX_XLGGID, XLXSBJDMX_XLBZID, XLXSBJDMX_DYDJID from XLXSBJDMX where XLXSBJDMX_BJDID = :pBJDID");
+            sql.Add(" and not exists (select 1 from XLXSBJDCLCB where XLXSBJDCLCB_BJDID = XLXSBJDMX_BJDID and XLXSBJDCLCB_XH = XLXSBJDMX_XH)");
+            sql.ParamByName("pBJDID").Value = sBJDID;
+            foreach (DataRow line in db.OpenDataSet(sql).Tables[0].Rows)
+            {
+                sql.Clear();
+                sql.Add("select top 80 XLXSCLQDMX_BJCLID, XLXSCLQDMX_CLYL, " + (bHS ? "XLXSBJDCLHQ_HSJG" : "XLXSBJDCLHQ_WSJG") + " as CLDJ");
+                sql.Add(" from XLXSCLQD join XLXSCLQDMX on XLXSCLQDMX_CLQDID = XLXSCLQD_ID");
+                sql.Add(" left join XLXSBJDCLHQ on XLXSBJDCLHQ_BJDID = :pBJDID and XLXSBJDCLHQ_BJCLID = XLXSCLQDMX_BJCLID");
+                sql.Add(" where XLXSCLQD_WPID = 'ZZZZ' and XLXSCLQD_XLXHID = :pXLXHID and XLXSCLQD_XLGGID = :pXLGGID and XLXSCLQD_XLBZID = :pXLBZID and XLXSCLQD_DYDJID = :pDYDJID");
+                sql.Add(" order by XLXSCLQDMX_BJCLID");
+                sql.ParamByName("pBJDID").Value = sBJDID;
+                sql.ParamByName("pXLXHID").Value = line["XLXSBJDMX_XLXHID"].ToString().Trim();
+                sql.ParamByName("pXLGGID").Value = line["XLXSBJDMX_XLGGID"].ToString().Trim();
+                sql.ParamByName("pXLBZID").Value = line["XLXSBJDMX_XLBZID"].ToString().Trim();
+                sql.ParamByName("pDYDJID").Value = line["XLXSBJDMX_DYDJID"].ToString().Trim();
+                DataTable materials = db.OpenDataSet(sql).Tables[0];
+
+                sql.Clear();
+                string columns = "", values = "";
+                for (int i = 0; i < materials.Rows.Count; i++)
+                {
+                    string slot = (i + 1).ToString().PadLeft(2, '0');
+                    columns += ",XLXSBJDCLCB_CLID" + slot + ",XLXSBJDCLCB_CLSL" + slot + ",XLXSBJDCLCB_CLDJ" + slot;
+                    values += ",:pCLID" + slot + ",:pCLSL" + slot + ",:pCLDJ" + slot;
+                    sql.ParamByName("pCLID" + slot).Value = materials.Rows[i]["XLXSCLQDMX_BJCLID"].ToString().Trim();
+                    sql.ParamByName("pCLSL" + slot).Value = CMISproConvert.StrToFloat(materials.Rows[i]["XLXSCLQDMX_CLYL"].ToString(), 0);
+                    sql.ParamByName("pCLDJ" + slot).Value = CMISproConvert.StrToFloat(materials.Rows[i]["CLDJ"].ToString(), 0);
+                }
+                sql.Add("insert into XLXSBJDCLCB(XLXSBJDCLCB_BJDID, XLXSBJDCLCB_XH" + columns + ") values(:pBJDID, :pXH" + values + ")");
+                sql.ParamByName("pBJDID").Value = sBJDID;
+                sql.ParamByName("pXH").Value = line["XLXSBJDMX_XH"];
+                db.ExecSQL(sql);
+            }
+        }
         /// <summary>
         /// Registers the quotation's products that its price tables (sJGBID and the comma list
         /// sJGCIDS) do not hold yet, so that they get priced: as material lists waiting for their

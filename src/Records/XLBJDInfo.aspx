@@ -7,7 +7,7 @@
     <gt:gtToolButton ID="ProfitButton" runat="server" Text="利润" />
     <gt:gtToolButton ID="MaterialCostButton" runat="server" Text="材料成本" />
     <gt:gtToolButton ID="AccumulateButton" runat="server" Text="立即定响" />
-    <gt:gtToolButton ID="QuoteButton" runat="server" Text="报价" OnMenuItemClick="btnBJ_MenuItemClick" />
+    <gt:gtToolButton ID="QuoteButton" runat="server" Text="报价" MenuItems="取整=0,评分调整=100860080,账期占比=ZJBL|BJ03,标准评分方式=BJBZPFYZIDCK,更新标准评分=BJBZPFYZID,更新产品评分=BJCPWJPFYZID,按意向价报价=YXJBJ,清空管理费=CLBJ03,管理费交叉因子=BJD_BJ03,锁定=BJSD-SD,解锁=BJSD-JS,批量调价=BJPLTJ,调整表价=JGBBJTZ,报价限价=BJXJ,报价数量=BJSL,报价下浮=BJXF,报价上浮=BJSF,表价价差率=BJJCLLX,料价价差率=LJJCLLX,重置管理费=CZ|BJ03|管理费|,重置运费=CZ|BJ07|运费|YF,评分金额=PFJE,截面比公式=JMBGS,管理费=BJ03,运费=BJ07,标准评分=BJ08" OnMenuItemClick="btnBJ_MenuItemClick" />
     <gt:gtButton ID="btnRefresh1" runat="server" Text="btnRefresh1" style="display:none" />
     <gt:gtToolButton ID="MaterialUsageLinkButton" runat="server" Text="材料用量" />
     <gt:gtToolButton ID="AllocateButton" runat="server" Text="分配" />

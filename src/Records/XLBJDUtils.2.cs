@@ -213,6 +213,8 @@ namespace BraraRia.Records
                     SQL.Add("   XLXSBJDJJYZ_YZZ06,XLXSBJDJJYZ_YZZ07,XLXSBJDJJYZ_YZZ08,XLXSBJDJJYZ_YZZ09,XLXSBJDJJYZ_YZZ10");
                     SQL.Add("   ,XLXSBJDJJYZ_YZZ11,XLXSBJDJJYZ_YZZ12,XLXSBJDJJYZ_YZZ13,XLXSBJDJJYZ_YZZ14,XLXSBJDJJYZ_YZZ15,     ");
                     SQL.Add("   XLXSBJDJJYZ_YZZ16,XLXSBJDJJYZ_YZZ17,XLXSBJDJJYZ_YZZ18,XLXSBJDJJYZ_YZZ19,XLXSBJDJJYZ_YZZ20");
+                    // the quotation factors the formula names as BJnn (tar.XLXSBJDYZZ0_YZZnn)
+                    for (int i = 1; i <= 20; i++) SQL.Add("   ,XLXSBJDYZZ0_YZZ" + i.ToString().PadLeft(2, '0'));
                     SQL.Add("  from XLXSBJDMX ");
                     SQL.Add("   left join V_XSBJJSJGB on V_XSBJJSJGB_BJDID = XLXSBJDMX_BJDID and V_XSBJJSJGB_BJDXH = XLXSBJDMX_XH ");
                     SQL.Add("   left join XLXSBJDYZZ0 on XLXSBJDYZZ0_BJDID = XLXSBJDMX_BJDID and XLXSBJDYZZ0_XH = XLXSBJDMX_XH ");

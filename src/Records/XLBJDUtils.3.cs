@@ -9,9 +9,7 @@ using System.Linq;
 namespace BraraRia.Records
 {
   /// <summary>
-  /// XLBJDUtils members that the quotation page calls and no other part declares. Most land as
-  /// NotImplementedException until the job that reaches them (save and copy, category change,
-  /// quote menu) gives them their work; InsertFKMX already does its work. Parameters that every
+  /// XLBJDUtils members that the quotation page calls and no other part declares. Parameters that every
   /// caller fills with a literal (false, "", 0, DateTime.MinValue) are named after the position
   /// they hold, not after a meaning the callers show.
   /// </summary>
@@ -247,13 +245,56 @@ namespace BraraRia.Records
     }
 
     /// <summary>
-    /// 为报价单的一行明细(iXH)插入因子值(XLXSBJDYZZ0)
+    /// 为报价单的一行明细(iXH)插入因子值(XLXSBJDYZZ0): every factor BJnn of the category takes the
+    /// value its group gives for the line the arguments describe, as AddXLXSBJDYZZ0 reckons it (the
+    /// category's standard and product scoring and freight factors by groups PFBZ, PFCPWJ and YF,
+    /// the others by XLXSTZYZ_TJYS); the region and the copper and aluminium prices come from the
+    /// quotation's header. The line's factor row is added when missing.
     /// </summary>
     public static void InsertXLXSBJDYZZ0(TDatabase dberp, QueryBuilder SQL, string sBJFLID, string sBJDID, int iXH, double fBJSL,
       string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sXSQYID, string sPJLX,
       string sFKQXNR, string sSYDWID, string sJLDW, string sBJU003, string sWGCPBZ, string sXLYSID)
     {
-      throw new NotImplementedException();
+      DataRow head;
+      GetBJDMXForYZZ(dberp, sBJDID, out head);
+      DataTable table = new DataTable();
+      foreach (string column in new[] { "XLXSBJD_PJLX", "XLXSBJD_FKQXNR", "XLXSBJD_SYDWID", "XLXSBJD_XSQYID", "XLXSBJD_XZQHID", "XLXSBJD_TJ", "XLXSBJD_LJ",
+        "XLXSBJDMX_XLXHID", "XLXSBJDMX_XLGGID", "XLXSBJDMX_XLBZID", "XLXSBJDMX_DYDJID", "XLXSBJDMX_XLYSID", "XLXSBJDMX_JLDW", "XLXSBJDMX_WGCPBZ" })
+        table.Columns.Add(column);
+      // one row serves as both the header and the line
+      DataRow line = table.Rows.Add(sPJLX, sFKQXNR, sSYDWID, sXSQYID, head == null ? "" : head["XLXSBJD_XZQHID"], head == null ? 0 : head["XLXSBJD_TJ"],
+        head == null ? 0 : head["XLXSBJD_LJ"], sXLXHID, sXLGGID, sXLBZID, sDYDJID, sXLYSID, sJLDW, sWGCPBZ);
+      string sPFBZ = GetBJFLSYBZPFYZID(sBJFLID).Split('|')[0], sPFCPWJ = GetBJFLSYCPWJPFYZID(sBJFLID).Split('|')[0], sYF = GetBJFLSYYFYZID(sBJFLID).Split('|')[0];
+      SQL.Clear();
+      SQL.Add("select XLXSTZYZ_YZID,XLXSTZYZ_TJYS from XLXSTZYZ where XLXSTZYZ_MXBH='BJD'");
+      SQL.Add("   and exists(select 1 from XLXSBJFLYZ where XLXSBJFLYZ_BJFLID=:pBJFLID and XLXSBJFLYZ_YZID=XLXSTZYZ_YZID) order by XLXSTZYZ_YZID");
+      SQL.ParamByName("pBJFLID").Value = (sBJFLID ?? "").Trim();
+      Dictionary<string, Dictionary<string, double>> groups = new Dictionary<string, Dictionary<string, double>>();
+      Dictionary<string, double> dicYZZ = new Dictionary<string, double>();
+      foreach (DataRow factor in dberp.OpenDataSet(SQL).Tables[0].Rows)
+      {
+        string sYZID = factor["XLXSTZYZ_YZID"].ToString().Trim();
+        if (YZZColumn(sYZID) == null) continue;
+        string sTJYS = sYZID.Equals(sPFBZ) ? "PFBZ" : sYZID.Equals(sPFCPWJ) ? "PFCPWJ" : sYZID.Equals(sYF) ? "YF" : factor["XLXSTZYZ_TJYS"].ToString().Trim();
+        string sKey = sTJYS.StartsWith("PF") || sTJYS.Equals("YF") ? sTJYS + sYZID : sTJYS;
+        if (!groups.ContainsKey(sKey)) groups[sKey] = GetBJDYZZByTJYS(sTJYS, sYZID, sBJFLID, sBJU003, sBJDID, line, line, fBJSL);
+        double fYZZ;
+        dicYZZ[sYZID] = groups[sKey].TryGetValue(sYZID, out fYZZ) ? fYZZ : 0;
+      }
+      if (dicYZZ.Count == 0) return;
+      SQL.Clear();
+      SQL.Add("insert into XLXSBJDYZZ0(XLXSBJDYZZ0_BJDID,XLXSBJDYZZ0_XH) select :pBJDID,:pXH");
+      SQL.Add(" where not exists(select 1 from XLXSBJDYZZ0 where XLXSBJDYZZ0_BJDID=:pBJDID and XLXSBJDYZZ0_XH=:pXH)");
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      SQL.ParamByName("pXH").Value = iXH;
+      dberp.ExecSQL(SQL);
+      SQL.Clear();
+      SQL.Add("update XLXSBJDYZZ0 set " + string.Join(",", dicYZZ.Keys.Select(k => YZZColumn(k) + "=:p" + k)));
+      SQL.Add(" where XLXSBJDYZZ0_BJDID=:pBJDID and XLXSBJDYZZ0_XH=:pXH");
+      foreach (KeyValuePair<string, double> yzz in dicYZZ) SQL.ParamByName("p" + yzz.Key).Value = yzz.Value;
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      SQL.ParamByName("pXH").Value = iXH;
+      dberp.ExecSQL(SQL);
     }
 
     /// <summary>3：标准产品_优惠控制</summary>
@@ -539,34 +580,75 @@ namespace BraraRia.Records
       return GetXXJGIDByXLGGID(sXLGGID, sXLXHID)["ZXJM"];
     }
 
-    /// <summary>产品所用结构是否存在; on true iSYXH, fPXCD and fPTCD are filled</summary>
+    /// <summary>
+    /// 产品所用结构是否存在: true when the product's line of price table sJGBID uses the structure
+    /// of another of its lines (XLXSJGBMX_SYXH, by XLXSJGBMX_XH); iSYXH, fPXCD and fPTCD are then filled
+    /// </summary>
     public static bool ExistedSYJGBMX(string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID, string sJGBID, ref int iSYXH, ref double fPXCD, ref double fPTCD)
     {
-      throw new NotImplementedException();
+      DataTable table = JGBMX("XLXSJGBMX_SYXH,isnull(XLXSJGBMX_PXCD,0) as XLXSJGBMX_PXCD,isnull(XLXSJGBMX_PTCD,0) as XLXSJGBMX_PTCD",
+        "XLXSJGBMX_XLXHID=:pXLXHID and XLXSJGBMX_XLGGID=:pXLGGID and XLXSJGBMX_XLBZID=:pXLBZID and XLXSJGBMX_DYDJID=:pDYDJID and isnull(XLXSJGBMX_SYXH,0)<>0",
+        sJGBID, "pXLXHID", sXLXHID, "pXLGGID", sXLGGID, "pXLBZID", sXLBZID, "pDYDJID", sDYDJID);
+      if (table.Rows.Count == 0) return false;
+      iSYXH = CMISproConvert.StrToInt(table.Rows[0]["XLXSJGBMX_SYXH"].ToString());
+      fPXCD = CMISproConvert.StrToFloat(table.Rows[0]["XLXSJGBMX_PXCD"].ToString());
+      fPTCD = CMISproConvert.StrToFloat(table.Rows[0]["XLXSJGBMX_PTCD"].ToString());
+      return true;
     }
 
-    /// <summary>取结构表明细(iSYXH)的型号、规格、标准、电压等级</summary>
+    /// <summary>取结构表明细(iSYXH)的型号、规格、标准、电压等级: those of line XLXSJGBMX_XH = iSYXH of sJGBID; unchanged when there is none</summary>
     public static void GetJGBMXBySYXH(string sJGBID, int iSYXH, ref string sXLXHID, ref string sXLGGID, ref string sXLBZID, ref string sDYDJID)
     {
-      throw new NotImplementedException();
+      DataTable table = JGBMX("XLXSJGBMX_XLXHID,XLXSJGBMX_XLGGID,XLXSJGBMX_XLBZID,XLXSJGBMX_DYDJID", "XLXSJGBMX_XH=:pXH", sJGBID, "pXH", iSYXH);
+      if (table.Rows.Count == 0) return;
+      sXLXHID = table.Rows[0]["XLXSJGBMX_XLXHID"].ToString().Trim();
+      sXLGGID = table.Rows[0]["XLXSJGBMX_XLGGID"].ToString().Trim();
+      sXLBZID = table.Rows[0]["XLXSJGBMX_XLBZID"].ToString().Trim();
+      sDYDJID = table.Rows[0]["XLXSJGBMX_DYDJID"].ToString().Trim();
     }
 
-    /// <summary>组合报价产品 (the product text of a model, spec and voltage)</summary>
+    /// <summary>The columns of price table sJGBID's lines (XLXSJGBMX) that pass the condition; pars are (name, value) pairs.</summary>
+    private static DataTable JGBMX(string sColumns, string sWhere, string sJGBID, params object[] pars)
+    {
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select " + sColumns + " from XLXSJGBMX where XLXSJGBMX_JGBID=:pJGBID and " + sWhere);
+      sql.ParamByName("pJGBID").Value = (sJGBID ?? "").Trim();
+      for (int i = 0; i + 1 < pars.Length; i += 2) sql.ParamByName((string)pars[i]).Value = pars[i + 1] is string ? ((string)pars[i + 1] ?? "").Trim() : pars[i + 1];
+      return DBERP.OpenDataSet(sql).Tables[0];
+    }
+
+    /// <summary>
+    /// 组合报价产品 (the product text of a model, spec and voltage): model-voltage and the spec's
+    /// display form, "YJV-0.6/1kV 4×10"; the spec itself with '*' as '×' when it has no display form
+    /// </summary>
     public static string GroupBJCPXX(string sXLXHID, string sXLGGID, string sDYDJID)
     {
-      throw new NotImplementedException();
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select XLXSBJXLGGTHB_XLGGIDCH from XLXSBJXLGGTHB where XLXSBJXLGGTHB_XLGGID=:pXLGGID");
+      sql.ParamByName("pXLGGID").Value = (sXLGGID ?? "").Trim();
+      DataTable table = DBERP.OpenDataSet(sql).Tables[0];
+      string sGG = table.Rows.Count > 0 ? table.Rows[0][0].ToString().Trim() : (sXLGGID ?? "").Trim().Replace('*', '×');
+      string sXH = (sXLXHID ?? "").Trim() + ((sDYDJID ?? "").Trim().Equals("") ? "" : "-" + sDYDJID.Trim());
+      return (sXH + " " + sGG).Trim();
     }
 
-    /// <summary>是否写工艺卡号 (XLXSBJDMX_GYKH); false: the callers write ""</summary>
+    /// <summary>是否写工艺卡号 (XLXSBJDMX_GYKH): true when some standard carries one (XLBZ_GYKH); false: the callers write ""</summary>
     public static bool ExistGYKH()
     {
-      throw new NotImplementedException();
+      return CMISproDataBase.ExistsRecord("DBERP", "select 1 from XLBZ where isnull(XLBZ_GYKH,' ')<>' '");
     }
 
-    /// <summary>按标准取工艺卡号 (XLXSBJDMX_GYKH)</summary>
+    /// <summary>按标准取工艺卡号 (XLXSBJDMX_GYKH): the standard's XLBZ_GYKH, "" when it has none</summary>
     public static string GetGYKH(string sXLBZID)
     {
-      throw new NotImplementedException();
+      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
+      QueryBuilder sql = new QueryBuilder(DBERP);
+      sql.Add("select XLBZ_GYKH from XLBZ where XLBZ_XLBZID=:pXLBZID");
+      sql.ParamByName("pXLBZID").Value = (sXLBZID ?? "").Trim();
+      DataTable table = DBERP.OpenDataSet(sql).Tables[0];
+      return table.Rows.Count > 0 ? table.Rows[0][0].ToString().Trim() : "";
     }
 
     #endregion
@@ -757,26 +839,192 @@ namespace BraraRia.Records
     /// sBJRQ, sJGBIDS, fJZBJHS, sLJJCLLX, sJCLLX, sBJLY, sJSBLFS, sTZCLHQ, sJGCIDS, sJGBTJYS,
     /// sTBJCLID, sLBJCLID, sTJ, sLJ, sBJU003, sBJU018.
     /// </summary>
+    /// <remarks>
+    /// fJGBBJ: the product's price (XLXSJGBMX_BJ) in the first of sJGBID and sJGCIDS that lists it,
+    /// else 0. fCLZL: the copper and aluminium weight per km (GetCLZL, through the structure the
+    /// product uses in sJGBID) per quotation unit. fCLCB and fBJDHQCLCB: that weight times the price
+    /// of the model's conductor material (XLXHB_DTCLID), with tax when fJZBJHS is "Y", in the price
+    /// table's (XLXSJGBCLHQ) and in the quotation's (XLXSBJDCLHQ) material prices. fJGBJJ: the price
+    /// less its material cost. fCJ: 0, the category's formula gives it when the lines are reckoned
+    /// (UpdateBJDMX). dicJZ, sWGCPBZ and sJGBZ stay as the caller has them.
+    /// </remarks>
     public static void UpdateXLXSBJDMX_JGBBJ(TDatabase dberp, QueryBuilder SQL, string sBJDID, string sXLXHID, string sXLGGID, string sXLBZID, string sDYDJID,
       Dictionary<string, string> dicParam, ref double fJGBBJ, ref double fJGBJJ, ref double fCLCB, ref double fBJDHQCLCB, ref double fCLZL, ref double fCJ,
       ref Dictionary<string, double> dicJZ, ref string sWGCPBZ, ref string sJGBZ)
     {
-      throw new NotImplementedException();
+      Func<string, string> P = key => dicParam.ContainsKey(key) ? (dicParam[key] ?? "").Trim() : "";
+      int iXSWS = CMISproConvert.StrToInt(P("iXSWS"), 5);
+      fJGBBJ = 0;
+      foreach (string sJGB in (P("sJGBID") + "," + P("sJGCIDS")).Split(',').Select(t => t.Trim()).Where(t => t != ""))
+      {
+        DataTable price = JGBMX("XLXSJGBMX_BJ", "XLXSJGBMX_XLXHID=:pXLXHID and XLXSJGBMX_XLGGID=:pXLGGID and XLXSJGBMX_XLBZID=:pXLBZID and XLXSJGBMX_DYDJID=:pDYDJID",
+          sJGB, "pXLXHID", sXLXHID, "pXLGGID", sXLGGID, "pXLBZID", sXLBZID, "pDYDJID", sDYDJID);
+        if (price.Rows.Count == 0) continue;
+        fJGBBJ = CMISproConvert.StrToFloat(price.Rows[0][0].ToString(), 0);
+        break;
+      }
+      double fM = GetLenM(GetsJSDW(P("sJLDW"), P("sBJU003")));
+      fCLZL = NumberUtils.RoundX(GetCLZL(sXLXHID, sXLGGID, sXLBZID, sDYDJID, P("sJGBID")) * (fM > 0 ? fM / 1000 : 1), 6);
+      SQL.Clear();
+      SQL.Add("select XLXHB_DTCLID from XLXHB where XLXHB_XLXHID=:pXLXHID");
+      SQL.ParamByName("pXLXHID").Value = (sXLXHID ?? "").Trim();
+      DataTable model = dberp.OpenDataSet(SQL).Tables[0];
+      string sDTCLID = model.Rows.Count > 0 ? model.Rows[0][0].ToString().Trim() : "";
+      string sJG = P("fJZBJHS").Equals("Y") ? "HSJG" : "WSJG";
+      Func<string, string, double> fPrice = (sTable, sKey) =>
+      {
+        SQL.Clear();
+        SQL.Add(string.Format("select {0}_{1} from {0} where {0}_{2}=:pKey and {0}_BJCLID=:pBJCLID", sTable, sJG, sTable.StartsWith("XLXSJGB") ? "JGBID" : "BJDID"));
+        SQL.ParamByName("pKey").Value = sKey;
+        SQL.ParamByName("pBJCLID").Value = sDTCLID;
+        DataTable table = dberp.OpenDataSet(SQL).Tables[0];
+        return table.Rows.Count > 0 ? CMISproConvert.StrToFloat(table.Rows[0][0].ToString(), 0) : 0;
+      };
+      fCLCB = NumberUtils.RoundX(fCLZL * fPrice("XLXSJGBCLHQ", P("sJGBID")), iXSWS);
+      fBJDHQCLCB = NumberUtils.RoundX(fCLZL * fPrice("XLXSBJDCLHQ", sBJDID), iXSWS);
+      fJGBJJ = NumberUtils.RoundX(fJGBBJ - fCLCB, iXSWS);
+      fCJ = 0;
     }
 
-    /// <summary>更新修订标准ID for the lines listed under iVBJDXH in V_BJDXH; sXH is the caller's step marker</summary>
+    /// <summary>
+    /// 更新修订标准ID: lines without a revised standard (XLXSBJDMX_XDXLBZID) take their standard; the
+    /// lines listed under iVBJDXH in V_BJDXH, else those of sXHList, else line iXH, else all. sXH, the
+    /// caller's step marker, stays as it is.
+    /// </summary>
     public static void UpdateXDXLBZID(TDatabase dberp, QueryBuilder SQL, string sBJDID, string sXHList, int iXH, int iVBJDXH, ref string sXH)
     {
-      throw new NotImplementedException();
+      SQL.Clear();
+      SQL.Add("update XLXSBJDMX set XLXSBJDMX_XDXLBZID=XLXSBJDMX_XLBZID where XLXSBJDMX_BJDID=:pBJDID and isnull(XLXSBJDMX_XDXLBZID,' ')=' '" + BJDMXFilter(SQL, sXHList, iXH, iVBJDXH));
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      dberp.ExecSQL(SQL);
+    }
+
+    /// <summary>" and ..." keeping the quotation lines of V_BJDXH set iVBJDXH, else of sXHList, else line iXH; "" for all.</summary>
+    private static string BJDMXFilter(QueryBuilder SQL, string sXHList, int iXH, int iVBJDXH)
+    {
+      if (iVBJDXH != 0)
+      {
+        SQL.ParamByName("pVID").Value = iVBJDXH;
+        return " and exists(select 1 from V_BJDXH where V_BJDXH_ID=:pVID and V_BJDXH_BJDID=XLXSBJDMX_BJDID and V_BJDXH_BJDXH=XLXSBJDMX_XH)";
+      }
+      if (!(sXHList ?? "").Trim().Equals("")) return " and " + CMISproDataBase.GetWhereEqual("XLXSBJDMX_XH", sXHList);
+      if (iXH == 0) return "";
+      SQL.ParamByName("pXH").Value = iXH;
+      return " and XLXSBJDMX_XH=:pXH";
     }
 
     /// <summary>
     /// 重算报价单明细: the lines of sXHList when bByXHList, else those listed under iVBJDXH in V_BJDXH
+    /// (0: every line); locked lines (XLXSBJDMX_BJSDBZ "Y") keep their values. Then the factory
+    /// prices (UpdateCJGS) and the header's totals (XLBJDCalcUtils.UpdateBJDHJ).
     /// </summary>
+    /// <remarks>
+    /// A line's price before adjustment (TZQCPBJ) is its price-list price (JGBBJ) with the category's
+    /// factors applied in factor order, each by its value on the line (XLXSBJDYZZ0) as its way
+    /// (XLXSTZYZ_JJFS) says: JD ×(1+v%), KD ÷(1−v%), DD ×(1−v%), MD ÷(1+v%), JJ +v; to iXSWS
+    /// decimals. Its price (CPBJ) is that with the line's adjustment percent (TZCPBJ), to
+    /// sCPBJMRXSWS decimals; its amounts TZQBJJE = quantity × price and BJJE = that plus the
+    /// adjustment amount (TZBJJE), to 2 decimals; its price-list and material-cost rates are reckoned
+    /// as the intended-price menu item reckons them, by sBJJCLLX and sLJJCLLX (a material rate locked
+    /// by CLCBJCLSDBZ "Y" stays). iJSLX and the option parameters do not change the reckoning.
+    /// </remarks>
     public static void UpdateBJDMX(TDatabase dberp, QueryBuilder SQL, string sBJFLID, string sBJDID, int iXSWS, string sBJJCLLX, string sLJJCLLX, string sCPBJMRXSWS,
       string sXHList, int iJSLX, bool bOption1, bool bOption2, bool bOption3, string sOption, DateTime dtOption, bool bByXHList, int iVBJDXH)
     {
-      throw new NotImplementedException();
+      SQL.Clear();
+      SQL.Add("select XLXSTZYZ_YZID,XLXSTZYZ_JJFS from XLXSTZYZ where XLXSTZYZ_MXBH='BJD'");
+      SQL.Add("   and exists(select 1 from XLXSBJFLYZ where XLXSBJFLYZ_BJFLID=:pBJFLID and XLXSBJFLYZ_YZID=XLXSTZYZ_YZID) order by XLXSTZYZ_YZID");
+      SQL.ParamByName("pBJFLID").Value = (sBJFLID ?? "").Trim();
+      List<string[]> factors = dberp.OpenDataSet(SQL).Tables[0].Rows.Cast<DataRow>()
+        .Select(f => new[] { YZZColumn(f[0].ToString().Trim()), f[1].ToString().Trim() }).Where(f => f[0] != null).ToList();
+
+      string sLines = " where XLXSBJDMX_BJDID=:pBJDID and isnull(XLXSBJDMX_BJSDBZ,'N')<>'Y'";
+      SQL.Clear();
+      SQL.Add("select XLXSBJDMX_XH,isnull(XLXSBJDMX_BJSL,0) as BJSL,isnull(XLXSBJDMX_JGBBJ,0) as JGBBJ,isnull(XLXSBJDMX_TZCPBJ,0) as TZCPBJ,isnull(XLXSBJDMX_TZBJJE,0) as TZBJJE,");
+      SQL.Add("       isnull(XLXSBJDMX_CLCB,0) as CLCB,isnull(XLXSBJDMX_BJDHQCLCB,0) as BJDHQCLCB,isnull(XLXSBJDMX_CLCBJCLSDBZ,'N') as CLCBJCLSDBZ");
+      for (int i = 1; i <= 20; i++) SQL.Add(string.Format("      ,isnull(XLXSBJDYZZ0_YZZ{0:00},0) as XLXSBJDYZZ0_YZZ{0:00}", i));
+      SQL.Add("  from XLXSBJDMX left join XLXSBJDYZZ0 on XLXSBJDYZZ0_BJDID=XLXSBJDMX_BJDID and XLXSBJDYZZ0_XH=XLXSBJDMX_XH");
+      SQL.Add(sLines + BJDMXFilter(SQL, bByXHList ? sXHList : "", 0, bByXHList ? 0 : iVBJDXH));
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      DataTable lines = dberp.OpenDataSet(SQL).Tables[0];
+
+      int iCPXSWS = CMISproConvert.StrToInt(sCPBJMRXSWS, iXSWS);
+      decimal unit = 1m / (decimal)Math.Pow(10, iCPXSWS);
+      Func<decimal, int, decimal> R = (d, n) => Math.Round(d, n, MidpointRounding.AwayFromZero);
+      Func<decimal, decimal, decimal> Rate = (num, den) => den == 0 ? 0 : R(100 * num / den, 2);
+      foreach (DataRow line in lines.Rows)
+      {
+        Func<string, decimal> V = column => Convert.ToDecimal(line[column], System.Globalization.CultureInfo.InvariantCulture);
+        decimal price = V("JGBBJ");
+        foreach (string[] factor in factors)
+        {
+          decimal v = V(factor[0]) / 100;
+          if (factor[1].Equals("JD")) price *= 1 + v;
+          else if (factor[1].Equals("KD") && v != 1) price /= 1 - v;
+          else if (factor[1].Equals("DD")) price *= 1 - v;
+          else if (factor[1].Equals("MD") && v != -1) price /= 1 + v;
+          else if (factor[1].Equals("JJ")) price += V(factor[0]);
+        }
+        decimal tzqcpbj = R(price, iXSWS), cpbj = R(tzqcpbj * (1 + V("TZCPBJ") / 100), iCPXSWS);
+        decimal bjje = R(V("BJSL") * cpbj + V("TZBJJE"), 2), jb = V("JGBBJ") * V("BJSL"), hq = V("BJDHQCLCB") * V("BJSL");
+        decimal jcl = 0, jce = 0, cljcl = 0;
+        switch (sBJJCLLX)
+        {
+          case "1": jcl = Rate(bjje - jb, bjje); jce = R((bjje - R(jb, 2)) / unit, 0) * unit; break;
+          case "2": jcl = Rate(jb - bjje, jb); jce = R((R(jb, 2) - bjje) / unit, 0) * unit; break;
+          case "3": jcl = Rate(jb, bjje); break;
+          case "4": jcl = Rate(bjje - jb, jb); jce = R((bjje - R(jb, 2)) / unit, 0) * unit; break;
+        }
+        switch (sLJJCLLX)
+        {
+          case "1": cljcl = Rate(bjje - V("CLCB") * V("BJSL"), bjje); break;
+          case "2": cljcl = Rate(bjje - hq, bjje); break;
+          case "3": cljcl = Rate(bjje - hq, hq); break;
+          case "4": cljcl = Rate(hq, bjje); break;
+        }
+        bool bCLJCL = !line["CLCBJCLSDBZ"].ToString().Trim().Equals("Y");
+        SQL.Clear();
+        SQL.Add("update XLXSBJDMX set XLXSBJDMX_TZQCPBJ=:pTZQCPBJ,XLXSBJDMX_CPBJ=:pCPBJ,XLXSBJDMX_TZQBJJE=:pTZQBJJE,XLXSBJDMX_BJJE=:pBJJE,");
+        SQL.Add("       XLXSBJDMX_JGBBJJCL=:pJGBBJJCL,XLXSBJDMX_JGBBJJCE=:pJGBBJJCE" + (bCLJCL ? ",XLXSBJDMX_CLCBJCL=:pCLCBJCL" : ""));
+        SQL.Add(" where XLXSBJDMX_BJDID=:pBJDID and XLXSBJDMX_XH=:pXH");
+        SQL.ParamByName("pTZQCPBJ").Value = tzqcpbj;
+        SQL.ParamByName("pCPBJ").Value = cpbj;
+        SQL.ParamByName("pTZQBJJE").Value = R(V("BJSL") * cpbj, 2);
+        SQL.ParamByName("pBJJE").Value = bjje;
+        SQL.ParamByName("pJGBBJJCL").Value = jcl;
+        SQL.ParamByName("pJGBBJJCE").Value = jce;
+        if (bCLJCL) SQL.ParamByName("pCLCBJCL").Value = cljcl;
+        SQL.ParamByName("pBJDID").Value = sBJDID;
+        SQL.ParamByName("pXH").Value = line["XLXSBJDMX_XH"];
+        dberp.ExecSQL(SQL);
+      }
+
+      // the factory prices by the category's formula, over the lines just reckoned
+      SQL.Clear();
+      SQL.Add("select isnull(XLXSBJD_JGBID,' ') from XLXSBJD where XLXSBJD_BJDID=:pBJDID");
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      DataTable head = dberp.OpenDataSet(SQL).Tables[0];
+      int iID = CMISproDataBase.GetMaxXH("DBERP", "V_XSBJJSJGB", "V_XSBJJSJGB_ID", "") + 1;
+      SQL.Clear();
+      SQL.Add("insert into V_XSBJJSJGB(V_XSBJJSJGB_ID,V_XSBJJSJGB_BJDID,V_XSBJJSJGB_BJDXH,V_XSBJJSJGB_WGCPBZ,V_XSBJJSJGB_JGFBZ,V_XSBJJSJGB_CLCB,V_XSBJJSJGB_BJDHQCLCB)");
+      SQL.Add("select :pID,XLXSBJDMX_BJDID,XLXSBJDMX_XH,isnull(XLXSBJDMX_WGCPBZ,'N'),isnull(XLXSBJDMX_JGFBZ,'N'),XLXSBJDMX_CLCB,XLXSBJDMX_BJDHQCLCB from XLXSBJDMX");
+      SQL.Add(sLines + BJDMXFilter(SQL, bByXHList ? sXHList : "", 0, bByXHList ? 0 : iVBJDXH));
+      SQL.ParamByName("pID").Value = iID;
+      SQL.ParamByName("pBJDID").Value = sBJDID;
+      dberp.ExecSQL(SQL);
+      try
+      {
+        UpdateCJGS(dberp, SQL, head.Rows.Count > 0 ? head.Rows[0][0].ToString().Trim() : "", sBJDID, iID);
+      }
+      finally
+      {
+        SQL.Clear();
+        SQL.Add("delete from V_XSBJJSJGB where V_XSBJJSJGB_ID=:pID and V_XSBJJSJGB_BJDID=:pBJDID");
+        SQL.ParamByName("pID").Value = iID;
+        SQL.ParamByName("pBJDID").Value = sBJDID;
+        dberp.ExecSQL(SQL);
+      }
+      XLBJDCalcUtils.UpdateBJDHJ(dberp, SQL, sBJDID);
     }
 
     /// <summary>重算报价单明细 for the lines of sXHList (no V_BJDXH set)</summary>

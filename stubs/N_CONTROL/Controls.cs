@@ -105,7 +105,7 @@ namespace BraraRia.N_CONTROL
 
     public delegate void MenuItemClickEventHandler(object sender, string ItemIndex);
 
-    /// <summary>A button with an optional menu (MenuItems, comma separated); an item posts back its index.</summary>
+    /// <summary>A button with an optional menu (MenuItems, comma separated, "text" or "text=key"); an item posts back its key, else its index.</summary>
     public class gtToolButton : Button, IPostBackEventHandler
     {
         public string MenuItems { get; set; }
@@ -136,7 +136,10 @@ namespace BraraRia.N_CONTROL
             string[] items = MenuItems.Split(',');
             writer.Write("<span class=\"gtMenu\">");
             for (int i = 0; i < items.Length; i++)
-                writer.Write("<a href=\"javascript:" + Page.ClientScript.GetPostBackEventReference(this, i.ToString(), true).Replace("\"", "&quot;") + "\">" + items[i] + "</a> ");
+            {
+                string[] item = items[i].Split(new[] { '=' }, 2);
+                writer.Write("<a href=\"javascript:" + Page.ClientScript.GetPostBackEventReference(this, item.Length > 1 ? item[1] : i.ToString(), true).Replace("\"", "&quot;") + "\">" + item[0] + "</a> ");
+            }
             writer.Write("</span>");
         }
     }
