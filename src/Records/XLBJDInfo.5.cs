@@ -345,7 +345,8 @@ namespace BraraRia.Records
         public static void InsertCLQDorJGBMX(TDatabase db, QueryBuilder sql, string sBJDID, string sJGBID, string sJGCIDS, CMISproSession session)
         {
             if (sJGBID.Trim().Equals("")) return;
-            string sTables = string.Join(",", (sJGBID + "," + sJGCIDS).Split(',').Select(t => t.Trim()).Where(t => t != "").Select(t => "'" + t.Replace("'", "''") + "'"));
+            string[] aTables = (sJGBID + "," + sJGCIDS).Split(',').Select(t => t.Trim()).Where(t => t != "").ToArray();
+            string sTables = string.Join(",", aTables.Select((t, i) => ":pJGB" + i));
             sql.Clear();
             if (XLBJDUtils.IsJGEJGB(sJGBID.Trim()))
             {
@@ -361,6 +362,7 @@ namespace BraraRia.Records
                 sql.Add("  where XLXSBJDMX_BJDID = :pBJDID and isnull(XLXSBJDMX_XLXHID,' ') <> ' ' and not exists (select 1 from XLXSJGBMX where XLXSJGBMX_JGBID in (" + sTables + ")");
                 sql.Add("  and XLXSJGBMX_XLXHID = XLXSBJDMX_XLXHID and XLXSJGBMX_XLGGID = XLXSBJDMX_XLGGID and XLXSJGBMX_XLBZID = isnull(XLXSBJDMX_XLBZID,' ') and XLXSJGBMX_DYDJID = isnull(XLXSBJDMX_DYDJID,' '))");
                 sql.ParamByName("pJGBID").Value = sJGBID.Trim();
+                for (int i = 0; i < aTables.Length; i++) sql.ParamByName("pJGB" + i).Value = aTables[i];
             }
             sql.ParamByName("pBJDID").Value = sBJDID;
             db.ExecSQL(sql);

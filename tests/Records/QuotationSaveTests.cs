@@ -52,6 +52,7 @@ namespace Web.Tests.Records
         public void EditingTheCopperPriceRebuildsThePriceHeadersAndNewLinesAreStored()
         {
             string id = SavedQuotation(1);
+            WebPage.Sql("update XLXSBJD set XLXSBJD_JGBID = 'BJD01' where XLXSBJD_BJDID = @p0", id);
             WebPage editing = WebPage.Open(Page + "?XLXSBJD_BJDID=" + id).Click("btnEdit");
             string grid = editing.Name("detailGrid");
             WebPage inserted = editing.PostBack(grid, "Insert");
@@ -62,6 +63,7 @@ namespace Web.Tests.Records
             Assert.Contains("保存成功！", inserted.Click("btnSave", changes).Messages);
             Assert.Equal("70500", WebPage.Sql("select XLXSBJDCLHQ_HSJG from XLXSBJDCLHQ where XLXSBJDCLHQ_BJDID = @p0 and XLXSBJDCLHQ_BJCLID = 'CU'", id).Single());
             Assert.Equal(new[] { "1|YJV", "2|VV" }, WebPage.Sql("select XLXSBJDMX_XSSX||'|'||trim(XLXSBJDMX_XLXHID) from XLXSBJDMX where XLXSBJDMX_BJDID = @p0 order by 1", id));
+            Assert.Equal(new[] { "1" }, WebPage.Sql("select count(*) from XLXSJGBMX where XLXSJGBMX_JGBID = 'BJD01' and XLXSJGBMX_XLXHID = 'VV' and XLXSJGBMX_XLGGID = '4*10'"));
         }
 
         [Fact]
