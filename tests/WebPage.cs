@@ -81,6 +81,14 @@ namespace Web.Tests
             return PostBack("", "", all);
         }
 
+        /// <summary>Field changes by control id: Set("txtA", "1", "txtB", "2").</summary>
+        public Dictionary<string, string> Set(params string[] idValues)
+        {
+            var changes = new Dictionary<string, string>();
+            for (int i = 0; i < idValues.Length; i += 2) changes[Name(idValues[i])] = idValues[i + 1];
+            return changes;
+        }
+
         /// <summary>The full form name of a control id.</summary>
         public string Name(string id)
         {

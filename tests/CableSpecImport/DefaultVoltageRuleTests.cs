@@ -24,12 +24,6 @@ namespace Web.Tests.CableSpecImport
             return WebPage.Sql("select trim(XLXHID)||'|'||ZXJMS||'|'||ZXJMZ||'|'||trim(DYDJID) from MRDYWH order by 1");
         }
 
-        private static Dictionary<string, string> Set(WebPage page, params string[] idValues)
-        {
-            var changes = new Dictionary<string, string>();
-            for (int i = 0; i < idValues.Length; i += 2) changes[page.Name(idValues[i])] = idValues[i + 1];
-            return changes;
-        }
 
         /// <summary>The dialog URL that a page's script or link opens.</summary>
         private static string Dialog(WebPage page, string target)
@@ -48,15 +42,15 @@ namespace Web.Tests.CableSpecImport
             WebPage query = list.Get(url);
 
             // a substring model
-            query.Click("btnOK", Set(query, "txtXLXHID", "YJV"));
+            query.Click("btnOK", query.Set("txtXLXHID", "YJV"));
             WebPage shown = list.Click("btnRefresh");
             Assert.Equal(new[] { "YJV", "YJV22" }, shown.Rows("grdGrid").Select(r => r[0]));
 
             // two models tick "exact"; with one voltage grade
             query = list.Get(url);
-            WebPage typed = query.PostBack(query.Name("txtXLXHID"), "", Set(query, "txtXLXHID", "YJV,KVV"));
+            WebPage typed = query.PostBack(query.Name("txtXLXHID"), "", query.Set("txtXLXHID", "YJV,KVV"));
             Assert.Contains("checked=", Regex.Match(typed.Html, "<input[^>]*chkXLXHIDJQPP[^>]*>").Value);
-            var changes = Set(typed);
+            var changes = typed.Set();
             changes[typed.Name("drpDYDJID$2")] = "26/35kV";
             typed.Click("btnOK", changes);
             shown = list.Click("btnRefresh");
@@ -65,7 +59,7 @@ namespace Web.Tests.CableSpecImport
             // exact with one model
             query = list.Get(url);
             Assert.Equal("YJV,KVV", query.Value("txtXLXHID"));
-            changes = Set(query, "txtXLXHID", "YJV");
+            changes = query.Set("txtXLXHID", "YJV");
             changes[query.Name("drpDYDJID$2")] = null;
             query.Click("btnOK", changes);
             Assert.Equal(new[] { "YJV" }, list.Click("btnRefresh").Rows("grdGrid").Select(r => r[0]));
@@ -75,7 +69,7 @@ namespace Web.Tests.CableSpecImport
         public void SeveralModelsWithoutExactAreRefused()
         {
             WebPage query = WebPage.Open("CableSpecImport/XLBJD_WBBJDMX_MRDYWHQuery.aspx");
-            WebPage typed = query.PostBack(query.Name("txtXLXHID"), "", Set(query, "txtXLXHID", "YJV,KVV"));
+            WebPage typed = query.PostBack(query.Name("txtXLXHID"), "", query.Set("txtXLXHID", "YJV,KVV"));
             var untick = new Dictionary<string, string> { [typed.Name("chkXLXHIDJQPP")] = null };
             WebPage unticked = typed.PostBack(typed.Name("chkXLXHIDJQPP"), "", untick);
             Assert.DoesNotContain("checked=", Regex.Match(unticked.Html, "<input[^>]*chkXLXHIDJQPP[^>]*>").Value);
@@ -92,15 +86,15 @@ namespace Web.Tests.CableSpecImport
 
             WebPage editing = card.Click("btnEdit");
             System.IO.File.WriteAllText("/tmp/edit.html", editing.Html);
-            WebPage saved = editing.Click("btnSave", Set(editing, "txtZXJMZ", "16", "cbxDYDJID", "0.6/1kV"));
+            WebPage saved = editing.Click("btnSave", editing.Set("txtZXJMZ", "16", "cbxDYDJID", "0.6/1kV"));
             Assert.Contains("保存成功！", saved.Messages);
             WebPage copy = saved.Click("btnCopy");
             System.IO.File.WriteAllText("/tmp/saved.html", saved.Html);
             System.IO.File.WriteAllText("/tmp/copy.html", copy.Html);
-            Assert.Contains("保存成功！", copy.Click("btnSave", Set(copy, "txtZXJMS", "20", "txtZXJMZ", "30", "cbxDYDJID", "8.7/15kV")).Messages);
+            Assert.Contains("保存成功！", copy.Click("btnSave", copy.Set("txtZXJMS", "20", "txtZXJMZ", "30", "cbxDYDJID", "8.7/15kV")).Messages);
 
             WebPage insert = list.Get(Dialog(list, "XLBJD_WBBJDMX_MRDYWHInfo.aspx?ControlState=Insert"));
-            Assert.Contains("保存成功！", insert.Click("btnSave", Set(insert, "cbxXLXHID", "VV", "txtZXJMS", "2.5", "txtZXJMZ", "6", "cbxDYDJID", "")).Messages);
+            Assert.Contains("保存成功！", insert.Click("btnSave", insert.Set("cbxXLXHID", "VV", "txtZXJMS", "2.5", "txtZXJMZ", "6", "cbxDYDJID", "")).Messages);
             Assert.Equal(new[] { "KVV|1|4|0.6/1kV", "VV|2.5|6|", "YJV|0|16|0.6/1kV", "YJV|20|30|8.7/15kV" }, Stored());
         }
 
@@ -109,7 +103,7 @@ namespace Web.Tests.CableSpecImport
         {
             Rules("YJV|10|25|0.6/1kV");
             WebPage card = WebPage.Open(List).Get("XLBJD_WBBJDMX_MRDYWHInfo.aspx?ControlState=Insert");
-            string Save(params string[] values) => card.Click("btnSave", Set(card, values)).Messages.Single();
+            string Save(params string[] values) => card.Click("btnSave", card.values.Set()).Messages.Single();
             Assert.Equal("型号不允许为空！", Save("cbxXLXHID", "", "txtZXJMS", "1", "txtZXJMZ", "2"));
             Assert.Equal("主芯截面止不允许为负数！", Save("cbxXLXHID", "YJV", "txtZXJMS", "1", "txtZXJMZ", "-2"));
             Assert.Equal("主芯截面始不允许为负数！", Save("cbxXLXHID", "YJV", "txtZXJMS", "-1", "txtZXJMZ", "2"));

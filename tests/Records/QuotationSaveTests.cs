@@ -8,12 +8,6 @@ namespace Web.Tests.Records
     {
         private const string Page = "Records/XLBJDInfo.aspx";
 
-        private static Dictionary<string, string> Set(WebPage page, params string[] idValues)
-        {
-            var changes = new Dictionary<string, string>();
-            for (int i = 0; i < idValues.Length; i += 2) changes[page.Name(idValues[i])] = idValues[i + 1];
-            return changes;
-        }
 
         private static string Header(string id, string column)
         {
@@ -24,7 +18,7 @@ namespace Web.Tests.Records
         public void NewQuotationSavesWithANumberApplicantAndStep()
         {
             WebPage page = WebPage.Open(Page + "?ControlState=Insert");
-            WebPage saved = page.Click("btnSave", Set(page, "txtKH", "新客户有限公司", "txtXM", "新项目", "customerProvinceCombo", "320000",
+            WebPage saved = page.Click("btnSave", page.Set("txtKH", "新客户有限公司", "txtXM", "新项目", "customerProvinceCombo", "320000",
                 "customerCityCombo", "320100", "customerCountyCombo", "320102", "categoryCombo", "XS01"));
             Assert.Contains("保存成功！", saved.Messages);
             string id = saved.Value("txtBJDID");
@@ -42,7 +36,7 @@ namespace Web.Tests.Records
         private static string SavedQuotation(int lines)
         {
             WebPage page = WebPage.Open(Page + "?ControlState=Insert");
-            string id = page.Click("btnSave", Set(page, "txtKH", "源客户", "txtXM", "源项目", "categoryCombo", "XS01", "txtTJ", "68000")).Value("txtBJDID");
+            string id = page.Click("btnSave", page.Set("txtKH", "源客户", "txtXM", "源项目", "categoryCombo", "XS01", "txtTJ", "68000")).Value("txtBJDID");
             for (int i = 1; i <= lines; i++)
                 WebPage.Sql("insert into XLXSBJDMX (XLXSBJDMX_BJDID, XLXSBJDMX_XH, XLXSBJDMX_XSSX, XLXSBJDMX_XLXHID, XLXSBJDMX_XLGGID, XLXSBJDMX_BJSL) values (@p0, @p1, @p1, 'YJV', '3*2.5', 100)", id, i);
             return id;
@@ -56,7 +50,7 @@ namespace Web.Tests.Records
             WebPage editing = WebPage.Open(Page + "?XLXSBJD_BJDID=" + id).Click("btnEdit");
             string grid = editing.Name("detailGrid");
             WebPage inserted = editing.PostBack(grid, "Insert");
-            var changes = Set(inserted, "txtTJ", "70500");
+            var changes = inserted.Set("txtTJ", "70500");
             changes[grid + "$r1c3"] = "VV";
             changes[grid + "$r1c4"] = "4*10";
             changes[grid + "$r1c10"] = "200";
@@ -95,7 +89,7 @@ namespace Web.Tests.Records
             try
             {
                 WebPage page = WebPage.Open(Page + "?ControlState=Insert");
-                string id = page.Click("btnSave", Set(page, "txtKH", "客户", "txtXM", "变电站A", "categoryCombo", "XS01")).Value("txtBJDID");
+                string id = page.Click("btnSave", page.Set("txtKH", "客户", "txtXM", "变电站A", "categoryCombo", "XS01")).Value("txtBJDID");
                 Assert.Equal(new[] { "变电", "电站", "站A" }.OrderBy(x => x, System.StringComparer.Ordinal),
                     WebPage.Sql("select XLXSBJZDCZ_XMCZ from XLXSBJZDCZ where XLXSBJZDCZ_BJDID = @p0", id).OrderBy(x => x, System.StringComparer.Ordinal));
             }
@@ -110,7 +104,7 @@ namespace Web.Tests.Records
         {
             string before = WebPage.Sql("select count(*) from XLXSBJD").Single();
             WebPage page = WebPage.Open(Page + "?ControlState=Insert");
-            WebPage refused = page.Click("btnSave", Set(page, "txtKH", "无编号客户", "categoryCombo", "04"));
+            WebPage refused = page.Click("btnSave", page.Set("txtKH", "无编号客户", "categoryCombo", "04"));
             Assert.Contains("没有报价单编号规则", string.Join("", refused.Messages));
             Assert.Equal(before, WebPage.Sql("select count(*) from XLXSBJD").Single());
         }

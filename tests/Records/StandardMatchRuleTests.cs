@@ -21,12 +21,6 @@ namespace Web.Tests.Records
             return WebPage.Sql("select HeaderStd||'|'||DbStd||'|'||Priority||'|'||IsActive||'|'||Remark from dbo.StandardMatchRule order by ID");
         }
 
-        private static Dictionary<string, string> Set(WebPage page, params string[] idValues)
-        {
-            var changes = new Dictionary<string, string>();
-            for (int i = 0; i < idValues.Length; i += 2) changes[page.Name(idValues[i])] = idValues[i + 1];
-            return changes;
-        }
 
         [Fact]
         public void QueryDialogFiltersTheList()
@@ -36,10 +30,10 @@ namespace Web.Tests.Records
             Assert.Equal(new[] { "GB/T 12706-2008", "GB/T 12706-2020", "IEC 60502" }, list.Rows("grdContentGrid").Select(r => r[0]));
             string url = Regex.Match(list.Html, "gtOpenDialog\\(&quot;(XLBJD_WBBJDMX_BBPPGZWHQuery.aspx[^&]*)").Groups[1].Value;
             WebPage query = list.Get(url);
-            query.Click("btnOK", Set(query, "txtHeaderStd", "12706"));
+            query.Click("btnOK", query.Set("txtHeaderStd", "12706"));
             Assert.Equal(new[] { "GB/T 12706-2008", "GB/T 12706-2020" }, list.Click("btnRefresh").Rows("grdContentGrid").Select(r => r[0]));
             query = list.Get(url);
-            query.Click("btnOK", Set(query, "txtHeaderStd", "12706", "txtDbStd", "Q"));
+            query.Click("btnOK", query.Set("txtHeaderStd", "12706", "txtDbStd", "Q"));
             Assert.Equal(new[] { "GB/T 12706-2020" }, list.Click("btnRefresh").Rows("grdContentGrid").Select(r => r[0]));
         }
 
@@ -50,13 +44,13 @@ namespace Web.Tests.Records
             WebPage card = WebPage.Open(List).Get("XLBJD_WBBJDMX_BBPPGZWHInfo.aspx?ControlState=Insert");
             Assert.Equal("1", card.Value("txtPriority"));
             Assert.Contains("checked=", Regex.Match(card.Html, "<input[^>]*chkIsActive[^>]*>").Value);
-            WebPage saved = card.Click("btnSave", Set(card, "txtHeaderStd", " GB/T 12706 ", "txtDbStd", "GB", "txtRemark", "电力电缆"));
+            WebPage saved = card.Click("btnSave", card.Set("txtHeaderStd", " GB/T 12706 ", "txtDbStd", "GB", "txtRemark", "电力电缆"));
             Assert.Equal(new[] { "保存成功！" }, saved.Messages);
             string id = WebPage.Sql("select ID from dbo.StandardMatchRule").Single();
             Assert.Equal(id, saved.Value("txtID"));
 
             WebPage editing = saved.Click("btnEdit");
-            var changes = Set(editing, "txtPriority", "3");
+            var changes = editing.Set("txtPriority", "3");
             changes[editing.Name("chkIsActive")] = null;
             WebPage edited = editing.Click("btnSave", changes);
             Assert.Equal(new[] { "GB/T 12706|GB|3|0|电力电缆" }, Stored());
@@ -64,7 +58,7 @@ namespace Web.Tests.Records
             WebPage copy = edited.Click("btnCopy");
             Assert.Equal("1", copy.Value("txtPriority"));
             Assert.Equal(new[] { "该表头指定标准下此匹配标准已经存在，不允许重复！" }, copy.Click("btnSave").Messages);
-            Assert.Equal(new[] { "保存成功！" }, copy.Click("btnSave", Set(copy, "txtDbStd", "QB")).Messages);
+            Assert.Equal(new[] { "保存成功！" }, copy.Click("btnSave", copy.Set("txtDbStd", "QB")).Messages);
             Assert.Equal(new[] { "GB/T 12706|GB|3|0|电力电缆", "GB/T 12706|QB|1|1|电力电缆" }, Stored());
         }
 
@@ -73,7 +67,7 @@ namespace Web.Tests.Records
         {
             Rules();
             WebPage card = WebPage.Open(List).Get("XLBJD_WBBJDMX_BBPPGZWHInfo.aspx?ControlState=Insert");
-            Assert.Equal(new[] { "表头指定标准不允许为空！" }, card.Click("btnSave", Set(card, "txtHeaderStd", " ", "txtDbStd", "GB")).Messages);
+            Assert.Equal(new[] { "表头指定标准不允许为空！" }, card.Click("btnSave", card.Set("txtHeaderStd", " ", "txtDbStd", "GB")).Messages);
             Assert.Empty(Stored());
         }
 
