@@ -103,7 +103,7 @@ namespace Web.Tests.CableSpecImport
         {
             Rules("YJV|10|25|0.6/1kV");
             WebPage card = WebPage.Open(List).Get("XLBJD_WBBJDMX_MRDYWHInfo.aspx?ControlState=Insert");
-            string Save(params string[] values) => card.Click("btnSave", card.values.Set()).Messages.Single();
+            string Save(params string[] values) => card.Click("btnSave", card.Set(values)).Messages.Single();
             Assert.Equal("型号不允许为空！", Save("cbxXLXHID", "", "txtZXJMS", "1", "txtZXJMZ", "2"));
             Assert.Equal("主芯截面止不允许为负数！", Save("cbxXLXHID", "YJV", "txtZXJMS", "1", "txtZXJMZ", "-2"));
             Assert.Equal("主芯截面始不允许为负数！", Save("cbxXLXHID", "YJV", "txtZXJMS", "-1", "txtZXJMZ", "2"));
