@@ -26,11 +26,9 @@ namespace BraraRia.Records
             lblLJMH.Visible = lblLJ.Visible;
         }
 
-        /// <summary>Makes the salesman (XSY_TXY) the chosen one, adding him to the list if needed.</summary>
+        /// <summary>Makes the salesman (XSY_TXY) the chosen one.</summary>
         private void SetTXYValue(string sTXY)
         {
-            if (cooperationCombo.Items.FindByValue(sTXY) == null)
-                cooperationCombo.Items.Add(new ListItem(sTXY, sTXY));
             cooperationCombo.SelectedValue = sTXY;
             txtTXY.Text = sTXY;
         }
@@ -45,15 +43,8 @@ namespace BraraRia.Records
             sql.ParamByName("pTXY").Value = cooperationCombo.SelectedValue.Trim();
             DataSet ds = db.OpenDataSet(sql);
             if (ds.Tables[0].Rows.Count == 0) return;
-            EntityManagerValue(cbxXSJLMC, ds.Tables[0].Rows[0]["XSY_XSJLMC"].ToString().Trim());
-            EntityManagerValue(cbxXSBMID, ds.Tables[0].Rows[0]["XSY_XSBMID"].ToString().Trim());
-        }
-
-        private static void EntityManagerValue(gtComboBox combo, string value)
-        {
-            if (combo.Items.FindByValue(value) == null)
-                combo.Items.Add(new ListItem(value, value));
-            combo.SelectedValue = value;
+            cbxXSJLMC.SelectedValue = ds.Tables[0].Rows[0]["XSY_XSJLMC"].ToString().Trim();
+            cbxXSBMID.SelectedValue = ds.Tables[0].Rows[0]["XSY_XSBMID"].ToString().Trim();
         }
 
         /// <summary>Counts the quotation's lines that pass the filters and gives the count to the pager.</summary>

@@ -14,62 +14,7 @@ namespace BraraRia.Records
     /// <returns>报价分类信息; an object with "" in every column when the category does not exist</returns>
     public static QuotationCategory GetBJFLXX(string sBJFLID)
     {
-      QuotationCategory bjflxx = new QuotationCategory();
-      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
-      QueryBuilder sql = new QueryBuilder(DBERP);
-      sql.Add("select XLXSBJFL_MXBH,XLXSBJFL_CJGS,XLXSBJFL_BJDHQLY,XLXSBJFL_BJBM,XLXSBJFL_JGBBJBM,XLXSBJFL_BJDHQLJBM,");
-      sql.Add("       XLXSBJFL_BJJCLLX,XLXSBJFL_LJJCLLX,XLXSBJFL_ZDXJJCLLX,XLXSBJFL_CPBJMRXSWS,");
-      sql.Add("       XLXSBJFL_XSTZCPBJ,XLXSBJFL_XSTZZDXJ,XLXSBJFL_XSTZBJJE,XLXSBJFL_XSZDXJ,");
-      sql.Add("       XLXSBJFL_XSBJDHQLJ,XLXSBJFL_XSLJ,XLXSBJFL_XSJGBJJ,XLXSBJFL_XSJCL,XLXSBJFL_XSLJJCL,XLXSBJFL_XSJSJ,XLXSBJFL_JLBJDHQ,");
-      sql.Add("       XLXSBJFL_JYF,XLXSBJFL_YFWLID,XLXSBJFL_BJHYF,XLXSBJFL_JMBGSYZID,XLXSBJFL_JMBGSBM,XLXSBJFL_TZCLHQ,");
-      sql.Add("       XLXSBJFL_TBJCLID,XLXSBJFL_LBJCLID,XLXSBJFL_ZLGZCLS,XLXSBJFL_TZJGBBJ,XLXSBJFL_TZBJDHQLJ,XLXSBJFL_XTCPBJYZ,");
-      sql.Add("       XLXSBJFL_LRBJCPWPID,XLXSBJFL_XSYLRYZID,XLXSBJFL_XSYKJJGHJ,XLXSBJFL_XSYKJJGLM ");
-      sql.Add("from XLXSBJFL ");
-      sql.Add("where XLXSBJFL_BJFLID=:pBJFLID ");
-      sql.ParamByName("pBJFLID").Value = (sBJFLID ?? "").Trim();
-      DataSet myData = DBERP.OpenDataSet(sql);
-      if (myData.Tables[0].Rows.Count > 0)
-      {
-        DataRow dr = myData.Tables[0].Rows[0];
-        bjflxx.XLXSBJFL_MXBH = dr["XLXSBJFL_MXBH"].ToString().Trim();
-        bjflxx.XLXSBJFL_CJGS = dr["XLXSBJFL_CJGS"].ToString().Trim();
-        bjflxx.XLXSBJFL_BJDHQLY = dr["XLXSBJFL_BJDHQLY"].ToString().Trim();
-        bjflxx.XLXSBJFL_BJBM = dr["XLXSBJFL_BJBM"].ToString().Trim();
-        bjflxx.XLXSBJFL_JGBBJBM = dr["XLXSBJFL_JGBBJBM"].ToString().Trim();
-        bjflxx.XLXSBJFL_BJDHQLJBM = dr["XLXSBJFL_BJDHQLJBM"].ToString().Trim();
-        bjflxx.XLXSBJFL_BJJCLLX = dr["XLXSBJFL_BJJCLLX"].ToString().Trim();
-        bjflxx.XLXSBJFL_LJJCLLX = dr["XLXSBJFL_LJJCLLX"].ToString().Trim();
-        bjflxx.XLXSBJFL_ZDXJJCLLX = dr["XLXSBJFL_ZDXJJCLLX"].ToString().Trim();
-        bjflxx.XLXSBJFL_CPBJMRXSWS = dr["XLXSBJFL_CPBJMRXSWS"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSTZCPBJ = dr["XLXSBJFL_XSTZCPBJ"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSTZZDXJ = dr["XLXSBJFL_XSTZZDXJ"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSTZBJJE = dr["XLXSBJFL_XSTZBJJE"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSZDXJ = dr["XLXSBJFL_XSZDXJ"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSBJDHQLJ = dr["XLXSBJFL_XSBJDHQLJ"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSLJ = dr["XLXSBJFL_XSLJ"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSJGBJJ = dr["XLXSBJFL_XSJGBJJ"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSJCL = dr["XLXSBJFL_XSJCL"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSLJJCL = dr["XLXSBJFL_XSLJJCL"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSJSJ = dr["XLXSBJFL_XSJSJ"].ToString().Trim();
-        bjflxx.XLXSBJFL_JLBJDHQ = dr["XLXSBJFL_JLBJDHQ"].ToString().Trim();
-        bjflxx.XLXSBJFL_JYF = dr["XLXSBJFL_JYF"].ToString().Trim();
-        bjflxx.XLXSBJFL_YFWLID = dr["XLXSBJFL_YFWLID"].ToString().Trim();
-        bjflxx.XLXSBJFL_BJHYF = dr["XLXSBJFL_BJHYF"].ToString().Trim();
-        bjflxx.XLXSBJFL_JMBGSYZID = dr["XLXSBJFL_JMBGSYZID"].ToString().Trim();
-        bjflxx.XLXSBJFL_JMBGSBM = dr["XLXSBJFL_JMBGSBM"].ToString().Trim();
-        bjflxx.XLXSBJFL_TZCLHQ = dr["XLXSBJFL_TZCLHQ"].ToString().Trim();
-        bjflxx.XLXSBJFL_TBJCLID = dr["XLXSBJFL_TBJCLID"].ToString().Trim();
-        bjflxx.XLXSBJFL_LBJCLID = dr["XLXSBJFL_LBJCLID"].ToString().Trim();
-        bjflxx.XLXSBJFL_ZLGZCLS = dr["XLXSBJFL_ZLGZCLS"].ToString().Trim();
-        bjflxx.XLXSBJFL_TZJGBBJ = dr["XLXSBJFL_TZJGBBJ"].ToString().Trim();
-        bjflxx.XLXSBJFL_TZBJDHQLJ = dr["XLXSBJFL_TZBJDHQLJ"].ToString().Trim();
-        bjflxx.XLXSBJFL_XTCPBJYZ = dr["XLXSBJFL_XTCPBJYZ"].ToString().Trim();
-        bjflxx.XLXSBJFL_LRBJCPWPID = dr["XLXSBJFL_LRBJCPWPID"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSYLRYZID = dr["XLXSBJFL_XSYLRYZID"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSYKJJGHJ = dr["XLXSBJFL_XSYKJJGHJ"].ToString().Trim();
-        bjflxx.XLXSBJFL_XSYKJJGLM = dr["XLXSBJFL_XSYKJJGLM"].ToString().Trim();
-      }
-      return bjflxx;
+      return ReadRow(new QuotationCategory(), "select * from XLXSBJFL where XLXSBJFL_BJFLID=:pKey", (sBJFLID ?? "").Trim());
     }
 
     /// <summary>
@@ -97,28 +42,7 @@ namespace BraraRia.Records
     /// <returns>报价参数配置; an object with "" in every column when the module has no row</returns>
     public static ParameterSettings GetXLXSBJPZXX(int umid)
     {
-      ParameterSettings pzxx = new ParameterSettings();
-      TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
-      QueryBuilder sql = new QueryBuilder(DBERP);
-      sql.Add("select XLXSBJPZ_BJDWQFZ,XLXSBJPZ_CLJGXSWS,XLXSBJPZ_TDTGSCLID,XLXSBJPZ_LDTGSCLID,");
-      sql.Add("       XLXSBJPZ_XMMCCZCF,XLXSBJPZ_XSZBXX,XLXSBJPZ_ZDQRWPID,XLXSBJPZ_ZDZD ");
-      sql.Add("from XLXSBJPZ ");
-      sql.Add("where XLXSBJPZ_UMID=:pUMID ");
-      sql.ParamByName("pUMID").Value = umid;
-      DataSet myData = DBERP.OpenDataSet(sql);
-      if (myData.Tables[0].Rows.Count > 0)
-      {
-        DataRow dr = myData.Tables[0].Rows[0];
-        pzxx.XLXSBJPZ_BJDWQFZ = dr["XLXSBJPZ_BJDWQFZ"].ToString().Trim();
-        pzxx.XLXSBJPZ_CLJGXSWS = dr["XLXSBJPZ_CLJGXSWS"].ToString().Trim();
-        pzxx.XLXSBJPZ_TDTGSCLID = dr["XLXSBJPZ_TDTGSCLID"].ToString().Trim();
-        pzxx.XLXSBJPZ_LDTGSCLID = dr["XLXSBJPZ_LDTGSCLID"].ToString().Trim();
-        pzxx.XLXSBJPZ_XMMCCZCF = dr["XLXSBJPZ_XMMCCZCF"].ToString().Trim();
-        pzxx.XLXSBJPZ_XSZBXX = dr["XLXSBJPZ_XSZBXX"].ToString().Trim();
-        pzxx.XLXSBJPZ_ZDQRWPID = dr["XLXSBJPZ_ZDQRWPID"].ToString().Trim();
-        pzxx.XLXSBJPZ_ZDZD = dr["XLXSBJPZ_ZDZD"].ToString().Trim();
-      }
-      return pzxx;
+      return ReadRow(new ParameterSettings(), "select * from XLXSBJPZ where XLXSBJPZ_UMID=:pKey", umid);
     }
 
     /// <summary>
@@ -128,24 +52,25 @@ namespace BraraRia.Records
     /// <returns>因子信息; XLXSTZYZ_YZID is "" when the factor does not exist</returns>
     public static TZYZXX GetYZXXByYZID(string sYZID)
     {
-      TZYZXX yzxx = new TZYZXX();
+      return ReadRow(new TZYZXX(), "select * from XLXSTZYZ where XLXSTZYZ_YZID=:pKey order by XLXSTZYZ_JGBID", (sYZID ?? "").Trim());
+    }
+
+    /// <summary>
+    /// Fills the object's string properties from the columns of the same name of the statement's
+    /// first row (trimmed); without a row they stay "".
+    /// </summary>
+    private static T ReadRow<T>(T target, string sSql, object oKey)
+    {
       TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
       QueryBuilder sql = new QueryBuilder(DBERP);
-      sql.Add("select XLXSTZYZ_YZID,XLXSTZYZ_YZMC,XLXSTZYZ_JJFS,XLXSTZYZ_JGBID ");
-      sql.Add("from XLXSTZYZ ");
-      sql.Add("where XLXSTZYZ_YZID=:pYZID ");
-      sql.Add("order by XLXSTZYZ_JGBID");
-      sql.ParamByName("pYZID").Value = (sYZID ?? "").Trim();
-      DataSet myData = DBERP.OpenDataSet(sql);
-      if (myData.Tables[0].Rows.Count > 0)
-      {
-        DataRow dr = myData.Tables[0].Rows[0];
-        yzxx.XLXSTZYZ_YZID = dr["XLXSTZYZ_YZID"].ToString().Trim();
-        yzxx.XLXSTZYZ_YZMC = dr["XLXSTZYZ_YZMC"].ToString().Trim();
-        yzxx.XLXSTZYZ_JJFS = dr["XLXSTZYZ_JJFS"].ToString().Trim();
-        yzxx.XLXSTZYZ_JGBID = dr["XLXSTZYZ_JGBID"].ToString().Trim();
-      }
-      return yzxx;
+      sql.Add(sSql);
+      sql.ParamByName("pKey").Value = oKey;
+      DataTable table = DBERP.OpenDataSet(sql).Tables[0];
+      if (table.Rows.Count == 0) return target;
+      foreach (System.Reflection.PropertyInfo property in typeof(T).GetProperties())
+        if (property.PropertyType == typeof(string) && table.Columns.Contains(property.Name))
+          property.SetValue(target, table.Rows[0][property.Name].ToString().Trim());
+      return target;
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ namespace BraraRia.N_MODEL.Page
     {
         public enum cBtnText
         {
-            YESNO = 0, YesNo = 0, OKCANCEL = 1
+            YESNO = 0, YesNo = 0
         }
 
         private readonly TBasePage page;

@@ -27,6 +27,16 @@ namespace BraraRia.N_MODEL.Page
         {
             return (Button)FindControl(id);
         }
+
+        /// <summary>A card's or bill's toolbar: browsing offers insert, edit and copy; editing offers save and cancel.</summary>
+        internal void SetEditing(bool editing)
+        {
+            ToolButton("btnInsert").Enabled = !editing;
+            ToolButton("btnEdit").Enabled = !editing;
+            ToolButton("btnCopy").Enabled = !editing;
+            ToolButton("btnSave").Enabled = editing;
+            ToolButton("btnCancel").Enabled = editing;
+        }
     }
 
     public class MasterSingleGrid : TMasterPage
@@ -48,16 +58,6 @@ namespace BraraRia.N_MODEL.Page
         public bool EnablePrintBtn { get; set; } = true;
         public bool EnableRefreshBtn { get; set; } = true;
         public bool EnableSaveBtn { get; set; } = true;
-
-        /// <summary>Browsing offers insert, edit and copy; editing offers save and cancel.</summary>
-        internal void SetEditing(bool editing)
-        {
-            ToolButton("btnInsert").Enabled = !editing;
-            ToolButton("btnEdit").Enabled = !editing;
-            ToolButton("btnCopy").Enabled = !editing;
-            ToolButton("btnSave").Enabled = editing;
-            ToolButton("btnCancel").Enabled = editing;
-        }
 
         protected override void OnPreRender(EventArgs e)
         {
@@ -123,15 +123,6 @@ namespace BraraRia.N_MODEL.Page
                 });
             }
             return JsonConvert.SerializeObject(columns);
-        }
-
-        internal void SetEditing(bool editing)
-        {
-            ToolButton("btnInsert").Enabled = !editing;
-            ToolButton("btnEdit").Enabled = !editing;
-            ToolButton("btnCopy").Enabled = !editing;
-            ToolButton("btnSave").Enabled = editing;
-            ToolButton("btnCancel").Enabled = editing;
         }
     }
 }

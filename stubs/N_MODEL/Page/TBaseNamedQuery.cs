@@ -11,7 +11,6 @@ namespace BraraRia.N_MODEL.Page
         public string Name { get; set; }
         public string Caption { get; set; }
         public string Value { get; set; } = "";
-        public bool Visible { get; set; } = true;
     }
 
     public class TBaseNamedQuery
@@ -20,13 +19,13 @@ namespace BraraRia.N_MODEL.Page
 
         public void AddFieldDefs(string name, string caption)
         {
-            AddFieldDefs(name, caption, true);
+            Fields.Add(new TQueryField { Name = name, Caption = caption });
         }
 
-        /// <summary>A field shown among the conditions or not.</summary>
+        /// <summary>A field shown among the conditions or not; the stand-in's dialogs show no field list.</summary>
         public void AddFieldDefs(string name, string caption, bool visible)
         {
-            Fields.Add(new TQueryField { Name = name, Caption = caption, Visible = visible });
+            AddFieldDefs(name, caption);
         }
 
         public TQueryField FieldByName(string name)
