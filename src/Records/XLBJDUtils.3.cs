@@ -18,7 +18,7 @@ namespace BraraRia.Records
     #region 报价分类所用因子ID
 
     /// <summary>
-    /// 根据报价分类ID获取该分类所用的运费因子 ("因子ID|因子名称"; "" when the category uses none)
+    /// 根据报价分类ID获取该分类所用的运费因子 ("因子ID|因子名称"; "|" when the category uses none)
     /// </summary>
     public static string GetBJFLSYYFYZID(string sBJFLID)
     {
@@ -26,7 +26,7 @@ namespace BraraRia.Records
     }
 
     /// <summary>
-    /// 根据报价分类ID获取该分类所用的标准评分因子 ("因子ID|因子名称"; "" when the category uses none)
+    /// 根据报价分类ID获取该分类所用的标准评分因子 ("因子ID|因子名称"; "|" when the category uses none)
     /// </summary>
     public static string GetBJFLSYBZPFYZID(string sBJFLID)
     {
@@ -34,14 +34,14 @@ namespace BraraRia.Records
     }
 
     /// <summary>
-    /// 根据报价分类ID获取该分类所用的产品(CPWJ)评分因子 ("因子ID|因子名称"; "" when the category uses none)
+    /// 根据报价分类ID获取该分类所用的产品(CPWJ)评分因子 ("因子ID|因子名称"; "|" when the category uses none)
     /// </summary>
     public static string GetBJFLSYCPWJPFYZID(string sBJFLID)
     {
       return GetBJFLSYYZ(sBJFLID, "XLXSBJFL_CPWJPFYZID");
     }
 
-    /// <summary>The factor that the category's column sYZIDField names, as "因子ID|因子名称"; "" when none.</summary>
+    /// <summary>The factor that the category's column sYZIDField names, as "因子ID|因子名称"; "|" when none.</summary>
     private static string GetBJFLSYYZ(string sBJFLID, string sYZIDField)
     {
       TDatabase DBERP = TContextDatabases.GetDatabase("DBERP");
@@ -50,7 +50,7 @@ namespace BraraRia.Records
       sql.Add(" where XLXSBJFL_BJFLID=:pBJFLID and XLXSTZYZ_YZID=" + sYZIDField + " and XLXSTZYZ_MXBH='BJD'");
       sql.ParamByName("pBJFLID").Value = (sBJFLID ?? "").Trim();
       DataTable table = DBERP.OpenDataSet(sql).Tables[0];
-      if (table.Rows.Count == 0) return "";
+      if (table.Rows.Count == 0) return "|";
       return table.Rows[0]["XLXSTZYZ_YZID"].ToString().Trim() + "|" + table.Rows[0]["XLXSTZYZ_YZMC"].ToString().Trim();
     }
 
@@ -146,21 +146,7 @@ namespace BraraRia.Records
               dicYZZ[sYZID] = GetBJDYZZByTJYS(sTJYS, sYZID, sBJFLID, sBJU003, sBJDID, head, line, fSL).TryGetValue(sYZID, out fYZZ) ? fYZZ : 0;
             }
           }
-          if (dicYZZ.Count == 0) continue;
-
-          sql.Clear();
-          sql.Add("insert into XLXSBJDYZZ0(XLXSBJDYZZ0_BJDID,XLXSBJDYZZ0_XH) select :pBJDID,:pXH");
-          sql.Add(" where not exists(select 1 from XLXSBJDYZZ0 where XLXSBJDYZZ0_BJDID=:pBJDID and XLXSBJDYZZ0_XH=:pXH)");
-          sql.ParamByName("pBJDID").Value = sBJDID;
-          sql.ParamByName("pXH").Value = CMISproConvert.StrToInt(sXH);
-          dberp.ExecSQL(sql);
-          sql.Clear();
-          sql.Add("update XLXSBJDYZZ0 set " + string.Join(",", dicYZZ.Keys.Select(k => YZZColumn(k) + "=:p" + k)));
-          sql.Add(" where XLXSBJDYZZ0_BJDID=:pBJDID and XLXSBJDYZZ0_XH=:pXH");
-          foreach (KeyValuePair<string, double> yzz in dicYZZ) sql.ParamByName("p" + yzz.Key).Value = yzz.Value;
-          sql.ParamByName("pBJDID").Value = sBJDID;
-          sql.ParamByName("pXH").Value = CMISproConvert.StrToInt(sXH);
-          dberp.ExecSQL(sql);
+          SaveXLXSBJDYZZ0(dberp, sql, sBJDID, CMISproConvert.StrToInt(sXH), dicYZZ);
         }
       }
       catch (Exception ex)
@@ -281,20 +267,26 @@ namespace BraraRia.Records
         double fYZZ;
         dicYZZ[sYZID] = groups[sKey].TryGetValue(sYZID, out fYZZ) ? fYZZ : 0;
       }
+      SaveXLXSBJDYZZ0(dberp, SQL, sBJDID, iXH, dicYZZ);
+    }
+
+    /// <summary>Stores a line's factor values (BJnn -> value) in XLXSBJDYZZ0, adding the line's row when missing; none: nothing.</summary>
+    public static void SaveXLXSBJDYZZ0(TDatabase dberp, QueryBuilder sql, string sBJDID, int iXH, Dictionary<string, double> dicYZZ)
+    {
       if (dicYZZ.Count == 0) return;
-      SQL.Clear();
-      SQL.Add("insert into XLXSBJDYZZ0(XLXSBJDYZZ0_BJDID,XLXSBJDYZZ0_XH) select :pBJDID,:pXH");
-      SQL.Add(" where not exists(select 1 from XLXSBJDYZZ0 where XLXSBJDYZZ0_BJDID=:pBJDID and XLXSBJDYZZ0_XH=:pXH)");
-      SQL.ParamByName("pBJDID").Value = sBJDID;
-      SQL.ParamByName("pXH").Value = iXH;
-      dberp.ExecSQL(SQL);
-      SQL.Clear();
-      SQL.Add("update XLXSBJDYZZ0 set " + string.Join(",", dicYZZ.Keys.Select(k => YZZColumn(k) + "=:p" + k)));
-      SQL.Add(" where XLXSBJDYZZ0_BJDID=:pBJDID and XLXSBJDYZZ0_XH=:pXH");
-      foreach (KeyValuePair<string, double> yzz in dicYZZ) SQL.ParamByName("p" + yzz.Key).Value = yzz.Value;
-      SQL.ParamByName("pBJDID").Value = sBJDID;
-      SQL.ParamByName("pXH").Value = iXH;
-      dberp.ExecSQL(SQL);
+      sql.Clear();
+      sql.Add("insert into XLXSBJDYZZ0(XLXSBJDYZZ0_BJDID,XLXSBJDYZZ0_XH) select :pBJDID,:pXH");
+      sql.Add(" where not exists(select 1 from XLXSBJDYZZ0 where XLXSBJDYZZ0_BJDID=:pBJDID and XLXSBJDYZZ0_XH=:pXH)");
+      sql.ParamByName("pBJDID").Value = sBJDID;
+      sql.ParamByName("pXH").Value = iXH;
+      dberp.ExecSQL(sql);
+      sql.Clear();
+      sql.Add("update XLXSBJDYZZ0 set " + string.Join(",", dicYZZ.Keys.Select(k => YZZColumn(k) + "=:p" + k)));
+      sql.Add(" where XLXSBJDYZZ0_BJDID=:pBJDID and XLXSBJDYZZ0_XH=:pXH");
+      foreach (KeyValuePair<string, double> yzz in dicYZZ) sql.ParamByName("p" + yzz.Key).Value = yzz.Value;
+      sql.ParamByName("pBJDID").Value = sBJDID;
+      sql.ParamByName("pXH").Value = iXH;
+      dberp.ExecSQL(sql);
     }
 
     /// <summary>3：标准产品_优惠控制</summary>

@@ -248,6 +248,7 @@ namespace BraraRia.Records
                 HandleHeadForInsertOrCopy();
                 CopyDetailRowsForCopy();
                 HandleMinPriceAfterCopy();
+                SaveDetailYZZ();
 
                 // After saving, this record's own number becomes the "old" id. A later save then
                 // reads this record as its own source.
@@ -397,6 +398,26 @@ namespace BraraRia.Records
                 iCountMX = SetXssxAfterSave(this.txtBJDID.Text.Trim());
             }
             return iCountMX;
+        }
+
+        /// <summary>
+        /// The factor values that the grid holds for its inserted and changed lines (TZYZ_BJnn)
+        /// are stored with the line (XLXSBJDYZZ0_YZZnn).
+        /// </summary>
+        private void SaveDetailYZZ()
+        {
+            foreach (GridViewRow tr in detailGrid.NewRows)
+            {
+                if (!tr.Attributes["EditAction"].Equals("I") && !tr.Attributes["EditAction"].Equals("U")) continue;
+                Dictionary<string, double> dicYZZ = new Dictionary<string, double>();
+                for (int j = 0; j < detailGrid.Columns.Count; j++)
+                {
+                    string sField = detailGrid.Columns[j].DataField;
+                    if (sField.StartsWith("TZYZ_") && XLBJDUtils.YZZColumn(sField.Substring(5)) != null)
+                        dicYZZ[sField.Substring(5)] = CMISproConvert.StrToFloat(detailGrid.GetValueByFieldName(sField, tr), 0);
+                }
+                XLBJDUtils.SaveXLXSBJDYZZ0(dberp, SQL, txtBJDID.Text.Trim(), CMISproConvert.StrToInt(detailGrid.GetValueByFieldName("XLXSBJDMX_XH", tr)), dicYZZ);
+            }
         }
 
         #region 处理表头，编级单的拆分与回填

@@ -34,8 +34,14 @@ namespace BraraRia.N_CONTROL
     {
     }
 
+    /// <summary>A date box: a date (with or without its time) set or posted is held as yyyy-MM-dd.</summary>
     public class gtDateTimeTextBox : TextBox
     {
+        public override string Text
+        {
+            get { return base.Text; }
+            set { base.Text = DateTime.TryParse(value, out DateTime date) ? date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : value; }
+        }
     }
 
     /// <summary>A pager of 1-based pages over RecordCount records, PageSize to a page.</summary>

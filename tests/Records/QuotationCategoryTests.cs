@@ -70,6 +70,27 @@ namespace Web.Tests.Records
             Assert.Equal(new[] { "", "HD", "HN" }, Options(export, "SalesAreaCombo"));
         }
 
+        [Fact]
+        public void TheFactorValuesOfNewLinesAreSavedWithThem()
+        {
+            WebPage.Sql("delete from XLXSBJDYZZ0 where XLXSBJDYZZ0_BJDID = 'T-Q5S'");
+            WebPage.Sql("delete from XLXSBJDMX where XLXSBJDMX_BJDID = 'T-Q5S'");
+            WebPage.Sql("delete from XLXSBJD where XLXSBJD_BJDID = 'T-Q5S'");
+            WebPage.Sql("insert into XLXSBJD (XLXSBJD_BJDID, XLXSBJD_BJRQ, XLXSBJD_BJFLID, XLXSBJD_JZBJHS, XLXSBJD_WFID, XLXSBJD_WPID) values ('T-Q5S', '2026-12-01', 'XS01', 'Y', 'XLXSBJ_BJD', '0010')");
+            WebPage page = WebPage.Open(Page + "?XLXSBJD_BJDID=T-Q5S").Click("btnEdit");
+            string grid = page.Name("detailGrid"), category = page.Name("categoryCombo");
+            WebPage changed = page.PostBack(grid, "Insert").PostBack(category, "", new Dictionary<string, string>
+            {
+                [category] = "XS02", [grid + "$r0c3"] = "YJV", [grid + "$r0c4"] = "3*2.5", [grid + "$r0c7"] = "26/35kV", [grid + "$r0c10"] = "2000", [grid + "$r0c22"] = "30",
+            });
+            WebPage saved = changed.Click("btnSave");
+            Assert.Contains("保存成功！", saved.Messages);
+            string[] line = saved.Rows("detailGrid")[0];
+            Assert.Equal(new[] { "2.50", "1.50", "3.00", "2.00" }, line.Skip(line.Length - 4));
+            Assert.Equal(new[] { "2.5|1.5|3|2" }, WebPage.Sql("select concat_ws('|', XLXSBJDYZZ0_YZZ03, XLXSBJDYZZ0_YZZ04, XLXSBJDYZZ0_YZZ05, XLXSBJDYZZ0_YZZ06) "
+                + "from XLXSBJDYZZ0 where XLXSBJDYZZ0_BJDID = 'T-Q5S' and XLXSBJDYZZ0_XH = 1"));
+        }
+
         /// <summary>Category TQ5 with factors TQ5A, TQ5B (group 3), TQ5C (group 9) and TQ5D (group 4, an amount) of price table T-Q5.</summary>
         private static void Factors()
         {
@@ -146,7 +167,7 @@ namespace Web.Tests.Records
             Assert.Equal("TQ5A|0010;0020", lists["YZWPIDList"]);
             Assert.Equal("TQ5C|电压", lists["ReadOnlyYZ"]);
             Assert.Equal("TQ5D|包装", lists["XSJEYZ"]);
-            Assert.Equal("", lists["BZPFYZ"]);
+            Assert.Equal("|", lists["BZPFYZ"]);
             Assert.Equal("", XLBJDUtils.GetBJDYZ("TQ5-NONE")["TJYSList"]);
         }
     }

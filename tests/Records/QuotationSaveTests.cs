@@ -66,7 +66,10 @@ namespace Web.Tests.Records
             string id = SavedQuotation(2);
             WebPage copy = WebPage.Open(Page + "?XLXSBJD_BJDID=" + id + "&CopyFromList=Y").Click("btnCopy");
             Assert.Equal("", copy.Value("txtBJDID"));
+            string today = System.DateTime.Now.ToString("yyyy-MM-dd");
+            Assert.Equal(today, copy.Value("quotationDateBox"));
             string copied = copy.Click("btnSave").Value("txtBJDID");
+            Assert.Equal(today, Header(copied, "XLXSBJD_BJRQ"));
             Assert.NotEqual(id, copied);
             Assert.Equal("源客户", Header(copied, "XLXSBJD_KH"));
             Assert.Equal(new[] { "2" }, WebPage.Sql("select count(*) from XLXSBJDMX where XLXSBJDMX_BJDID = @p0", copied));

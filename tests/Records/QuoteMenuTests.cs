@@ -128,6 +128,14 @@ namespace Web.Tests.Records
         }
 
         [Fact]
+        public void ScoringItemsRunOnACategoryWithoutTheirFactor()
+        {
+            Quotation("T-Q9-XS", "XS01");
+            WebPage page = WebPage.Open(Page + "?XLXSBJD_BJDID=T-Q9-XS");
+            Assert.Contains("更新完成！", Answer(Menu(page, "BJBZPFYZID"), "BJBZPFYZID", "Y").Messages);
+        }
+
+        [Fact]
         public void LockingLinesKeepsThemOutOfTheRecalculationUntilUnlocked()
         {
             Quotation("T-Q9-SD");
@@ -164,6 +172,27 @@ namespace Web.Tests.Records
             Assert.Equal("YXJGBJ", Line("T-Q9-YX", 1, "XLXSBJDMX_BJTJCZ"));
             Assert.Equal(12.3m, Num(Line("T-Q9-YX", 2, "XLXSBJDMX_CPBJ")));
             Assert.Equal(9615.00m, Num(Total("T-Q9-YX")));
+        }
+
+        [Fact]
+        public void LinesEnteredOnThePageTakeTheIntendedPrice()
+        {
+            WebPage page = WebPage.Open(Page + "?ControlState=Insert");
+            string id = page.Click("btnSave", page.Set("txtKH", "意向价客户", "categoryCombo", "XS01", "customerProvinceCombo", "320000")).Value("txtBJDID");
+            WebPage editing = WebPage.Open(Page + "?XLXSBJD_BJDID=" + id).Click("btnEdit");
+            string grid = editing.Name("detailGrid");
+            WebPage inserted = editing.PostBack(grid, "Insert").PostBack(grid, "Insert");
+            var changes = new Dictionary<string, string>();
+            string[][] lines = { new[] { "YJV", "4*10", "0.6/1kV", "500", "80" }, new[] { "KVV", "3*2.5", "450/750V", "1000", "12" } };
+            for (int r = 0; r < 2; r++)
+                foreach (var cell in new[] { 3, 4, 7, 10, 11, 22 }.Select((c, i) => new { c, v = lines[r][Math.Min(i, 4)] }))
+                    changes[grid + "$r" + r + "c" + cell.c] = cell.v;
+            Assert.Contains("保存成功！", inserted.Click("btnSave", changes).Messages);
+            WebPage.Sql("update XLXSBJDMX set XLXSBJDMX_YXJG = case XLXSBJDMX_XH when 1 then 90 else 13 end where XLXSBJDMX_BJDID = @p0", id);
+
+            Answer(Menu(WebPage.Open(Page + "?XLXSBJD_BJDID=" + id), "YXJBJ"), "YXJBJ", "Y");
+            Assert.Equal(new[] { 90m, 45000.00m, 11.11m }, new[] { "CPBJ", "BJJE", "JGBBJJCL" }.Select(c => Num(Line(id, 1, "XLXSBJDMX_" + c))));
+            Assert.Equal(new[] { 13m, 13000.00m }, new[] { "CPBJ", "BJJE" }.Select(c => Num(Line(id, 2, "XLXSBJDMX_" + c))));
         }
 
         [Fact]

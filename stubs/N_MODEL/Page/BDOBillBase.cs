@@ -2,6 +2,7 @@
 // with its lines (CurDetail in ModuleGV, paged by PageBar), the toolbar of MasterBDOBill, the
 // workflow of the bill, its attachments and the confirm questions.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Web.UI.HtmlControls;
@@ -198,8 +199,9 @@ namespace BraraRia.N_MODEL.Page
 
         /// <summary>
         /// Writes the lines changed in the grid (EditAction I, U, D) to the lines' table: its rows
-        /// are keyed by <table>_<header key> and <table>_XH; a new row gets the next XH. A shown
-        /// value "id|name" is stored as its id.
+        /// are keyed by <table>_<header key> and <table>_XH; a new row gets the next XH, which the
+        /// grid row then holds. A shown value "id|name" is stored as its id, a blank one as the
+        /// column's default.
         /// </summary>
         private void SaveDetail(TDatabase db, string key)
         {
@@ -215,24 +217,29 @@ namespace BraraRia.N_MODEL.Page
             {
                 string action = row.Attributes["EditAction"];
                 if (action != "I" && action != "U" && action != "D") continue;
+                Dictionary<string, string> values = fields.ToDictionary(f => f, f => ModuleGV.GetValueByFieldName(f, row).Trim());
+                foreach (string field in fields)
+                    if (values[field].Contains("|")) values[field] = values[field].Substring(0, values[field].IndexOf('|')).Trim();
+                string[] given = fields.Where(f => values[f] != "").ToArray();
                 sql.Clear();
                 if (action == "D")
                     sql.Add("delete from " + table + " where " + owner + "=:OWNER and " + xh + "=:XH");
                 else if (action == "U")
-                    sql.Add("update " + table + " set " + string.Join(",", fields.Select(f => f + "=:" + f)) + " where " + owner + "=:OWNER and " + xh + "=:XH");
+                    sql.Add("update " + table + " set " + string.Join(",", fields.Select(f => f + "=" + (values[f] == "" ? "default" : ":" + f))) + " where " + owner + "=:OWNER and " + xh + "=:XH");
                 else
-                    sql.Add("insert into " + table + "(" + owner + "," + xh + (fields.Length > 0 ? "," : "") + string.Join(",", fields) + ") select :OWNER, isnull(max(" + xh + "),0)+1"
-                        + string.Concat(fields.Select(f => ",:" + f)) + " from " + table + " where " + owner + "=:OWNER");
+                    sql.Add("insert into " + table + "(" + owner + "," + xh + string.Concat(given.Select(f => "," + f)) + ") select :OWNER, isnull(max(" + xh + "),0)+1"
+                        + string.Concat(given.Select(f => ",:" + f)) + " from " + table + " where " + owner + "=:OWNER");
                 sql.ParamByName("OWNER").Value = key;
                 if (action != "I") sql.ParamByName("XH").Value = ModuleGV.GetValueByFieldName(xh, row).Trim();
-                foreach (string field in fields)
-                {
-                    string value = ModuleGV.GetValueByFieldName(field, row).Trim();
-                    if (value.Contains("|")) value = value.Substring(0, value.IndexOf('|')).Trim();
-                    sql.ParamByName(field).Value = value == "" ? null : value;
-                }
+                foreach (string field in given) sql.ParamByName(field).Value = values[field];
                 db.ExecSQL(sql);
+                if (action != "I") continue;
+                sql.Clear();
+                sql.Add("select max(" + xh + ") from " + table + " where " + owner + "=:OWNER");
+                sql.ParamByName("OWNER").Value = key;
+                ModuleGV.EditNewRow(row.RowIndex, xh, db.OpenDataSet(sql).Tables[0].Rows[0][0].ToString());
             }
+            ModuleGV.CommitEdit();
         }
 
         protected virtual bool Grid_BeforeHeaderMenuClick(object sender, AjaxGridViewMenuClickEventArgs e) { return true; }
