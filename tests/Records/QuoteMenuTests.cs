@@ -183,10 +183,12 @@ namespace Web.Tests.Records
             string grid = editing.Name("detailGrid");
             WebPage inserted = editing.PostBack(grid, "Insert").PostBack(grid, "Insert");
             var changes = new Dictionary<string, string>();
-            string[][] lines = { new[] { "YJV", "4*10", "0.6/1kV", "500", "80" }, new[] { "KVV", "3*2.5", "450/750V", "1000", "12" } };
+            // model, spec, voltage, quantity, list price and product price of each line
+            int[] columns = { 3, 4, 7, 10, 11, 22 };
+            string[][] lines = { new[] { "YJV", "4*10", "0.6/1kV", "500", "80", "80" }, new[] { "KVV", "3*2.5", "450/750V", "1000", "12", "12" } };
             for (int r = 0; r < 2; r++)
-                foreach (var cell in new[] { 3, 4, 7, 10, 11, 22 }.Select((c, i) => new { c, v = lines[r][Math.Min(i, 4)] }))
-                    changes[grid + "$r" + r + "c" + cell.c] = cell.v;
+                for (int i = 0; i < columns.Length; i++)
+                    changes[grid + "$r" + r + "c" + columns[i]] = lines[r][i];
             Assert.Contains("保存成功！", inserted.Click("btnSave", changes).Messages);
             WebPage.Sql("update XLXSBJDMX set XLXSBJDMX_YXJG = case XLXSBJDMX_XH when 1 then 90 else 13 end where XLXSBJDMX_BJDID = @p0", id);
 
