@@ -114,12 +114,13 @@ namespace BraraRia.Records
                 ShowMessage("匹配标准不允许为空！");
                 return false;
             }
-            //新增
-            if (ControlState == TControlState.Insert || ControlState == TControlState.Copy)
+            //新增, or an edit onto another rule's pair
+            if (ControlState == TControlState.Insert || ControlState == TControlState.Copy || ControlState == TControlState.Edit)
             {
                 TDatabase DB = TContextDatabases.GetDatabase("DBERP");
                 QueryBuilder sql = new QueryBuilder(DB);
-                sql.Add("select 1 from dbo.StandardMatchRule where HeaderStd=:pHeaderStd and DbStd=:pDbStd");
+                sql.Add("select 1 from dbo.StandardMatchRule where HeaderStd=:pHeaderStd and DbStd=:pDbStd and ID<>:pID");
+                sql.ParamByName("pID").Value = ControlState == TControlState.Edit ? CMISproConvert.StrToInt(txtID.Value) : 0;
                 sql.ParamByName("pHeaderStd").Value = txtHeaderStd.Text.Trim();
                 sql.ParamByName("pDbStd").Value = txtDbStd.SelectedValue.Trim();
                 DataSet ds = DB.OpenDataSet(sql);

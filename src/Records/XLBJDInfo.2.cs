@@ -408,9 +408,9 @@ namespace BraraRia.Records
 
             //取所配的项目
             string sXMList = GetOption(100860000, "BJU012");
-            // Returns when the option is empty or already contains this category ID. Only then
+            // Returns when the option is empty or already lists this category ID. Only then
             // does every column stay as it is.
-            if (sXMList.Contains(sBJFLID)) return;
+            if (("," + sXMList.Replace(" ", "") + ",").Contains("," + sBJFLID.Trim() + ",")) return;
             if (sXMList.Equals("")) return;
             Dictionary<string, string> pColList = new Dictionary<string, string>();
             pColList.Add("XLXSBJDMX_XSSX", "XLXSBJDMX_XSSX");

@@ -34,6 +34,8 @@ namespace BraraRia.Records
             string sBZID = "";
 
             sXH = "1";
+            // The standard update runs in the batch's transaction, so a rollback undoes it too.
+            aERPDB.BeginTrans();
             aSQL.Clear();
             aSQL.Add("update XLXSBJDMX set  ");
             aSQL.Add("   XLXSBJDMX_XLBZID= :pXLXSBJDMX_XLBZID,XLXSBJDMX_DZSC=:pDZSC, ");
@@ -69,14 +71,14 @@ namespace BraraRia.Records
             aSQL.Add(" and not exists (select 1 from XLXSBJYLZDMX \r\n                        left join XLXSBJYLZD on XLXSBJYLZD_SQDH = XLXSBJYLZDMX_SQDH \r\n                        where XLXSBJYLZD_BJDID = :pXLXSBJDMX_BJDID and XLXSBJYLZDMX_BJDXH = XLXSBJDMX_XH \r\n                        and isnull(XLXSBJYLZDMX_BJDXH,0) <> 0 and isnull(XLXSBJYLZD_WPID,' ') <> ' '\r\n                    and ((isnull(XLXSBJYLZD_WPID,' ') <> '0060' and isnull(XLXSBJYLZD_WPID,' ') <> 'ZZZZ') or isnull(XLXSBJYLZDMX_BZDBZ,'N') <>'Y') )");
             aSQL.ParamByName("pXLXSBJDMX_BJDID").Value = sBJDID;
             DataSet aOpenDS = aERPDB.OpenDataSet(aSQL);
-            // When no line matches, nothing further happens: no V_BJDXH rows are written, no
-            // transaction is opened and no message is shown.
+            // When no line matches, nothing further happens: no V_BJDXH rows are written, the
+            // transaction is closed and no message is shown.
             if (aOpenDS.Tables[0].Rows.Count > 0)
             {
                 DateTime dtNow = MISproUtils.GetServerTime();
                 // The V_BJDXH set is keyed by the current highest ID plus one, e.g. 41 when the
                 // highest is 40. It lists the lines being recalculated for UpdateXDXLBZID and
-                // UpdateBJDMX. Its rows are inserted before BeginTrans.
+                // UpdateBJDMX. Its rows are inserted in the transaction.
                 int V_BJDXH = CMISproDataBase.GetMaxXH("DBERP", "V_BJDXH", "V_BJDXH_ID", "") + 1;
                 aSQL.Clear();
                 aSQL.Add(" insert into V_BJDXH(V_BJDXH_ID,V_BJDXH_TIMESTAMP,V_BJDXH_BJDID,V_BJDXH_BJDXH )");
@@ -95,8 +97,6 @@ namespace BraraRia.Records
                 double fXMSL = 0;
                 try
                 {
-                    aERPDB.BeginTrans();
-
                     sXH = "2";
 
                     Dictionary<string, string> aParaList = new Dictionary<string, string>();
@@ -295,6 +295,8 @@ namespace BraraRia.Records
                 aSQL.ParamByName("pBJDID").Value = sBJDID;
                 aERPDB.ExecSQL(aSQL);
             }
+            else
+                aERPDB.CommitTrans();
         }
         protected void lblZJE_Click(object sender, EventArgs e)
         {

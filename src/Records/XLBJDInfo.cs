@@ -137,7 +137,7 @@ namespace BraraRia.Records
 
                 if (!zdqrwpid.Equals(""))
                 {
-                    if (zdqrwpid.Contains(txtWPID.Value.Trim()))
+                    if (("," + zdqrwpid.Replace(" ", "") + ",").Contains("," + txtWPID.Value.Trim() + ","))
                     {
                         if (!txtZDZDLX.Value.Trim().Equals(""))
                         {
@@ -315,7 +315,7 @@ namespace BraraRia.Records
             // adjustment is recalculated further down with the same flag.
             if (!xlxsbjpzxx.XLXSBJPZ_BJDWQFZ.Equals("Y"))
                 ((TextBox)quotationDateBox).Text =
-                    System.DateTime.Now.Date.ToString().Trim();
+                    CMISproConvert.ConvertDate(System.DateTime.Now.ToString());
 
             modifiedTime.Value = CMISproConvert.ConvertTime(System.DateTime.Now.ToString());
 

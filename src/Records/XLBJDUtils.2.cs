@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MISPRO.Utility;
 
@@ -201,7 +202,7 @@ namespace BraraRia.Records
                     szGS = szGS.Replace("XXX04", "sor.XLXSBJDMX_CPBJ");
                     szGS = szGS.Replace("XXX05", "sor.XLXSBJDMX_ZDXJ");
                     szGS = szGS.Replace("XXX06", "tar.XLXSBJDMX_BJDHQCLCB");
-                    szGS = szGS.Replace(" ", "").Replace("×", "*").Replace("100", "100.00");//100.00 用于保证小数为 0，可计算
+                    szGS = Regex.Replace(szGS.Replace(" ", "").Replace("×", "*"), @"(?<![\w.])100(?![\w.])", "100.00");//100.00 用于保证小数为 0，可计算
                     szGS = szGS.Replace("round", "roundFix");
 
 
@@ -236,8 +237,9 @@ namespace BraraRia.Records
                     {
                         dberp.ExecSQL(SQL);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        throw new Exception("工价公式【" + oBJFLXX.XLXSBJFL_CJGS + "】计算出错：" + ex.Message, ex);
                     }
 
 

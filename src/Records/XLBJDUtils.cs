@@ -362,9 +362,9 @@ namespace BraraRia.Records
       DataSet myData = DBERP.OpenDataSet(sql);
       for (int i = 0; i < myData.Tables[0].Rows.Count; i++)
       {
-        // Add throws on a duplicate key. The query's EXISTS filter does not remove duplicate
-        // XLXSTZYZ_YZID rows.
-        dicYZZ.Add(myData.Tables[0].Rows[i]["XLXSTZYZ_YZID"].ToString().Trim(), 0);
+        // The query's EXISTS filter does not remove duplicate XLXSTZYZ_YZID rows (a factor
+        // defined for several structures); each ID is kept once.
+        dicYZZ[myData.Tables[0].Rows[i]["XLXSTZYZ_YZID"].ToString().Trim()] = 0;
       }
       return dicYZZ;
     }

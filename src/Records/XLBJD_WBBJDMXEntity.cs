@@ -98,7 +98,7 @@ namespace BraraRia.Records
             tTSQL.Add("   from XLWBBJDMX ");
             if (XLBJDUtils.IsJGEJGB(sJGBID))
             {
-                tTSQL.Add("   left join XLXSCLQD on XLXSCLQD_XLXHID=XLWBBJDMX_XLXHID and XLXSCLQD_XLGGID=XLWBBJDMX_XLGGID and XLXSCLQD_XLBZID=XLWBBJDMX_XLBZID and XLXSCLQD_DYDJID=isnull(XLWBBJDMX_DYDJID,' ') ");
+                tTSQL.Add("   left join XLXSCLQD on XLXSCLQD_XLXHID=XLWBBJDMX_XLXHID and XLXSCLQD_XLGGID=XLWBBJDMX_XLGGID and XLXSCLQD_XLBZID=isnull(XLWBBJDMX_XLBZID,' ') and XLXSCLQD_DYDJID=isnull(XLWBBJDMX_DYDJID,' ') ");
             }
             tTSQL.Add("   left join XLXHB on XLXHB_XLXHID=XLWBBJDMX_XLXHID ");
             tTSQL.Add("   left join XLXSBJXLGGTHB XLXSBJXLGGTHB_GG on XLXSBJXLGGTHB_GG.XLXSBJXLGGTHB_XLGGID = XLWBBJDMX_XLGGID ");
@@ -120,8 +120,11 @@ namespace BraraRia.Records
                 else
                 {
                     // When PriceGroupIds is set, it takes the place of the single sJGBID
-                    // parameter.
-                    tTSQL.Add("   left join XLXSJGBMX on " + CMISproDataBase.GetWhereEqual("XLXSJGBMX_JGBID", PriceGroupIds) + " and XLXSJGBMX_XLXHID=XLWBBJDMX_XLXHID and XLXSJGBMX_XLGGID = XLWBBJDMX_XLGGID ");
+                    // parameter; only the first of its tables that prices the line is joined, so
+                    // the line is listed once.
+                    tTSQL.Add("   left join XLXSJGBMX on XLXSJGBMX_JGBID = (select min(JGBMX.XLXSJGBMX_JGBID) from XLXSJGBMX JGBMX where " + CMISproDataBase.GetWhereEqual("JGBMX.XLXSJGBMX_JGBID", PriceGroupIds)
+                        + " and JGBMX.XLXSJGBMX_XLXHID=XLWBBJDMX_XLXHID and JGBMX.XLXSJGBMX_XLGGID = XLWBBJDMX_XLGGID and JGBMX.XLXSJGBMX_XLBZID=isnull(XLWBBJDMX_XLBZID,' ') and JGBMX.XLXSJGBMX_DYDJID=isnull(XLWBBJDMX_DYDJID,' '))"
+                        + " and XLXSJGBMX_XLXHID=XLWBBJDMX_XLXHID and XLXSJGBMX_XLGGID = XLWBBJDMX_XLGGID ");
                 }
                 // A null category or voltage is compared as ' ', so blank values on the line still
                 // match the price rows.

@@ -159,7 +159,7 @@ namespace BraraRia.Records
                     sql.Add("  and XLXSBJXLGGTHB_XLGGIDCH in (" + tmpInList + ") ");
                     for (int j = 0; j < tmpXLGGIDValues.Length; j++)
                     {
-                        sql.ParamByName("pXLGGID" + j.ToString()).Value = tmpXLGGIDValues[j];
+                        sql.ParamByName("pXLGGID" + j.ToString()).Value = tmpXLGGIDValues[j].Trim();
                     }
                 }
                 else

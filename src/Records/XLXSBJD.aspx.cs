@@ -234,7 +234,7 @@ namespace BraraRia.Records
                 // and only when the config flag is "Y". In that case the header price rows are
                 // copied verbatim instead of rebuilt.
                 isSpecialCopy = false;
-                if (!oldBJFLID.Equals("") && !oldBJFLID.Equals("")
+                if (!oldBJFLID.Equals("") && !oldJGBID.Equals("")
                     && categoryCombo.SelectedValue.Trim().Equals(oldBJFLID)
                     && resultIdCombo.SelectedValue.Trim().Equals(oldJGBID)
                     && ctrlState.Value.Equals("C")
@@ -261,9 +261,8 @@ namespace BraraRia.Records
 
                 // This steps back one page when the current page now starts past the last row. For
                 // example, with PageSize 20, page 3 and 40 rows, 2*20 >= 40, so the grid moves to
-                // page 2. Under a filter the count is 0, so any page after the first steps back
-                // one.
-                if (pgBar.CurrentPageIndex != 1 && ((pgBar.CurrentPageIndex - 1) * pgBar.PageSize >= iCountMX))
+                // page 2. Under a filter no count is taken and the page stays.
+                if (pgBar.CurrentPageIndex != 1 && !IsFilterState() && ((pgBar.CurrentPageIndex - 1) * pgBar.PageSize >= iCountMX))
                 {
                     pgBar.CurrentPageIndex = pgBar.CurrentPageIndex - 1;
                 }
@@ -371,8 +370,9 @@ namespace BraraRia.Records
                     XLBJDUtils.AddXLXSBJDYZZ0(database1, this.txtBJDID.Text.Trim(), categoryCombo.SelectedValue.Trim(), this.GetOption(100860000, "BJU003"), givenParams, false, "", 0, false, false, false, ref errMsg);
                     XLBJDCalcUtils.CalcAfterBJDYZZChange(database1, SQL1, this.txtBJDID.Text.Trim(), 1, "", false, false, false
                         , "", System.DateTime.MinValue, GetOption(100860000, "BJU002"), GetOption(100860000, "BJU003"), CurSession.UserId, CurSession.UserName, ref errMsg);
+                    if (!errMsg.Equals("")) ShowMessage(errMsg);
                 }
-                catch { }
+                catch (System.Exception ex) { ShowMessage(ex.Message); }
             }
 
             //重新绑定Grid

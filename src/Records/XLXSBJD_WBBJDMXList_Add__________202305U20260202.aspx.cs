@@ -123,7 +123,7 @@ namespace BraraRia.Records
                 tsql.Add("           tar.XLWBBJDMX_WBBJDID = sor.WBBJDID  ");
                 tsql.Add("       and tar.XLWBBJDMX_DRHH = sor.DRHH  ");
                 tsql.Add("       and tar.XLWBBJDMX_WBBJDID=:pWBBJDID and tar.XLWBBJDMX_BJDID=:pBJDID   ");
-                tsql.Add("   AND tar.XLWBBJDMX_WHR <> 'XHGGDY' ");
+                tsql.Add("   AND tar.XLWBBJDMX_WHR <> 'XHGGDY'  AND tar.XLWBBJDMX_WHRID <> 'XHGGDY' ");
                 tsql.Add("       )   ");
                 tsql.Add("   when matched then update set   ");
                 tsql.Add("   tar.XLWBBJDMX_XLXHID =sor.XLXHID, tar.XLWBBJDMX_XLGGID=isnull(sor.XLGGID,' '), tar.XLWBBJDMX_DYDJID=isnull(sor.DYDJID,' '),tar.XLWBBJDMX_WHRID='XHGGDY' ");
@@ -258,8 +258,9 @@ namespace BraraRia.Records
             TDatabase db = TContextDatabases.GetDatabase("DBERP");
             QueryBuilder tsql = new QueryBuilder(db);
             tsql.Clear();
-            tsql.Add(" delete from V_XLWBBJDMX where V_XLWBBJDMX_ID=:V_XLWBBJDMX_ID ");
+            tsql.Add(" delete from V_XLWBBJDMX where V_XLWBBJDMX_ID=:V_XLWBBJDMX_ID and V_XLWBBJDMX_TIMESTAMP=:V_XLWBBJDMX_TIMESTAMP ");
             tsql.ParamByName("V_XLWBBJDMX_ID").Value = VnewID;
+            tsql.ParamByName("V_XLWBBJDMX_TIMESTAMP").Value = TimeStamp;
             db.ExecSQL(tsql);
         }
         /// <summary>

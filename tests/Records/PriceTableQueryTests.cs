@@ -25,6 +25,8 @@ namespace Web.Tests.Records
             Assert.Empty(Structures(exact));
             Assert.Equal(new[] { "JG-KVV" }, Structures(page.PostBack(page.Name("txtXLGGID"), "", page.Set("txtXLGGID", "3*2"))));
             Assert.Empty(Structures(page.PostBack(page.Name("txtXLGGID"), "", page.Set("txtXLGGID", "3*2", "cbxDYDJ", "0.6/1kV"))));
+            // several specs, typed with a blank after each comma
+            Assert.Equal(new[] { "JG-KVV", "JG-YJV" }, Structures(page.PostBack(page.Name("txtXLGGID"), "", page.Set("txtXLGGID", "3*2.5, 4*10"))));
 
             // a chosen table stays chosen while it is still listed
             var choose = page.Set("cbxGYFLSSGC", "01");

@@ -364,5 +364,16 @@ namespace Web.Tests.Records
             Assert.Equal(110.00000m, Num(Line("T-Q9-R", 1, "XLXSBJDMX_CJ")));
             Assert.Equal(new string[0], WebPage.Sql("select 1 from V_XSBJJSJGB where V_XSBJJSJGB_BJDID = 'T-Q9-R'"));
         }
+
+        [Fact]
+        public void AFormulasNumbersStayAsWrittenAndItsErrorIsReported()
+        {
+            Category("11", "JGBBJ + 1000 × BJ02 / 100.00");
+            Lines();
+            Assert.Equal("", Recalculate());
+            Assert.Equal(200m, Num(Line("T-Q9-R", 1, "XLXSBJDMX_CJ")));
+            Category("11", "JGBBJ × (1 + BJ02 / 100");
+            Assert.StartsWith("重算报价单出错：工价公式【JGBBJ × (1 + BJ02 / 100】计算出错：", Recalculate());
+        }
     }
 }
