@@ -410,7 +410,7 @@ namespace BraraRia.Records
             string sXMList = GetOption(100860000, "BJU012");
             // Returns when the option is empty or already lists this category ID. Only then
             // does every column stay as it is.
-            if (("," + sXMList.Replace(" ", "") + ",").Contains("," + sBJFLID.Trim() + ",")) return;
+            if (("," + sXMList + ",").Contains("," + sBJFLID + ",")) return;
             if (sXMList.Equals("")) return;
             Dictionary<string, string> pColList = new Dictionary<string, string>();
             pColList.Add("XLXSBJDMX_XSSX", "XLXSBJDMX_XSSX");

@@ -364,7 +364,7 @@ namespace BraraRia.Records
                                     // 2 places. For example, factor 1.25 with quantity 3 gives
                                     // 3.75 in TZYZJE_ for that factor. Other groups write only the
                                     // TZYZ_ column.
-                                    if (Array.Exists(salesAmountFilterBox.Text.Trim().Split(','), sItem => sItem.Split('|')[0].Trim().Equals(zzid)))
+                                    if (("," + salesAmountFilterBox.Text.Trim()).Contains("," + zzid + "|"))
                                     {
                                         detailGrid.EditNewRow(JY.RowIndex, "TZYZJE_" + zzid, NumberUtils.RoundX(ZZYZ_A1[zzid] * PJSL, 2).ToString().Trim());
                                     }

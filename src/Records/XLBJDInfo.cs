@@ -137,7 +137,7 @@ namespace BraraRia.Records
 
                 if (!zdqrwpid.Equals(""))
                 {
-                    if (("," + zdqrwpid.Replace(" ", "") + ",").Contains("," + txtWPID.Value.Trim() + ","))
+                    if (("," + zdqrwpid + ",").Contains("," + txtWPID.Value.Trim() + ","))
                     {
                         if (!txtZDZDLX.Value.Trim().Equals(""))
                         {
