@@ -294,7 +294,7 @@ namespace BraraRia.Records
                 string MXWorkFlowId = BraraRia.N_WORKFLOW.TWorkflow.Utils.WFGetYHSWID(WorkFlowId, "0030");
                 // Feedback is offered when the current step is in the user's step-"0030" list, or
                 // when sWPID is "ZZZZ".
-                if ((Convert.ToString("," + MXWorkFlowId + ",").Contains("," + sWPID + ",") || sWPID.Equals("ZZZZ")))
+                if ((("," + MXWorkFlowId + ",").Contains("," + sWPID + ",") || sWPID.Equals("ZZZZ")))
                 {
                     FeedbackButton.Visible = true;
                 }

@@ -201,7 +201,7 @@ namespace BraraRia.Records
             string oldBJFLID = "";
             string oldJGBID = "";
 
-            dberp = TContextDatabases.GetDatabase("DBERP") as TDatabase;
+            dberp = TContextDatabases.GetDatabase("DBERP");
             SQL = new QueryBuilder(dberp);
 
             SQL.Clear();

@@ -27,32 +27,32 @@ namespace BraraRia.Records
         {
             base.LoadRecord();
 
-            ((TextBox)workflowStatusBox).Text = _CurWorkFlow.GetWPName(txtWFID.Value.Trim(), txtWPID.Value.Trim());
+            workflowStatusBox.Text = _CurWorkFlow.GetWPName(txtWFID.Value.Trim(), txtWPID.Value.Trim());
 
             // BidTotalBox mirrors the tax checkbox as "Y" or "N" and is never left blank.
-            if (((CheckBox)includeTaxCheck).Checked)
-                ((TextBox)BidTotalBox).Text = "Y";
+            if (includeTaxCheck.Checked)
+                BidTotalBox.Text = "Y";
             else
-                ((TextBox)BidTotalBox).Text = "N";
+                BidTotalBox.Text = "N";
 
             // 保存旧加价
             oldTotalAmountField.Value = txtTJ.Value.ToString();
             txtOLDLJ.Value = unitAmountBox.Value.ToString();
 
             // 记录变更客户之前的客户
-            txtBGQKHID.Value = ((TextBox)txtKHID).Text.ToString();
-            txtBGQKH.Value = ((TextBox)txtKH).Text.ToString();
+            txtBGQKHID.Value = txtKHID.Text;
+            txtBGQKH.Value = txtKH.Text;
 
-            paymentTermsCombo.SelectedValue = ((TextBox)paymentTermsBox).Text.Trim();
+            paymentTermsCombo.SelectedValue = paymentTermsBox.Text.Trim();
 
             // OLDBJDID is cleared on every load, while OLDBJDID2 keeps the loaded ID.
             // OnCopyRecorder takes the attachment source from OLDBJDID2.
             txtOLDBJDID.Value = "";
-            txtOLDBJDID2.Value = ((TextBox)txtBJDID).Text.Trim();
+            txtOLDBJDID2.Value = txtBJDID.Text.Trim();
 
             // 记录旧机构别ID
             txtOldJGBID.Value = resultIdCombo.SelectedValue.Trim();
-            txtOLDXM.Value = ((TextBox)txtXM).Text.Trim();
+            txtOLDXM.Value = txtXM.Text.Trim();
             oldRegionIdField.Value = regionIdField.Value;
 
             TDatabase db = TContextDatabases.GetDatabase("DBERP");
@@ -108,7 +108,7 @@ namespace BraraRia.Records
             // Any detail line with a BDBZ flag other than '0' locks the quotation against editing.
             // TOP 1 is enough because only existence matters.
             sql.Add("select  top 1 XLXSBJDBDMX_BJDID from XLXSBJDBDMX where XLXSBJDBDMX_BJDID = :pBJDID and XLXSBJDBDMX_BDBZ <> '0' ");
-            sql.ParamByName("pBJDID").Value = ((TextBox)txtBJDID).Text.Trim();
+            sql.ParamByName("pBJDID").Value = txtBJDID.Text.Trim();
             DataSet ds_bdmx = db.OpenDataSet(sql);
 
             if (ds_bdmx.Tables[0].Rows.Count > 0)
@@ -119,7 +119,7 @@ namespace BraraRia.Records
                 // when both checks find nothing.
                 sql.Clear();
                 sql.Add("select 1 from BJD where BJD_BJDID = :pBJDID");
-                sql.ParamByName("pBJDID").Value = ((TextBox)txtBJDID).Text.Trim();
+                sql.ParamByName("pBJDID").Value = txtBJDID.Text.Trim();
                 DataSet ds_bjd = db.OpenDataSet(sql);
 
                 if (ds_bjd.Tables[0].Rows.Count > 0)
@@ -163,13 +163,13 @@ namespace BraraRia.Records
                                                    IsSjyFlag.Value.Equals("Y"), IsHjyFlag.Value.Equals("Y"));
 
                 // 加载附件信息
-                LoadFJXX(true, "", ((TextBox)txtBJDID).Text, attachmentPanel, ids);
+                LoadFJXX(true, "", txtBJDID.Text, attachmentPanel, ids);
             
                 // 控制附件规则
-                setFJXXControlState(attachmentPanel, false, ((TextBox)txtBJDID).Text, true, "");
+                setFJXXControlState(attachmentPanel, false, txtBJDID.Text, true, "");
             }
 
-            ((TextBox)txtKHID).Text = txtHidKHID.Value.Trim();
+            txtKHID.Text = txtHidKHID.Value.Trim();
             // The customer ID and combo are restored from the hidden field after the base load has
             // run, so the hidden value wins.
             customerCombo.SelectedValue = txtHidKHID.Value.Trim();
@@ -186,10 +186,10 @@ namespace BraraRia.Records
                 if (XLBJDUtils.GetXLXSBJPZXX(100860000).XLXSBJPZ_XSZBXX == "Y" && (sBZSWID == "0030" || sBZSWID == "ZZZZ"))
                 {
                     // 插入付款明细
-                    XLBJDUtils.InsertFKMX(this.CurSession, ((TextBox)txtBJDID).Text.Trim());
+                    XLBJDUtils.InsertFKMX(this.CurSession, txtBJDID.Text.Trim());
                 }
             }
-            ((System.Web.UI.Control)lblJGBIDMH).Visible = lblJGBID.Visible;
+            lblJGBIDMH.Visible = lblJGBID.Visible;
         }
 
         /// <summary>
@@ -202,25 +202,25 @@ namespace BraraRia.Records
 
             txtWPID.Value = "";
 
-            ((TextBox)workflowStatusBox).Text = "";
+            workflowStatusBox.Text = "";
 
             txtOLDBJDID2.Value = "";
 
-            ((TextBox)txtWHR).Text = this.CurSession.UserName.Trim();
+            txtWHR.Text = this.CurSession.UserName.Trim();
             txtWHRID.Value = this.CurSession.UserId.Trim();
 
             modifiedTime.Value = CMISproConvert.ConvertTime(System.DateTime.Now.ToString());
-            ((TextBox)quotationDateBox).Text = CMISproConvert.ConvertDate(System.DateTime.Now.ToString());
+            quotationDateBox.Text = CMISproConvert.ConvertDate(System.DateTime.Now.ToString());
 
-            ((CheckBox)includeTaxCheck).Checked = true;
-            ((TextBox)BidTotalBox).Text = "Y";
+            includeTaxCheck.Checked = true;
+            BidTotalBox.Text = "Y";
 
             paymentTermsCombo.SelectedValue = "";
             txtZT.Value = "";
             txtYBJDIDS.Value = "";
             txtZDZDLX.Value = "";
 
-            ((TextBox)txtKHID).Text = "";
+            txtKHID.Text = "";
             customerCombo.Text = "";
             
             // 加减价
@@ -254,8 +254,8 @@ namespace BraraRia.Records
             {
                 txtXMID.Value = PageParam.GetRTrimString("YXXM_XMID");
 
-                ((TextBox)txtKH).Text = PageParam.GetRTrimString("KHMC");
-                ((TextBox)txtXM).Text = PageParam.GetRTrimString("MC");
+                txtKH.Text = PageParam.GetRTrimString("KHMC");
+                txtXM.Text = PageParam.GetRTrimString("MC");
 
                 customerProvinceCombo.SelectedValue = PageParam.GetRTrimString("SQXM_KHSZDPRO");
                 customerCityCombo.SelectedValue = PageParam.GetRTrimString("SQXM_KHSZDCITY");
@@ -300,13 +300,13 @@ namespace BraraRia.Records
             txtWPID.Value = "";
             txtZDZDLX.Value = "";
 
-            ((TextBox)workflowStatusBox).Text = "";
+            workflowStatusBox.Text = "";
             TotalAmountBox.Value = 0;
             txtZZL.Value = 0;
             txtLRL.Value = 0;
             txtYSFY.Value = 0;
 
-            ((TextBox)txtWHR).Text = this.CurSession.UserName.Trim();
+            txtWHR.Text = this.CurSession.UserName.Trim();
             txtWHRID.Value = this.CurSession.UserId.Trim();
 
             ParameterSettings xlxsbjpzxx = XLBJDUtils.GetXLXSBJPZXX(100860000);
@@ -314,7 +314,7 @@ namespace BraraRia.Records
             // Unless BJDWQFZ is "Y", the quotation date is reset to today, and the price
             // adjustment is recalculated further down with the same flag.
             if (!xlxsbjpzxx.XLXSBJPZ_BJDWQFZ.Equals("Y"))
-                ((TextBox)quotationDateBox).Text =
+                quotationDateBox.Text =
                     CMISproConvert.ConvertDate(System.DateTime.Now.ToString());
 
             modifiedTime.Value = CMISproConvert.ConvertTime(System.DateTime.Now.ToString());
@@ -372,15 +372,15 @@ namespace BraraRia.Records
                     // Example: if the highest ID is "R-07", the next is "R-08". From "R-09" the
                     // next is "R-10".
                     if (sMaxBJDID.Equals(""))
-                        ((TextBox)txtBJDID).Text = sZBJDID + "-01";
+                        txtBJDID.Text = sZBJDID + "-01";
                     else
-                        ((TextBox)txtBJDID).Text =
+                        txtBJDID.Text =
                             sZBJDID + "-" +
                             Convert.ToString(CMISproConvert.StrToFloat(sMaxBJDID.Substring(sMaxBJDID.LastIndexOf('-') + 1)) + 1).PadLeft(2, '0');
                 }
                 else
                 {
-                    ((TextBox)txtBJDID).Text = sZBJDID + "-01";
+                    txtBJDID.Text = sZBJDID + "-01";
                 }
             }
 
@@ -428,9 +428,9 @@ namespace BraraRia.Records
                 {
                     Dictionary<string, string> dJLJ;
 
-                    dJLJ = GetTLJByRQ(((TextBox)quotationDateBox).Text,
+                    dJLJ = GetTLJByRQ(quotationDateBox.Text,
                                       categoryCombo.SelectedValue.Trim(),
-                                      ((CheckBox)includeTaxCheck).Checked,
+                                      includeTaxCheck.Checked,
                                       resultIdCombo.SelectedValue.Trim());
 
                     txtTJ.Value = CMISproConvert.StrToFloat(dJLJ["TJ"], 0);
@@ -455,10 +455,10 @@ namespace BraraRia.Records
                                                    IsSjyFlag.Value.Equals("Y"), IsHjyFlag.Value.Equals("Y"));
 
             // 加载附件信息
-            LoadFJXX(true, "E", ((TextBox)txtBJDID).Text, attachmentPanel, ids);
+            LoadFJXX(true, "E", txtBJDID.Text, attachmentPanel, ids);
 
             // 控制附件规则
-            setFJXXControlState(attachmentPanel, true, ((TextBox)txtBJDID).Text, true, "");
+            setFJXXControlState(attachmentPanel, true, txtBJDID.Text, true, "");
 
             // The attachment panel is loaded in "E" mode before the base check. It is therefore
             // loaded even when the base refuses the edit.
@@ -480,10 +480,10 @@ namespace BraraRia.Records
                                                    IsSjyFlag.Value.Equals("Y"), IsHjyFlag.Value.Equals("Y"));
 
             // 加载附件信息
-            LoadFJXX(true, "", ((TextBox)txtBJDID).Text, attachmentPanel, ids);
+            LoadFJXX(true, "", txtBJDID.Text, attachmentPanel, ids);
             
             // 控制附件规则
-            setFJXXControlState(attachmentPanel, false, ((TextBox)txtBJDID).Text,false, "");
+            setFJXXControlState(attachmentPanel, false, txtBJDID.Text,false, "");
         }
 
         protected override void ReportRecordSetAdd()
@@ -523,9 +523,9 @@ namespace BraraRia.Records
                 entity.XLXSBJDMX.sBZBJDIDFilter = PageParam.GetRTrimString("BZBJDID");
                 entity.XLXSBJDMX.sCPCFXLBZ = PageParam.GetRTrimString("CPCFXLBZ");
 
-                entity.XLXSBJDMX.BJDID = ((TextBox)txtBJDID).Text.Trim();
+                entity.XLXSBJDMX.BJDID = txtBJDID.Text.Trim();
 
-                entity.XLXSBJDMX.sXSYZJEFilter = ((TextBox)salesAmountFilterBox).Text.Trim();
+                entity.XLXSBJDMX.sXSYZJEFilter = salesAmountFilterBox.Text.Trim();
 
                 TDatabase db = TContextDatabases.GetDatabase("DBERP");
                 QueryBuilder sql = new QueryBuilder(db);
@@ -749,7 +749,7 @@ namespace BraraRia.Records
                     }
 
                     // Characters not allowed in Windows file names are replaced with '-'.
-                    string sfilename = "线缆销售报价单 " + ((TextBox)txtBJDID).Text.Trim().Replace("/", "-").Replace("\\", "-").Replace(":", "-").Replace("?", "-").Replace("*", "-").Replace("\"", "-").Replace("|", "-");
+                    string sfilename = "线缆销售报价单 " + txtBJDID.Text.Trim().Replace("/", "-").Replace("\\", "-").Replace(":", "-").Replace("?", "-").Replace("*", "-").Replace("\"", "-").Replace("|", "-");
                     // Prefixing the temp file with the user ID and a new GUID keeps concurrent
                     // exports from overwriting each other. The user still receives the clean file
                     // name.
@@ -837,7 +837,7 @@ namespace BraraRia.Records
             }
             else
             {
-                entity.BJDID = ((TextBox)txtBJDID).Text.Trim();
+                entity.BJDID = txtBJDID.Text.Trim();
             }
 
             // Pager and filter values are copied only when no export row-set request has set the
@@ -864,7 +864,7 @@ namespace BraraRia.Records
                 entity.XLXSBJDMX.sBZBJDIDFilter = PageParam.GetRTrimString("BZBJDID");
                 entity.XLXSBJDMX.sCPCFXLBZ = PageParam.GetRTrimString("CPCFXLBZ");
 
-                entity.XLXSBJDMX.sXSYZJEFilter = ((TextBox)salesAmountFilterBox).Text.Trim();
+                entity.XLXSBJDMX.sXSYZJEFilter = salesAmountFilterBox.Text.Trim();
             }
 
             sReportTag = "N";
