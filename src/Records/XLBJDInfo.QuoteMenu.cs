@@ -88,10 +88,9 @@ namespace BraraRia.Records
                             string[] strXHList = detailGrid.CheckedRows.Split(',');
                             foreach (string strXH in strXHList)
                             {
-                                string checkStr = strXH;
                                 //根据排序列,获取排序修改后的选中行记录的实际真实物理行号
                                 //(新增方式,选中行号变化,点排序后选中行号不变) 
-                                int index = CMISproConvert.StrToInt(checkStr.Trim());
+                                int index = CMISproConvert.StrToInt(strXH.Trim());
                                 // CheckedRows holds grid row indexes, and the stored line number
                                 // is read from each row. Rows whose number is empty or "0" are
                                 // left out.
@@ -658,10 +657,9 @@ namespace BraraRia.Records
                             string[] strXHList = detailGrid.CheckedRows.Split(',');
                             foreach (string strXH in strXHList)
                             {
-                                string checkStr = strXH;
                                 //根据排序列,获取排序修改后的选中行记录的实际真实物理行号
                                 //(新增方式,选中行号变化,点排序后选中行号不变) 
-                                int index = CMISproConvert.StrToInt(checkStr.Trim());
+                                int index = CMISproConvert.StrToInt(strXH.Trim());
                                 string sXH = detailGrid.GetValueByFieldName("XLXSBJDMX_XH", index);
                                 if (!sXH.Equals("") && !sXH.Equals("0"))
                                 {
@@ -867,10 +865,9 @@ namespace BraraRia.Records
                                     string[] strXHList = detailGrid.CheckedRows.Split(',');
                                     foreach (string strXH in strXHList)
                                     {
-                                        string checkStr = strXH;
                                         //根据排序列,获取排序修改后的选中行记录的实际真实物理行号
                                         //(新增方式,选中行号变化,点排序后选中行号不变) 
-                                        int index = CMISproConvert.StrToInt(checkStr.Trim());
+                                        int index = CMISproConvert.StrToInt(strXH.Trim());
                                         string sXH = detailGrid.GetValueByFieldName("XLXSBJDMX_XH", index);
                                         if (!sXH.Equals("") && !sXH.Equals("0"))
                                         {

@@ -85,9 +85,8 @@ namespace BraraRia.Records
                             // for it, therefore ends as 0 rather than keeping an older value. Each
                             // item is "ID|…" and only the part before the first '|' names the
                             // column: "A01|x" writes TZYZ_A01.
-                            foreach (string ZZYZ in quotationItemsBox.Text.Split(','))
+                            foreach (string YZID in quotationItemsBox.Text.Split(','))
                             {
-                                string YZID = ZZYZ;
                                 detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID.Split('|')[0], "0");
                             }
                             #endregion
@@ -104,8 +103,7 @@ namespace BraraRia.Records
                                 ZZYZ_0 = XLBJDUtils.GetBJDYZZ0(categoryCombo.SelectedValue.Trim(), WGCPBZ.Equals("Y"), false, PJJLDW, PJJE, PJXHID, PJGGID, PJXLBZID, PJQDID, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_0.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_0[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_0[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -116,8 +114,7 @@ namespace BraraRia.Records
                                 ZZYZ_1 = XLBJDUtils.GetBJDYZZ1(categoryCombo.SelectedValue.Trim(), evaluationTypeCombo.SelectedValue.Trim(), PJJLDW, PJJE, PJXHID, PJGGID, PJXLBZID, PJQDID, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_1.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_1[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_1[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -132,8 +129,7 @@ namespace BraraRia.Records
                                     ZZYZ_2 = XLBJDUtils.GetBJDYZZ2(categoryCombo.SelectedValue.Trim(), PJQDID, PJSL, PJXHID, PJJLDW, PJJE, PJGGID, PJXLBZID, txtBJDID.Text.Trim());
                                     foreach (string YZID in ZZYZ_2.Keys)
                                     {
-                                        string zzid = YZID;
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_2[zzid].ToString());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_2[YZID].ToString());
                                     }
                                 }
                             }
@@ -147,8 +143,7 @@ namespace BraraRia.Records
                                     ZZYZ_3 = XLBJDUtils.GetBJDYZZ3(categoryCombo.SelectedValue.Trim(), PJSL, PJXHID, PJGGID, PJXLBZID, PJQDID, PJJLDW, PJJE, txtBJDID.Text.Trim());
                                     foreach (string YZID in ZZYZ_3.Keys)
                                     {
-                                        string zzid = YZID;
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_3[zzid].ToString());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_3[YZID].ToString());
                                     }
                                 }
                             }
@@ -166,8 +161,7 @@ namespace BraraRia.Records
                                     ZZYZ_E = XLBJDUtils.GetBJDYZZE(categoryCombo.SelectedValue.Trim(), PJXHID, PJQDID, CMISproConvert.StrToFloat(xxjg["ZXJM"]), PJSL, PJJLDW, PJJE, PJGGID, PJXLBZID, txtBJDID.Text.Trim());
                                     foreach (string YZID in ZZYZ_E.Keys)
                                     {
-                                        string zzid = YZID;
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_E[zzid].ToString());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_E[YZID].ToString());
                                     }
                                 }
                             }
@@ -181,8 +175,7 @@ namespace BraraRia.Records
                                     ZZYZ_M = XLBJDUtils.GetBJDYZZM(categoryCombo.SelectedValue.Trim(), PJXHID, PJQDID, PJSL, PJJLDW, PJJE, PJGGID, PJXLBZID, txtBJDID.Text.Trim());
                                     foreach (string YZID in ZZYZ_M.Keys)
                                     {
-                                        string zzid = YZID;
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_M[zzid].ToString());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_M[YZID].ToString());
                                     }
                                 }
                             }
@@ -197,8 +190,7 @@ namespace BraraRia.Records
                                     ZZYZ_G = XLBJDUtils.GetBJDYZZG(categoryCombo.SelectedValue.Trim(), PJXHID, PJQDID, xxjg["XXJGID"], CMISproConvert.StrToFloat(xxjg["ZXJM"]), PJSL, PJJLDW, PJJE, txtBJDID.Text.Trim());
                                     foreach (string YZID in ZZYZ_G.Keys)
                                     {
-                                        string zzid = YZID;
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_G[zzid].ToString());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_G[YZID].ToString());
                                     }
                                 }
                             }
@@ -213,8 +205,7 @@ namespace BraraRia.Records
                                     ZZYZ_F = XLBJDUtils.GetBJDYZZF(categoryCombo.SelectedValue.Trim(), PJXHID, PJQDID, xxjg["XXJGID"], PJSL, PJJLDW, PJJE, txtBJDID.Text.Trim());
                                     foreach (string YZID in ZZYZ_F.Keys)
                                     {
-                                        string zzid = YZID;
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_F[zzid].ToString());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_F[YZID].ToString());
                                     }
                                 }
                             }
@@ -229,8 +220,7 @@ namespace BraraRia.Records
                                     ZZYZ_H = XLBJDUtils.GetBJDYZZH(categoryCombo.SelectedValue.Trim(), PJXHID, PJQDID, PJYSID, CMISproConvert.StrToFloat(xxjg["ZXJM"]), PJSL, PJJLDW, PJJE, txtBJDID.Text.Trim());
                                     foreach (string YZID in ZZYZ_H.Keys)
                                     {
-                                        string zzid = YZID;
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_H[zzid].ToString());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_H[YZID].ToString());
                                     }
                                 }
                             }
@@ -244,8 +234,7 @@ namespace BraraRia.Records
                                     ZZYZ_K = XLBJDUtils.GetBJDYZZK(categoryCombo.SelectedValue.Trim(), PJSL, PJJLDW, PJJE, PJXHID, PJGGID, PJXLBZID, PJQDID, txtBJDID.Text.Trim());
                                     foreach (string YZID in ZZYZ_K.Keys)
                                     {
-                                        string zzid = YZID;
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_K[zzid].ToString());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_K[YZID].ToString());
                                     }
                                 }
                             }
@@ -259,8 +248,7 @@ namespace BraraRia.Records
                                     ZZYZ_L = XLBJDUtils.GetBJDYZZL(categoryCombo.SelectedValue.Trim(), PJXLBZID, PJSL, PJJLDW, PJJE, PJXHID, PJGGID, PJQDID, txtBJDID.Text.Trim());
                                     foreach (string YZID in ZZYZ_L.Keys)
                                     {
-                                        string zzid = YZID;
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_L[zzid].ToString());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_L[YZID].ToString());
                                     }
                                 }
                             }
@@ -274,8 +262,7 @@ namespace BraraRia.Records
                                 ZZYZ_4 = XLBJDUtils.GetBJDYZZ4(categoryCombo.SelectedValue.Trim(), PJXHID, PJJLDW, PJJE, PJGGID, PJXLBZID, PJQDID, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_4.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_4[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_4[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -290,8 +277,7 @@ namespace BraraRia.Records
                                 ZZYZ_5 = XLBJDUtils.GetBJDYZZ5(categoryCombo.SelectedValue.Trim(), SalesAreaCombo.SelectedValue.Trim(), PJXHID, PJXLBZID, PJQDID, CMISproConvert.StrToFloat(ZXJM), PJJLDW, PJJE, PJGGID, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_5.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_5[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_5[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -304,8 +290,7 @@ namespace BraraRia.Records
                                     ZZYZ_6 = XLBJDUtils.GetBJDYZZ6(categoryCombo.SelectedValue.Trim(), PJSL, PJJLDW, PJJE, txtBJDID.Text.Trim());
                                     foreach (string YZID in ZZYZ_6.Keys)
                                     {
-                                        string zzid = YZID;
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_6[zzid].ToString());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_6[YZID].ToString());
                                     }
                                 }
                             }
@@ -318,8 +303,7 @@ namespace BraraRia.Records
                                 ZZYZ_7 = XLBJDUtils.GetBJDYZZ7(categoryCombo.SelectedValue.Trim(), PJXHID, PJQDID, xxjg["XXJGID"], CMISproConvert.StrToFloat(xxjg["ZXJM"]), PJJLDW, PJJE, PJGGID, PJXLBZID, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_7.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_7[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_7[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -332,8 +316,7 @@ namespace BraraRia.Records
                                 ZZYZ_8 = XLBJDUtils.GetBJDYZZ8(categoryCombo.SelectedValue.Trim(), paymentTermsCombo.SelectedValue.Trim(), PJJLDW, PJJE, PJXHID, PJGGID, PJXLBZID, PJQDID, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_8.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_8[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_8[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -344,8 +327,7 @@ namespace BraraRia.Records
                                 ZZYZ_9 = XLBJDUtils.GetBJDYZZ9(categoryCombo.SelectedValue.Trim(), PJXHID, PJQDID, PJJLDW, PJJE, PJGGID, PJXLBZID, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_9.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_9[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_9[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -356,17 +338,16 @@ namespace BraraRia.Records
                                 ZZYZ_A1 = XLBJDUtils.GetBJDYZZA(categoryCombo.SelectedValue.Trim(), PJXHID, PJGGID, PJXLBZID, PJQDID, PJJLDW, PJJE, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_A1.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_A1[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_A1[YZID].ToString());
                                     #region 在原定义上，修改销售金额的时候 需要同时修改
                                     // For factors listed in the sales-amount list, the amount
                                     // column is written as well: factor times quantity, rounded to
                                     // 2 places. For example, factor 1.25 with quantity 3 gives
                                     // 3.75 in TZYZJE_ for that factor. Other groups write only the
                                     // TZYZ_ column.
-                                    if (("," + salesAmountFilterBox.Text.Trim()).Contains("," + zzid + "|"))
+                                    if (("," + salesAmountFilterBox.Text.Trim()).Contains("," + YZID + "|"))
                                     {
-                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZJE_" + zzid, NumberUtils.RoundX(ZZYZ_A1[zzid] * PJSL, 2).ToString().Trim());
+                                        detailGrid.EditNewRow(JY.RowIndex, "TZYZJE_" + YZID, NumberUtils.RoundX(ZZYZ_A1[YZID] * PJSL, 2).ToString().Trim());
                                     }
                                     #endregion
                                 }
@@ -384,8 +365,7 @@ namespace BraraRia.Records
                                 ZZYZ_B1 = XLBJDUtils.GetBJDBZPFYZZ(sBZPFFAID, PJXHID, PJGGID, PJXLBZID, PJQDID, PJJLDW, PJJE, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_B1.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_B1[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_B1[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -400,8 +380,7 @@ namespace BraraRia.Records
                                 ZZYZ_C1 = XLBJDUtils.GetBJDCPWJPFYZZ(PFFAID, PJXHID, PJGGID, PJXLBZID, PJQDID, PJJLDW, PJJE, txtBJDID.Text.Trim(), PJSL);
                                 foreach (string YZID in ZZYZ_C1.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_C1[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_C1[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -417,8 +396,7 @@ namespace BraraRia.Records
                                 ZZYZ_D1 = XLBJDUtils.GetYFYZZ(sYFFAID, regionIdField.Value, PJXHID, txtTJ.Value, unitAmountBox.Value);
                                 foreach (string YZID in ZZYZ_D1.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_D1[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_D1[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -431,8 +409,7 @@ namespace BraraRia.Records
                                 ZZYZ_B = XLBJDUtils.GetBJDYZZB(categoryCombo.SelectedValue.Trim(), usageUnitCombo.SelectedValue.Trim(), PJJLDW, PJJE, PJXHID, PJGGID, PJXLBZID, PJQDID, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_B.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_B[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_B[YZID].ToString());
                                 }
                             }
                             #endregion
@@ -444,8 +421,7 @@ namespace BraraRia.Records
                                 ZZYZ_C = XLBJDUtils.GetBJDYZZC(txtBJDID.Text.Trim(), categoryCombo.SelectedValue.Trim(), PJXHID, PJQDID, CMISproConvert.StrToFloat(xxjg["ZXJM"]), PJJLDW, PJJE, PJGGID, PJXLBZID);
                                 foreach (string YZID in ZZYZ_C.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_C[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_C[YZID].ToString());
                                 }
                             }
                             #endregion 
@@ -458,8 +434,7 @@ namespace BraraRia.Records
                                 ZZYZ_D = XLBJDUtils.GetBJDYZZD(categoryCombo.SelectedValue.Trim(), PJYSID.Split('|')[0].Trim(), PJJLDW, PJJE, PJXHID, PJGGID, PJXLBZID, PJQDID, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_D.Keys)
                                 {
-                                    string zzid = YZID;
-                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + zzid, ZZYZ_D[zzid].ToString());
+                                    detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_D[YZID].ToString());
                                 }
                             }
                             #endregion
