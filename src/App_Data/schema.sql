@@ -571,7 +571,7 @@ create table XLXSJGBWLHQ (
 );
 
 -- the materials a category splits out at the quotation date's market price (报价分类报价日行情材料);
--- Master_BeforeSaveAction reads it (a category with any gets the result id ZZZZZZZZ)
+-- Master_BeforeSaveAction reads it (a category with any gets the material price table ZZZZZZZZ)
 create table XLXSBJFLBJRHQCL (
   XLXSBJFLBJRHQCL_BJFLID char(10) not null,
   XLXSBJFLBJRHQCL_BJCLID char(20) not null,

@@ -95,8 +95,8 @@ namespace BraraRia.Records
                 txtJGBBJFilter.Value.Equals(e.FilterRow.Cells[detailGrid.GetIndexByFieldName("XLXSBJDMX_JGBBJ")].Text.Trim()) &&
                 txtJGBBJFilter.Value.Equals("") &&
 
-                fixedPriceFilterField.Value.Equals(e.FilterRow.Cells[detailGrid.GetIndexByFieldName("XLXSBJDMX_ZDXJJCL")].Text.Trim()) &&
-                fixedPriceFilterField.Value.Equals("") &&
+                txtZDXJJCLFilter.Value.Equals(e.FilterRow.Cells[detailGrid.GetIndexByFieldName("XLXSBJDMX_ZDXJJCL")].Text.Trim()) &&
+                txtZDXJJCLFilter.Value.Equals("") &&
 
                 txtBZFilter.Value.Equals(e.FilterRow.Cells[detailGrid.GetIndexByFieldName("XLXSBJDMX_BZ")].Text.Trim()) &&
                 txtBZFilter.Value.Equals(""))
@@ -115,14 +115,14 @@ namespace BraraRia.Records
             txtCPMLFilter.Value = e.FilterRow.Cells[detailGrid.GetIndexByFieldName("XLXSBJDMX_CPMLMC")].Text.Trim();  //产品目录
             compositeCategoryFilterField.Value = e.FilterRow.Cells[detailGrid.GetIndexByFieldName("XLXSBJDMX_ZHCPMLMC")].Text.Trim();  //综合产品目录
             txtJGBBJFilter.Value = e.FilterRow.Cells[detailGrid.GetIndexByFieldName("XLXSBJDMX_JGBBJ")].Text.Trim();  //加固包报价
-            fixedPriceFilterField.Value = e.FilterRow.Cells[detailGrid.GetIndexByFieldName("XLXSBJDMX_ZDXJJCL")].Text.Trim();  //最低限价比例
+            txtZDXJJCLFilter.Value = e.FilterRow.Cells[detailGrid.GetIndexByFieldName("XLXSBJDMX_ZDXJJCL")].Text.Trim();  //最低限价比例
             txtBZFilter.Value = e.FilterRow.Cells[detailGrid.GetIndexByFieldName("XLXSBJDMX_BZ")].Text.Trim();  //备注
             // Arguments are all strings, and JGBBJ and ZDXJJCL come before CPML and ZHCPML here,
             // unlike the field order above. A swapped position still compiles, so keep each one in
             // its slot.
             this.SetRecordCount(pgBar, txtBJDID.Text.Trim(), txtXSSXFilter.Value, txtXLXHIDFilter.Value,
                                     txtXLGGIDFilter.Value, txtXLBZIDFilter.Value, txtDYDJIDFilter.Value,
-                                    txtXLYSIDFilter.Value, txtBJCPFilter.Value, txtJGBBJFilter.Value, fixedPriceFilterField.Value,
+                                    txtXLYSIDFilter.Value, txtBJCPFilter.Value, txtJGBBJFilter.Value, txtZDXJJCLFilter.Value,
                                     txtCPMLFilter.Value, compositeCategoryFilterField.Value, txtBZFilter.Value);
             // These are read from pgBar only after SetRecordCount has received it with the new
             // filters.
@@ -139,7 +139,7 @@ namespace BraraRia.Records
             entity.XLXSBJDMX.sCPMLFilter = txtCPMLFilter.Value;
             entity.XLXSBJDMX.sZHCPMLFilter = compositeCategoryFilterField.Value;
             entity.XLXSBJDMX.sJGBBJFilter = txtJGBBJFilter.Value;
-            entity.XLXSBJDMX.sZDXJJCLFilter = fixedPriceFilterField.Value;
+            entity.XLXSBJDMX.sZDXJJCLFilter = txtZDXJJCLFilter.Value;
             entity.XLXSBJDMX.sBZFilter = txtBZFilter.Value;
 
             // BZBJDID and CPCFXLBZ come from page parameters, not the filter row. ClearFilterCtrl
@@ -196,7 +196,7 @@ namespace BraraRia.Records
                 txtXLYSIDFilter.Value.Trim().Equals("") &&
                 txtBJCPFilter.Value.Trim().Equals("") &&
                 txtJGBBJFilter.Value.Trim().Equals("") &&
-                fixedPriceFilterField.Value.Trim().Equals("") &&
+                txtZDXJJCLFilter.Value.Trim().Equals("") &&
                 txtCPMLFilter.Value.Trim().Equals("") &&
                 compositeCategoryFilterField.Value.Trim().Equals("") &&
                 txtBZFilter.Value.Trim().Equals(""))
@@ -221,7 +221,7 @@ namespace BraraRia.Records
             txtCPMLFilter.Value = "";
             compositeCategoryFilterField.Value = "";
             txtJGBBJFilter.Value = "";
-            fixedPriceFilterField.Value = "";
+            txtZDXJJCLFilter.Value = "";
             txtBZFilter.Value = "";
         }
     }

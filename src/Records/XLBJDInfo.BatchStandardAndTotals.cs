@@ -127,7 +127,7 @@ namespace BraraRia.Records
                         aParaList.Add("iXSWS", DecimalPlaces.ToString().Trim());
                         aParaList.Add("sXSQYID", SalesAreaCombo.SelectedValue.Trim());
                         aParaList.Add("sBJFLID", categoryCombo.SelectedValue.Trim());
-                        aParaList.Add("sJGBID", resultIdCombo.SelectedValue.Trim());
+                        aParaList.Add("sJGBID", cbxJGBID.SelectedValue.Trim());
                         aParaList.Add("sBJDHQLY", aBJFLXX.XLXSBJFL_BJDHQLY);
                         aParaList.Add("sBJRQ", quotationDateBox.Text.Trim());
                         aParaList.Add("sJGBIDS", txtJGBIDS.Text.Trim());
@@ -137,12 +137,12 @@ namespace BraraRia.Records
                         aParaList.Add("sBJLY", txtBJLY.Text.Trim());
                         aParaList.Add("sJSBLFS", calcRatioMethodBox.Text.Trim());
                         aParaList.Add("sTZCLHQ", aBJFLXX.XLXSBJFL_TZCLHQ);
-                        aParaList.Add("sJGCIDS", resultIdsBox.Text.Trim());
-                        aParaList.Add("sJGBTJYS", priceTableNoteBox.Text.Trim());
+                        aParaList.Add("sJGCIDS", txtJGCIDS.Text.Trim());
+                        aParaList.Add("sJGBTJYS", txtJGBTJYS.Text.Trim());
                         aParaList.Add("sTBJCLID", aBJFLXX.XLXSBJFL_TBJCLID);
                         aParaList.Add("sLBJCLID", aBJFLXX.XLXSBJFL_LBJCLID);
                         aParaList.Add("sTJ", txtTJ.Text.Trim());
-                        aParaList.Add("sLJ", unitAmountBox.Text.Trim());
+                        aParaList.Add("sLJ", txtLJ.Text.Trim());
                         aParaList.Add("sBJU003", GetOption(100860000, "BJU003"));
                         aParaList.Add("sBJU018", GetOption(100860000, "BJU018"));
 
@@ -227,7 +227,7 @@ namespace BraraRia.Records
                     sXH = "3";
                     string sSGXMLX_ID = categoryCombo.SelectedValue.Trim();
                     string sXSQY_ID = SalesAreaCombo.SelectedValue.Trim();
-                    string sPJLX_ID = evaluationTypeCombo.SelectedValue.Trim();
+                    string sPJLX_ID = cbxPJLX.SelectedValue.Trim();
                     string sSFXS_ID = paymentTermsCombo.SelectedValue.Trim();
                     string sSJDW_ID = usageUnitCombo.SelectedValue.Trim();
                     for (int i = 0; i < aOpenDS.Tables[0].Rows.Count; i++)
@@ -252,7 +252,7 @@ namespace BraraRia.Records
 
                     //***报价明细插入报价成本信息
                     sXH = "4";
-                    InsertCLCBandJJYZ(TControlState.csAdd, sBJDID, resultIdCombo.SelectedValue.Trim(), CurSession.UserId, CurSession.UserName, GetOption(100860000, "BJU003"), includeTaxCheck.Checked);
+                    InsertCLCBandJJYZ(TControlState.csAdd, sBJDID, cbxJGBID.SelectedValue.Trim(), CurSession.UserId, CurSession.UserName, GetOption(100860000, "BJU003"), includeTaxCheck.Checked);
 
 
 
@@ -403,13 +403,13 @@ namespace BraraRia.Records
             aParams1.AddString("FirstXH", sFirstXH);
 
             //加载验证规则
-            if (quotationItemsBox.Text.Trim().Equals(""))
+            if (txtBJDYZ.Text.Trim().Equals(""))
             {
-                // Rules are loaded only while quotationItemsBox is empty; later clicks reuse what
+                // Rules are loaded only while txtBJDYZ is empty; later clicks reuse what
                 // the boxes already hold. Every key read here must exist in the returned
                 // dictionary, or the indexer throws.
                 Dictionary<String, String> aBJDYZ = XLBJDUtils.GetBJDYZ(categoryCombo.SelectedValue.Trim());
-                quotationItemsBox.Text = aBJDYZ["BJDYZ"];
+                txtBJDYZ.Text = aBJDYZ["BJDYZ"];
                 txtTJYSList.Text = aBJDYZ["TJYSList"];
                 txtYZWPIDList.Text = aBJDYZ["YZWPIDList"];
                 txtReadOnlyYZ.Text = aBJDYZ["ReadOnlyYZ"];
@@ -440,7 +440,7 @@ namespace BraraRia.Records
             TPageParams aParams = new TPageParams();
             // The material weight list page is chosen by whether the selected price table passes
             // IsJGEJGB.
-            if(XLBJDUtils.IsJGEJGB(resultIdCombo.SelectedValue.Trim()))
+            if(XLBJDUtils.IsJGEJGB(cbxJGBID.SelectedValue.Trim()))
                 aParams.UrlPath = "../Components/N_XLBJCL/XLBJD_JGECLZLList.aspx";
             else
                 aParams.UrlPath = "../Components/N_XLBJCL/XLBJD_CLZLList.aspx";

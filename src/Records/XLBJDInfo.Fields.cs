@@ -240,13 +240,13 @@ namespace BraraRia.Records
         protected gtDateTimeTextBox quotationDateBox;
         protected System.Web.UI.WebControls.LinkButton lblJGBID;
         protected gtLabel lblJGBIDMH;
-        protected gtComboBox resultIdCombo;
+        protected gtComboBox cbxJGBID;
         protected System.Web.UI.WebControls.LinkButton lblTJ;
         protected gtLabel lblTJMH;
         protected gtNumTextBox txtTJ;
         protected System.Web.UI.WebControls.LinkButton lblLJ;
         protected gtLabel lblLJMH;
-        protected gtNumTextBox unitAmountBox;
+        protected gtNumTextBox txtLJ;
         protected System.Web.UI.HtmlControls.HtmlAnchor aRefTLJ;
         protected System.Web.UI.HtmlControls.HtmlTableRow trHQJCJY;
         protected gtLabel lblHQJCJY;
@@ -279,7 +279,7 @@ namespace BraraRia.Records
         protected gtLabel lblXSBMID;
         protected gtComboBox cbxXSBMID;
         protected gtLabel lblTXY;
-        protected gtComboBox cooperationCombo;
+        protected gtComboBox cbxTXY;
         protected gtTextBox txtTXY;
         protected gtLabel lblKHLXR;
         protected gtTextBox txtKHLXR;
@@ -306,7 +306,7 @@ namespace BraraRia.Records
         protected gtLabel lblPJLXMH;
         protected System.Web.UI.WebControls.LinkButton lblFKSM;
         protected gtLabel lblFKSMMH;
-        protected gtComboBox evaluationTypeCombo;
+        protected gtComboBox cbxPJLX;
         protected gtTextBox txtFKSM;
         protected gtLabel lblXXDZ;
         protected gtTextBox txtXXDZ;
@@ -334,14 +334,14 @@ namespace BraraRia.Records
         protected gtTextBox txtWHR;
         protected gtLabel lblWHSJ;
         protected gtDateTime modifiedTime;
-        protected gtTextBox quotationItemsBox;
-        protected gtTextBox BidTotalBox;
+        protected gtTextBox txtBJDYZ;
+        protected gtTextBox txtJZBJHS;
         protected gtTextBox txtTJYSList;
         protected gtTextBox txtJGBIDS;
-        protected gtTextBox resultIdsBox;
+        protected gtTextBox txtJGCIDS;
         protected gtTextBox txtBJLY;
         protected gtTextBox txtYZWPIDList;
-        protected gtTextBox priceTableNoteBox;
+        protected gtTextBox txtJGBTJYS;
         protected gtTextBox calcRatioMethodBox;
         protected gtTextBox txtReadOnlyYZ;
         protected gtTextBox SupplementValueBox;
@@ -349,7 +349,7 @@ namespace BraraRia.Records
         protected gtTextBox NegativeValueBox;
         protected gtTextBox txtZDWPIDList;
         protected gtTextBox AdjustPriceBox;
-        protected gtTextBox AdjustBidPathBox;
+        protected gtTextBox txtTZBJDHQLJ;
         protected gtNumTextBox txtZDXJJCL;
         protected gtNumTextBox txtLJJCL;
         protected gtTextBox ScoreValueIdBox;
@@ -376,7 +376,7 @@ namespace BraraRia.Records
         protected System.Web.UI.WebControls.HiddenField txtAWAITER;
         protected System.Web.UI.WebControls.HiddenField maxXH;
         protected HiddenField ctrlState;
-        protected System.Web.UI.WebControls.HiddenField processResultIdField;
+        protected System.Web.UI.WebControls.HiddenField txtCLJGBID;
         protected System.Web.UI.WebControls.HiddenField txtNEWBJDID;
         protected System.Web.UI.WebControls.HiddenField IsXjyFlag;
         protected System.Web.UI.WebControls.HiddenField IsSjyFlag;
@@ -392,7 +392,7 @@ namespace BraraRia.Records
         protected System.Web.UI.WebControls.HiddenField txtCPMLFilter;
         protected System.Web.UI.WebControls.HiddenField compositeCategoryFilterField;
         protected System.Web.UI.WebControls.HiddenField txtJGBBJFilter;
-        protected System.Web.UI.WebControls.HiddenField fixedPriceFilterField;
+        protected System.Web.UI.WebControls.HiddenField txtZDXJJCLFilter;
         protected System.Web.UI.WebControls.HiddenField txtBZFilter;
         protected System.Web.UI.WebControls.HiddenField txtPLSZYZList;
         protected System.Web.UI.WebControls.HiddenField txtPLSZAll;
@@ -402,7 +402,7 @@ namespace BraraRia.Records
         protected System.Web.UI.WebControls.HiddenField txtBJSF;
         protected System.Web.UI.WebControls.HiddenField txtBJXF;
         protected System.Web.UI.WebControls.HiddenField txtTZZ;
-        protected System.Web.UI.WebControls.HiddenField oldTotalAmountField;
+        protected System.Web.UI.WebControls.HiddenField txtOLDTJ;
         protected System.Web.UI.WebControls.HiddenField txtOLDLJ;
         protected System.Web.UI.WebControls.HiddenField txtOLDBJDID;
         protected System.Web.UI.WebControls.HiddenField txtOLDBJDID2;

@@ -113,7 +113,7 @@ namespace BraraRia.Records
         /// </summary>
         protected void lblPJLX_Click(object sender, EventArgs e)
         {
-            OpenDialogPageTitle("XLBJD_ZDTJYSInfo.aspx", "付款方式调整", new string[] { "TJYS=1", "BJDID=" + txtBJDID.Text.Trim(), "BJFLID=" + categoryCombo.SelectedValue.Trim(), "PJLX=" + evaluationTypeCombo.SelectedValue.Trim(), "btnRefreshCLHQTZ=" + btnRefreshCLHQTZ.ClientID });
+            OpenDialogPageTitle("XLBJD_ZDTJYSInfo.aspx", "付款方式调整", new string[] { "TJYS=1", "BJDID=" + txtBJDID.Text.Trim(), "BJFLID=" + categoryCombo.SelectedValue.Trim(), "PJLX=" + cbxPJLX.SelectedValue.Trim(), "btnRefreshCLHQTZ=" + btnRefreshCLHQTZ.ClientID });
         }
 
         #endregion

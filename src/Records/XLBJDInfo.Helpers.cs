@@ -29,18 +29,18 @@ namespace BraraRia.Records
         /// <summary>Makes the salesman (XSY_TXY) the chosen one.</summary>
         private void SetTXYValue(string sTXY)
         {
-            cooperationCombo.SelectedValue = sTXY;
+            cbxTXY.SelectedValue = sTXY;
             txtTXY.Text = sTXY;
         }
 
         /// <summary>The salesman's manager and sales department follow the chosen salesman.</summary>
         protected void cbxTXY_SelectedIndexChanged(object sender, EventArgs e)
         {
-            txtTXY.Text = cooperationCombo.SelectedValue.Trim();
+            txtTXY.Text = cbxTXY.SelectedValue.Trim();
             TDatabase db = TContextDatabases.GetDatabase("DBERP");
             QueryBuilder sql = new QueryBuilder(db);
             sql.Add("select XSY_XSJLMC, XSY_XSBMID from XSY where XSY_TXY = :pTXY and isnull(XSY_TYBZ,'N') <> 'Y'");
-            sql.ParamByName("pTXY").Value = cooperationCombo.SelectedValue.Trim();
+            sql.ParamByName("pTXY").Value = cbxTXY.SelectedValue.Trim();
             DataSet ds = db.OpenDataSet(sql);
             if (ds.Tables[0].Rows.Count == 0) return;
             cbxXSJLMC.SelectedValue = ds.Tables[0].Rows[0]["XSY_XSJLMC"].ToString().Trim();
@@ -197,10 +197,10 @@ namespace BraraRia.Records
             sql.Add(" where XLXSJGB_MXBH=(select XLXSBJFL_MXBH from XLXSBJFL where XLXSBJFL_BJFLID=:pBJFLID) order by XLXSJGB_JGBID");
             sql.ParamByName("pBJFLID").Value = categoryCombo.SelectedValue.Trim();
             DataTable table = db.OpenDataSet(sql).Tables[0];
-            resultIdCombo.ClearItems();
-            resultIdCombo.Items.Add(new ListItem("", ""));
+            cbxJGBID.ClearItems();
+            cbxJGBID.Items.Add(new ListItem("", ""));
             foreach (DataRow dr in table.Rows)
-                resultIdCombo.Items.Add(new ListItem(dr["XLXSJGB_JGBMC"].ToString().Trim(), dr["XLXSJGB_JGBID"].ToString().Trim()));
+                cbxJGBID.Items.Add(new ListItem(dr["XLXSJGB_JGBMC"].ToString().Trim(), dr["XLXSJGB_JGBID"].ToString().Trim()));
         }
         /// <summary>
         /// The copper (TJ) and aluminium (LJ) prices of the quotation date: the latest market

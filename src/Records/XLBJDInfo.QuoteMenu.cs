@@ -557,18 +557,18 @@ namespace BraraRia.Records
                         pp.AddString("BJDJE", TotalAmountBox.Value.ToString());
                         pp.AddString("JGBBJBM", bjflObj.XLXSBJFL_JGBBJBM);
                         pp.AddString("BJDHQLJBM", bjflObj.XLXSBJFL_BJDHQLJBM);
-                        pp.AddString("JGBID", resultIdCombo.SelectedValue.Trim());
-                        pp.AddString("JGCIDS", resultIdsBox.Text.Trim());
+                        pp.AddString("JGBID", cbxJGBID.SelectedValue.Trim());
+                        pp.AddString("JGCIDS", txtJGCIDS.Text.Trim());
                         pp.AddString("BJLY", txtBJLY.Text.Trim());
                         pp.AddString("JSBLFS", calcRatioMethodBox.Text.Trim());
                         pp.AddString("XSQYID", SalesAreaCombo.SelectedValue.Trim());
                         // Factor lists are fetched only while the box is empty and are then kept
                         // in the hidden boxes. The dictionary must contain all eight keys, or the
                         // indexer throws KeyNotFoundException.
-                        if (quotationItemsBox.Text.Trim().Equals(""))
+                        if (txtBJDYZ.Text.Trim().Equals(""))
                         {
                             Dictionary<string, string> yzList = XLBJDUtils.GetBJDYZ(categoryCombo.SelectedValue.Trim());
-                            quotationItemsBox.Text = yzList["BJDYZ"];
+                            txtBJDYZ.Text = yzList["BJDYZ"];
                             txtTJYSList.Text = yzList["TJYSList"];
                             txtYZWPIDList.Text = yzList["YZWPIDList"];
                             txtReadOnlyYZ.Text = yzList["ReadOnlyYZ"];
@@ -609,11 +609,11 @@ namespace BraraRia.Records
                             if (BraraRia.N_MISPRO.Utility.CMISproDataBase.ExistsRecord("DBERP", string.Format("select top 1 XLXSBJDCLHQ_BJCLID from XLXSBJDCLHQ where XLXSBJDCLHQ_BJDID='{0}'", txtBJDID.Text.Trim().Replace("'", "''"))))
                                 pp.AddString("NeedUpdBJDHQCLCB", "Y");
                         }
-                        pp.AddString("BJDYZ", quotationItemsBox.Text);//回填报价因子
+                        pp.AddString("BJDYZ", txtBJDYZ.Text);//回填报价因子
                         pp.AddString("TJYSList", txtTJYSList.Text);//回填报价因子
                         // HiddenPJLX is sent only when the combo is hidden by its inline display
                         // style.
-                        if (evaluationTypeCombo.Style["display"] == "none")
+                        if (cbxPJLX.Style["display"] == "none")
                             pp.AddString("HiddenPJLX", "Y");
                         pp.AddString("CPBJMRXSWS", bjflObj.XLXSBJFL_CPBJMRXSWS);
                         OpenDialogClickBtn(pp, btnRefresh1.ClientID);

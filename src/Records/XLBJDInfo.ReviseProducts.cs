@@ -192,7 +192,7 @@ namespace BraraRia.Records
                     // lines from them.
                     XLBJDUtils.InsertXLXSBJDCLHQ_WLHQ(database, pSQL, pBJFLXX.XLXSBJFL_BJDHQLY, sBJDID,
                         quotationDateBox.Text.Trim(), includeTaxCheck.Checked, pBJFLXX.XLXSBJFL_TBJCLID, pBJFLXX.XLXSBJFL_LBJCLID,
-                        txtTJ.Value, unitAmountBox.Value, CurSession.UserName, CurSession.UserId);
+                        txtTJ.Value, txtLJ.Value, CurSession.UserName, CurSession.UserId);
 
                     sPROID = "2";
 
@@ -223,7 +223,7 @@ namespace BraraRia.Records
                         dicParam.Add("iXSWS", DecimalPlaces.ToString().Trim());
                         dicParam.Add("sXSQYID", SalesAreaCombo.SelectedValue.Trim());
                         dicParam.Add("sBJFLID", categoryCombo.SelectedValue.Trim());
-                        dicParam.Add("sJGBID", resultIdCombo.SelectedValue.Trim());
+                        dicParam.Add("sJGBID", cbxJGBID.SelectedValue.Trim());
                         dicParam.Add("sBJDHQLY", pBJFLXX.XLXSBJFL_BJDHQLY);
                         dicParam.Add("sBJRQ", quotationDateBox.Text.Trim());
                         dicParam.Add("sJGBIDS", txtJGBIDS.Text.Trim());
@@ -233,12 +233,12 @@ namespace BraraRia.Records
                         dicParam.Add("sBJLY", txtBJLY.Text.Trim());
                         dicParam.Add("sJSBLFS", calcRatioMethodBox.Text.Trim());
                         dicParam.Add("sTZCLHQ", pBJFLXX.XLXSBJFL_TZCLHQ);
-                        dicParam.Add("sJGCIDS", resultIdsBox.Text.Trim());
-                        dicParam.Add("sJGBTJYS", priceTableNoteBox.Text.Trim());
+                        dicParam.Add("sJGCIDS", txtJGCIDS.Text.Trim());
+                        dicParam.Add("sJGBTJYS", txtJGBTJYS.Text.Trim());
                         dicParam.Add("sTBJCLID", pBJFLXX.XLXSBJFL_TBJCLID);
                         dicParam.Add("sLBJCLID", pBJFLXX.XLXSBJFL_LBJCLID);
                         dicParam.Add("sTJ", txtTJ.Value.ToString());
-                        dicParam.Add("sLJ", unitAmountBox.Value.ToString());
+                        dicParam.Add("sLJ", txtLJ.Value.ToString());
                         dicParam.Add("sBJU003", base.GetOption(100860000, "BJU003"));
                         dicParam.Add("sBJU018", base.GetOption(100860000, "BJU018"));
 
@@ -324,7 +324,7 @@ namespace BraraRia.Records
 
                     sBJFLID = categoryCombo.SelectedValue.Trim();
                     string sXSQYID = SalesAreaCombo.SelectedValue.Trim();
-                    sPJLX = evaluationTypeCombo.SelectedValue.Trim();
+                    sPJLX = cbxPJLX.SelectedValue.Trim();
                     sFKQXNR = paymentTermsCombo.SelectedValue.Trim();
                     string sSYDWID = usageUnitCombo.SelectedValue.Trim();
 
@@ -353,7 +353,7 @@ namespace BraraRia.Records
 
                     // Material cost and cost-factor rows are built in create mode, after the
                     // coefficient rows above exist for every revised line.
-                    InsertCLCBandJJYZ(TControlState.sCreate, sBJDID, resultIdCombo.SelectedValue.Trim(), CurSession.UserId, CurSession.UserName, base.GetOption(100860000, "BJU003"), includeTaxCheck.Checked);
+                    InsertCLCBandJJYZ(TControlState.sCreate, sBJDID, cbxJGBID.SelectedValue.Trim(), CurSession.UserId, CurSession.UserName, base.GetOption(100860000, "BJU003"), includeTaxCheck.Checked);
 
                     sPROID = "5";
 

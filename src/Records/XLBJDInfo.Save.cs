@@ -81,11 +81,11 @@ namespace BraraRia.Records
                 // id picked in the combo.
                 if (dsPlan.Tables[0].Rows.Count > 0)
                 {
-                    processResultIdField.Value = "ZZZZZZZZ";
+                    txtCLJGBID.Value = "ZZZZZZZZ";
                 }
                 else
                 {
-                    processResultIdField.Value = resultIdCombo.SelectedValue.Trim();
+                    txtCLJGBID.Value = cbxJGBID.SelectedValue.Trim();
                 }
             }
 
@@ -105,17 +105,17 @@ namespace BraraRia.Records
                 paymentTermsBox.Text = paymentTermsCombo.SelectedValue;
             }
             //如果不可见，则直接不存储，保存时清空一下
-            if (evaluationTypeCombo.Visible == false)
+            if (cbxPJLX.Visible == false)
             {
-                evaluationTypeCombo.SelectedValue = "";
+                cbxPJLX.SelectedValue = "";
             }
             if (txtTJ.Visible == false)
             {
                 txtTJ.Value = 0;
             }
-            if (unitAmountBox.Visible == false)
+            if (txtLJ.Visible == false)
             {
-                unitAmountBox.Value = 0;
+                txtLJ.Value = 0;
             }
 
             // This is the display sequence number of the first row on the current page. With
@@ -126,7 +126,7 @@ namespace BraraRia.Records
             // Entries are separated by commas. The part of an entry before '|' is matched against
             // the TZYZ_ column suffix. An entry ending in "()" forces that column to "0" on every
             // kept row. For example, "A|x()" sets TZYZ_A to 0.
-            string[] sArr = quotationItemsBox.Text.Trim().Split(new char[] { ',' });
+            string[] sArr = txtBJDYZ.Text.Trim().Split(new char[] { ',' });
             foreach (GridViewRow tr in detailGrid.NewRows) 
             {
                 // Rows marked "D" are skipped for both zeroing and renumbering, so the sequence
@@ -177,8 +177,8 @@ namespace BraraRia.Records
         protected override bool Master_AfterSaveAction(object sender, EventArgs e)
         {
             //保存原值
-            txtTXYold.Value = cooperationCombo.SelectedValue.Trim();
-            txtTXY.Text = cooperationCombo.SelectedValue.Trim();
+            txtTXYold.Value = cbxTXY.SelectedValue.Trim();
+            txtTXY.Text = cbxTXY.SelectedValue.Trim();
 
 
             //记录业务流程信息（新增和复制时）
@@ -236,7 +236,7 @@ namespace BraraRia.Records
                 isSpecialCopy = false;
                 if (!oldBJFLID.Equals("") && !oldJGBID.Equals("")
                     && categoryCombo.SelectedValue.Trim().Equals(oldBJFLID)
-                    && resultIdCombo.SelectedValue.Trim().Equals(oldJGBID)
+                    && cbxJGBID.SelectedValue.Trim().Equals(oldJGBID)
                     && ctrlState.Value.Equals("C")
                     && parameterSettings.XLXSBJPZ_BJDWQFZ.Equals("Y")
                     )
@@ -253,9 +253,9 @@ namespace BraraRia.Records
                 // After saving, this record's own number becomes the "old" id. A later save then
                 // reads this record as its own source.
                 txtOLDBJDID2.Value = txtBJDID.Text.Trim();
-                txtOldJGBID.Value = resultIdCombo.SelectedValue.Trim();
+                txtOldJGBID.Value = cbxJGBID.SelectedValue.Trim();
 
-                InsertCLQDorJGBMX(dberp, SQL, this.txtBJDID.Text.Trim(), resultIdCombo.SelectedValue.Trim(), resultIdsBox.Text.Trim(), CurSession);
+                InsertCLQDorJGBMX(dberp, SQL, this.txtBJDID.Text.Trim(), cbxJGBID.SelectedValue.Trim(), txtJGCIDS.Text.Trim(), CurSession);
 
                 XLBJDCalcUtils.CalBJDTLZL(dberp, SQL, txtBJDID.Text.Trim());
 
@@ -282,7 +282,7 @@ namespace BraraRia.Records
                 entity.XLXSBJDMX.sCPMLFilter = txtCPMLFilter.Value;
                 entity.XLXSBJDMX.sZHCPMLFilter = compositeCategoryFilterField.Value;
                 entity.XLXSBJDMX.sJGBBJFilter = txtJGBBJFilter.Value;
-                entity.XLXSBJDMX.sZDXJJCLFilter = fixedPriceFilterField.Value;
+                entity.XLXSBJDMX.sZDXJJCLFilter = txtZDXJJCLFilter.Value;
                 entity.XLXSBJDMX.sBZFilter = txtBZFilter.Value;
                 entity.XLXSBJDMX.sBZBJDIDFilter = PageParam.GetRTrimString("BZBJDID");
                 entity.XLXSBJDMX.sCPCFXLBZ = PageParam.GetRTrimString("CPCFXLBZ");
@@ -342,10 +342,10 @@ namespace BraraRia.Records
             if (!sLogicValid.Trim().Equals("")) ShowMessage(sLogicValid);
             txtLogicValid.Value = "";
 
-            // These become the baseline for the total and unit amount comparison in edit mode on
+            // These become the baseline for the copper and aluminium price comparison in edit mode on
             // the next save.
-            oldTotalAmountField.Value = this.txtTJ.Value.ToString();
-            txtOLDLJ.Value = this.unitAmountBox.Value.ToString();
+            txtOLDTJ.Value = this.txtTJ.Value.ToString();
+            txtOLDLJ.Value = this.txtLJ.Value.ToString();
             entity.sYBJDID = "";
             setFJXXControlState(attachmentPanel, false, txtBJDID.Text, true, "");
             //同步附件
@@ -471,28 +471,28 @@ namespace BraraRia.Records
                     // In the other case the rows are built from the price book or the category's
                     // settings. When neither the price-book check nor the category check is met,
                     // nothing is inserted.
-                    if (XLBJDUtils.IsJGEJGB(resultIdCombo.SelectedValue.Trim()))
+                    if (XLBJDUtils.IsJGEJGB(cbxJGBID.SelectedValue.Trim()))
                     {
-                        XLBJDUtils.InsertXLXSBJDCLHQ_WLHQ(dberp, SQL, quotationCategoryInfo.XLXSBJFL_BJDHQLY, txtBJDID.Text.Trim(), this.quotationDateBox.Text.Trim(), includeTaxCheck.Checked, quotationCategoryInfo.XLXSBJFL_TBJCLID, quotationCategoryInfo.XLXSBJFL_LBJCLID, txtTJ.Value, unitAmountBox.Value, CurSession.UserName, CurSession.UserId, this.resultIdCombo.SelectedValue.Trim());
+                        XLBJDUtils.InsertXLXSBJDCLHQ_WLHQ(dberp, SQL, quotationCategoryInfo.XLXSBJFL_BJDHQLY, txtBJDID.Text.Trim(), this.quotationDateBox.Text.Trim(), includeTaxCheck.Checked, quotationCategoryInfo.XLXSBJFL_TBJCLID, quotationCategoryInfo.XLXSBJFL_LBJCLID, txtTJ.Value, txtLJ.Value, CurSession.UserName, CurSession.UserId, this.cbxJGBID.SelectedValue.Trim());
                     }
                     else
                     {
                         if (quotationCategoryInfo.JLBJDHQChecked())
                         {
-                            XLBJDUtils.InsertXLXSBJDCLHQ_WLHQ_WithJGBHQ(dberp, SQL, quotationCategoryInfo.XLXSBJFL_BJDHQLY, txtBJDID.Text.Trim(), this.quotationDateBox.Text.Trim(), CurSession.UserName, CurSession.UserId, this.resultIdCombo.SelectedValue.Trim());
+                            XLBJDUtils.InsertXLXSBJDCLHQ_WLHQ_WithJGBHQ(dberp, SQL, quotationCategoryInfo.XLXSBJFL_BJDHQLY, txtBJDID.Text.Trim(), this.quotationDateBox.Text.Trim(), CurSession.UserName, CurSession.UserId, this.cbxJGBID.SelectedValue.Trim());
 
-                            XLBJDUtils.UpdateBJDHQByTLJ(dberp, SQL, txtBJDID.Text.Trim(), quotationCategoryInfo.XLXSBJFL_TBJCLID, quotationCategoryInfo.XLXSBJFL_LBJCLID, txtTJ.Value, unitAmountBox.Value, includeTaxCheck.Checked, CurSession.UserId, CurSession.UserName);
+                            XLBJDUtils.UpdateBJDHQByTLJ(dberp, SQL, txtBJDID.Text.Trim(), quotationCategoryInfo.XLXSBJFL_TBJCLID, quotationCategoryInfo.XLXSBJFL_LBJCLID, txtTJ.Value, txtLJ.Value, includeTaxCheck.Checked, CurSession.UserId, CurSession.UserName);
                         }
                     }
                 }
             }
             else if (ctrlState.Value.Equals("E"))
             {
-                // In edit mode the prices are redistributed only when the total or unit amount
+                // In edit mode the prices are redistributed only when the copper or aluminium price
                 // differs, as a string, from the values stored after the last save.
-                if (!oldTotalAmountField.Value.Equals(this.txtTJ.Value.ToString()) || !txtOLDLJ.Value.Equals(this.unitAmountBox.Value.ToString()))
+                if (!txtOLDTJ.Value.Equals(this.txtTJ.Value.ToString()) || !txtOLDLJ.Value.Equals(this.txtLJ.Value.ToString()))
                 {
-                    XLBJDUtils.UpdateBJDHQByTLJ(dberp, SQL, txtBJDID.Text.Trim(), quotationCategoryInfo.XLXSBJFL_TBJCLID, quotationCategoryInfo.XLXSBJFL_LBJCLID, txtTJ.Value, unitAmountBox.Value, includeTaxCheck.Checked, CurSession.UserId, CurSession.UserName);
+                    XLBJDUtils.UpdateBJDHQByTLJ(dberp, SQL, txtBJDID.Text.Trim(), quotationCategoryInfo.XLXSBJFL_TBJCLID, quotationCategoryInfo.XLXSBJFL_LBJCLID, txtTJ.Value, txtLJ.Value, includeTaxCheck.Checked, CurSession.UserId, CurSession.UserName);
                 }
             }
         }

@@ -52,7 +52,7 @@
     <tr>
       <td><asp:LinkButton ID="lblJGBID" runat="server" Text="价格表" /></td>
       <td><gt:gtLabel ID="lblJGBIDMH" runat="server" Text="：" /></td>
-      <td><gt:gtComboBox ID="resultIdCombo" runat="server" /></td>
+      <td><gt:gtComboBox ID="cbxJGBID" runat="server" /></td>
     </tr>
     <tr>
       <td><asp:LinkButton ID="lblTJ" runat="server" Text="铜价" /></td>
@@ -62,7 +62,7 @@
     <tr>
       <td><asp:LinkButton ID="lblLJ" runat="server" Text="铝价" /></td>
       <td><gt:gtLabel ID="lblLJMH" runat="server" Text="：" /></td>
-      <td><gt:gtNumTextBox ID="unitAmountBox" runat="server" /></td>
+      <td><gt:gtNumTextBox ID="txtLJ" runat="server" /></td>
       <td><a id="aRefTLJ" runat="server" href="#">刷新</a></td>
     </tr>
     <tr id="trHQJCJY" runat="server">
@@ -121,7 +121,7 @@
     </tr>
     <tr>
       <td><gt:gtLabel ID="lblTXY" runat="server" Text="销售员" /></td>
-      <td><gt:gtComboBox ID="cooperationCombo" runat="server" SQL="select XSY_TXY,XSY_TXY from XSY where isnull(XSY_TYBZ,'N')<>'Y' order by XSY_TXY" AutoPostBack="true" OnSelectedIndexChanged="cbxTXY_SelectedIndexChanged" /></td>
+      <td><gt:gtComboBox ID="cbxTXY" runat="server" SQL="select XSY_TXY,XSY_TXY from XSY where isnull(XSY_TYBZ,'N')<>'Y' order by XSY_TXY" AutoPostBack="true" OnSelectedIndexChanged="cbxTXY_SelectedIndexChanged" /></td>
       <td><gt:gtTextBox ID="txtTXY" runat="server" /></td>
     </tr>
     <tr>
@@ -168,7 +168,7 @@
     <tr>
       <td><asp:LinkButton ID="lblFKSM" runat="server" Text="付款说明" OnClick="lblFKSM_Click" /></td>
       <td><gt:gtLabel ID="lblFKSMMH" runat="server" Text="：" /></td>
-      <td><gt:gtComboBox ID="evaluationTypeCombo" runat="server" /></td>
+      <td><gt:gtComboBox ID="cbxPJLX" runat="server" /></td>
       <td><gt:gtTextBox ID="txtFKSM" runat="server" /></td>
     </tr>
     <tr>
@@ -217,14 +217,14 @@
     <tr>
       <td><gt:gtLabel ID="lblWHSJ" runat="server" Text="维护时间" /></td>
       <td><gt:gtDateTime ID="modifiedTime" runat="server" /></td>
-      <td><gt:gtTextBox ID="quotationItemsBox" runat="server" /></td>
-      <td><gt:gtTextBox ID="BidTotalBox" runat="server" /></td>
+      <td><gt:gtTextBox ID="txtBJDYZ" runat="server" /></td>
+      <td><gt:gtTextBox ID="txtJZBJHS" runat="server" /></td>
       <td><gt:gtTextBox ID="txtTJYSList" runat="server" /></td>
       <td><gt:gtTextBox ID="txtJGBIDS" runat="server" /></td>
-      <td><gt:gtTextBox ID="resultIdsBox" runat="server" /></td>
+      <td><gt:gtTextBox ID="txtJGCIDS" runat="server" /></td>
       <td><gt:gtTextBox ID="txtBJLY" runat="server" /></td>
       <td><gt:gtTextBox ID="txtYZWPIDList" runat="server" /></td>
-      <td><gt:gtTextBox ID="priceTableNoteBox" runat="server" /></td>
+      <td><gt:gtTextBox ID="txtJGBTJYS" runat="server" /></td>
       <td><gt:gtTextBox ID="calcRatioMethodBox" runat="server" /></td>
       <td><gt:gtTextBox ID="txtReadOnlyYZ" runat="server" /></td>
       <td><gt:gtTextBox ID="SupplementValueBox" runat="server" /></td>
@@ -232,7 +232,7 @@
       <td><gt:gtTextBox ID="NegativeValueBox" runat="server" /></td>
       <td><gt:gtTextBox ID="txtZDWPIDList" runat="server" /></td>
       <td><gt:gtTextBox ID="AdjustPriceBox" runat="server" /></td>
-      <td><gt:gtTextBox ID="AdjustBidPathBox" runat="server" /></td>
+      <td><gt:gtTextBox ID="txtTZBJDHQLJ" runat="server" /></td>
       <td><gt:gtNumTextBox ID="txtZDXJJCL" runat="server" /></td>
       <td><gt:gtNumTextBox ID="txtLJJCL" runat="server" /></td>
       <td><gt:gtTextBox ID="ScoreValueIdBox" runat="server" /></td>
@@ -301,7 +301,7 @@
   <asp:HiddenField ID="txtAWAITER" runat="server" />
   <asp:HiddenField ID="maxXH" runat="server" />
   <asp:HiddenField ID="ctrlState" runat="server" />
-  <asp:HiddenField ID="processResultIdField" runat="server" />
+  <asp:HiddenField ID="txtCLJGBID" runat="server" />
   <asp:HiddenField ID="txtNEWBJDID" runat="server" />
   <asp:HiddenField ID="IsXjyFlag" runat="server" />
   <asp:HiddenField ID="IsSjyFlag" runat="server" />
@@ -317,7 +317,7 @@
   <asp:HiddenField ID="txtCPMLFilter" runat="server" />
   <asp:HiddenField ID="compositeCategoryFilterField" runat="server" />
   <asp:HiddenField ID="txtJGBBJFilter" runat="server" />
-  <asp:HiddenField ID="fixedPriceFilterField" runat="server" />
+  <asp:HiddenField ID="txtZDXJJCLFilter" runat="server" />
   <asp:HiddenField ID="txtBZFilter" runat="server" />
   <asp:HiddenField ID="txtPLSZYZList" runat="server" />
   <asp:HiddenField ID="txtPLSZAll" runat="server" />
@@ -327,7 +327,7 @@
   <asp:HiddenField ID="txtBJSF" runat="server" />
   <asp:HiddenField ID="txtBJXF" runat="server" />
   <asp:HiddenField ID="txtTZZ" runat="server" />
-  <asp:HiddenField ID="oldTotalAmountField" runat="server" />
+  <asp:HiddenField ID="txtOLDTJ" runat="server" />
   <asp:HiddenField ID="txtOLDLJ" runat="server" />
   <asp:HiddenField ID="txtOLDBJDID" runat="server" />
   <asp:HiddenField ID="txtOLDBJDID2" runat="server" />

@@ -37,7 +37,7 @@ namespace BraraRia.Records
                 // The dictionary indexer throws if any of the ten keys read below is absent, so
                 // GetBJDYZ must return all of them, even when a value is empty.
                 Dictionary<string, string> BJDYZ = XLBJDUtils.GetBJDYZ(categoryCombo.SelectedValue.Trim());
-                quotationItemsBox.Text = BJDYZ["BJDYZ"];
+                txtBJDYZ.Text = BJDYZ["BJDYZ"];
                 txtTJYSList.Text = BJDYZ["TJYSList"];
                 txtYZWPIDList.Text = BJDYZ["YZWPIDList"];
                 txtReadOnlyYZ.Text = BJDYZ["ReadOnlyYZ"];
@@ -51,7 +51,7 @@ namespace BraraRia.Records
 
                 // This runs before the per-row loop below, which writes into TZYZ_ columns named
                 // after the factor IDs loaded here.
-                ReBuildYZColByBJFL(quotationItemsBox.Text.Trim(), txtTJYSList.Text.Trim(), txtYZWPIDList.Text.Trim(), txtReadOnlyYZ.Text.Trim(), txtZDWPIDList.Text.Trim());
+                ReBuildYZColByBJFL(txtBJDYZ.Text.Trim(), txtTJYSList.Text.Trim(), txtYZWPIDList.Text.Trim(), txtReadOnlyYZ.Text.Trim(), txtZDWPIDList.Text.Trim());
                 #endregion
 
                 #region 明细中取自动计算的因子
@@ -85,7 +85,7 @@ namespace BraraRia.Records
                             // for it, therefore ends as 0 rather than keeping an older value. Each
                             // item is "ID|…" and only the part before the first '|' names the
                             // column: "A01|x" writes TZYZ_A01.
-                            foreach (string YZID in quotationItemsBox.Text.Split(','))
+                            foreach (string YZID in txtBJDYZ.Text.Split(','))
                             {
                                 detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID.Split('|')[0], "0");
                             }
@@ -111,7 +111,7 @@ namespace BraraRia.Records
                             Dictionary<string, double> ZZYZ_1 = new Dictionary<string, double>();
                             if (txtTJYSList.Text.Trim().Contains(",1,"))
                             {
-                                ZZYZ_1 = XLBJDUtils.GetBJDYZZ1(categoryCombo.SelectedValue.Trim(), evaluationTypeCombo.SelectedValue.Trim(), PJJLDW, PJJE, PJXHID, PJGGID, PJXLBZID, PJQDID, txtBJDID.Text.Trim());
+                                ZZYZ_1 = XLBJDUtils.GetBJDYZZ1(categoryCombo.SelectedValue.Trim(), cbxPJLX.SelectedValue.Trim(), PJJLDW, PJJE, PJXHID, PJGGID, PJXLBZID, PJQDID, txtBJDID.Text.Trim());
                                 foreach (string YZID in ZZYZ_1.Keys)
                                 {
                                     detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_1[YZID].ToString());
@@ -393,7 +393,7 @@ namespace BraraRia.Records
                                 // Apart from the model ID, the travel lookup takes only form-level
                                 // values (region and the two amounts). New rows with the same
                                 // model therefore receive the same travel factors.
-                                ZZYZ_D1 = XLBJDUtils.GetYFYZZ(sYFFAID, regionIdField.Value, PJXHID, txtTJ.Value, unitAmountBox.Value);
+                                ZZYZ_D1 = XLBJDUtils.GetYFYZZ(sYFFAID, regionIdField.Value, PJXHID, txtTJ.Value, txtLJ.Value);
                                 foreach (string YZID in ZZYZ_D1.Keys)
                                 {
                                     detailGrid.EditNewRow(JY.RowIndex, "TZYZ_" + YZID, ZZYZ_D1[YZID].ToString());
@@ -451,9 +451,9 @@ namespace BraraRia.Records
                 // to skip extra-information settings and is passed to LoadFJXX.
                 string sJJColList = XLBJDUtils.GetHidJSLMList(categoryCombo.SelectedValue.Trim(), IsXjyFlag.Value.Equals("Y"), IsSjyFlag.Value.Equals("Y"), IsHjyFlag.Value.Equals("Y"));
                 AdjustPriceBox.Text = BJDJSJJList.XLXSBJFL_TZJGBBJ;
-                AdjustBidPathBox.Text = BJDJSJJList.XLXSBJFL_TZBJDHQLJ;
+                txtTZBJDHQLJ.Text = BJDJSJJList.XLXSBJFL_TZBJDHQLJ;
                 //更新界面上净价列名称
-                ReBuildJJColByBJFL(AdjustPriceBox.Text.Trim(), AdjustBidPathBox.Text.Trim(), DecimalPlaces, sJJColList);
+                ReBuildJJColByBJFL(AdjustPriceBox.Text.Trim(), txtTZBJDHQLJ.Text.Trim(), DecimalPlaces, sJJColList);
                 //判断是否显示 主流供应厂商
                 if (!BJDJSJJList.XLXSBJFL_ZLGZCLS.Equals(""))
                 {
@@ -572,7 +572,7 @@ namespace BraraRia.Records
             if (categoryCombo.SelectedValue.Trim() == "04")
             {
                 includeTaxCheck.Checked = false;
-                BidTotalBox.Text = "N";
+                txtJZBJHS.Text = "N";
             }
             // These three calls run on the first load as well as on postback, after the tax flag
             // has been settled.

@@ -29,15 +29,15 @@ namespace BraraRia.Records
 
             workflowStatusBox.Text = _CurWorkFlow.GetWPName(txtWFID.Value.Trim(), txtWPID.Value.Trim());
 
-            // BidTotalBox mirrors the tax checkbox as "Y" or "N" and is never left blank.
+            // txtJZBJHS mirrors the tax checkbox as "Y" or "N" and is never left blank.
             if (includeTaxCheck.Checked)
-                BidTotalBox.Text = "Y";
+                txtJZBJHS.Text = "Y";
             else
-                BidTotalBox.Text = "N";
+                txtJZBJHS.Text = "N";
 
             // 保存旧加价
-            oldTotalAmountField.Value = txtTJ.Value.ToString();
-            txtOLDLJ.Value = unitAmountBox.Value.ToString();
+            txtOLDTJ.Value = txtTJ.Value.ToString();
+            txtOLDLJ.Value = txtLJ.Value.ToString();
 
             // 记录变更客户之前的客户
             txtBGQKHID.Value = txtKHID.Text;
@@ -50,8 +50,8 @@ namespace BraraRia.Records
             txtOLDBJDID.Value = "";
             txtOLDBJDID2.Value = txtBJDID.Text.Trim();
 
-            // 记录旧机构别ID
-            txtOldJGBID.Value = resultIdCombo.SelectedValue.Trim();
+            // 记录旧价格表ID
+            txtOldJGBID.Value = cbxJGBID.SelectedValue.Trim();
             txtOLDXM.Value = txtXM.Text.Trim();
             oldRegionIdField.Value = regionIdField.Value;
 
@@ -213,7 +213,7 @@ namespace BraraRia.Records
             quotationDateBox.Text = CMISproConvert.ConvertDate(System.DateTime.Now.ToString());
 
             includeTaxCheck.Checked = true;
-            BidTotalBox.Text = "Y";
+            txtJZBJHS.Text = "Y";
 
             paymentTermsCombo.SelectedValue = "";
             txtZT.Value = "";
@@ -224,7 +224,7 @@ namespace BraraRia.Records
             customerCombo.Text = "";
             
             // 加减价
-            oldTotalAmountField.Value = "";
+            txtOLDTJ.Value = "";
             txtOLDLJ.Value = "";
 
             // 记录变更客户之前的客户
@@ -320,7 +320,7 @@ namespace BraraRia.Records
             modifiedTime.Value = CMISproConvert.ConvertTime(System.DateTime.Now.ToString());
 
             // 加减价
-            oldTotalAmountField.Value = "";
+            txtOLDTJ.Value = "";
             txtOLDLJ.Value = "";
 
             // 记录旧项目
@@ -422,19 +422,19 @@ namespace BraraRia.Records
 
             if (!xlxsbjpzxx.XLXSBJPZ_BJDWQFZ.Equals("Y"))
             {
-                // Taken only when the date was reset above and IsJGEJGB accepts the result ID.
-                // Both amounts are then read again for the new date, category and tax setting.
-                if (XLBJDUtils.IsJGEJGB(resultIdCombo.SelectedValue.Trim()))
+                // Taken only when the date was reset above and IsJGEJGB accepts the price table.
+                // Both prices are then read again for the new date, category and tax setting.
+                if (XLBJDUtils.IsJGEJGB(cbxJGBID.SelectedValue.Trim()))
                 {
                     Dictionary<string, string> dJLJ;
 
                     dJLJ = GetTLJByRQ(quotationDateBox.Text,
                                       categoryCombo.SelectedValue.Trim(),
                                       includeTaxCheck.Checked,
-                                      resultIdCombo.SelectedValue.Trim());
+                                      cbxJGBID.SelectedValue.Trim());
 
                     txtTJ.Value = CMISproConvert.StrToFloat(dJLJ["TJ"], 0);
-                    unitAmountBox.Value = CMISproConvert.StrToFloat(dJLJ["LJ"], 0);
+                    txtLJ.Value = CMISproConvert.StrToFloat(dJLJ["LJ"], 0);
                 }
             }
 
@@ -517,7 +517,7 @@ namespace BraraRia.Records
                 entity.XLXSBJDMX.sCPMLFilter = txtCPMLFilter.Value;
                 entity.XLXSBJDMX.sZHCPMLFilter = compositeCategoryFilterField.Value;                
                 entity.XLXSBJDMX.sJGBBJFilter = txtJGBBJFilter.Value;
-                entity.XLXSBJDMX.sZDXJJCLFilter = fixedPriceFilterField.Value;
+                entity.XLXSBJDMX.sZDXJJCLFilter = txtZDXJJCLFilter.Value;
  
                 entity.XLXSBJDMX.sBZFilter = txtBZFilter.Value;
                 entity.XLXSBJDMX.sBZBJDIDFilter = PageParam.GetRTrimString("BZBJDID");
@@ -858,7 +858,7 @@ namespace BraraRia.Records
                 entity.XLXSBJDMX.sCPMLFilter = txtCPMLFilter.Value;
                 entity.XLXSBJDMX.sZHCPMLFilter = compositeCategoryFilterField.Value;
                 entity.XLXSBJDMX.sJGBBJFilter = txtJGBBJFilter.Value;
-                entity.XLXSBJDMX.sZDXJJCLFilter = fixedPriceFilterField.Value;
+                entity.XLXSBJDMX.sZDXJJCLFilter = txtZDXJJCLFilter.Value;
 
                 entity.XLXSBJDMX.sBZFilter = txtBZFilter.Value;
                 entity.XLXSBJDMX.sBZBJDIDFilter = PageParam.GetRTrimString("BZBJDID");

@@ -14,7 +14,7 @@ namespace BraraRia.Records
     /// header column to the page control that shows it (CtrlName); setting BJDID makes the entity
     /// load that quotation (EntitySelSql takes it as :BJDID). XLXSBJDMX holds the lines.
     /// Controls that only mirror another one (txtKHID and customerCombo show txtHidKHID,
-    /// paymentTermsCombo shows paymentTermsBox, txtTXY mirrors cooperationCombo, the province,
+    /// paymentTermsCombo shows paymentTermsBox, txtTXY mirrors cbxTXY, the province,
     /// city and county combos are worked out from regionIdField) and the page's working fields
     /// (old values, category factor lists, dialog return fields) are not mapped.
     /// </summary>
@@ -64,17 +64,17 @@ namespace BraraRia.Records
         [ColumnMap(DbField = "XLXSBJD_BJFLID", DbTitle = "报价分类", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 10, CtrlName = "categoryCombo")]
         public string BJFLID { get; set; }
 
-        [ColumnMap(DbField = "XLXSBJD_JGBID", DbTitle = "价格表", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 20, CtrlName = "resultIdCombo")]
+        [ColumnMap(DbField = "XLXSBJD_JGBID", DbTitle = "价格表", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 20, CtrlName = "cbxJGBID")]
         public string JGBID { get; set; }
 
         /// <summary>拆分材料时默认计费价格表: "ZZZZZZZZ" when the category has split materials, else the price table.</summary>
-        [ColumnMap(DbField = "XLXSBJD_CLJGBID", DbTitle = "材料计费价格表", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 20, CtrlName = "processResultIdField")]
+        [ColumnMap(DbField = "XLXSBJD_CLJGBID", DbTitle = "材料计费价格表", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 20, CtrlName = "txtCLJGBID")]
         public string CLJGBID { get; set; }
 
         [ColumnMap(DbField = "XLXSBJD_TJ", DbTitle = "铜价", DefaultValue = "0", IsAllowNull = true, IsKey = false, Type = FieldType.ftNumeric, Length = 18, CtrlName = "txtTJ")]
         public double TJ { get; set; }
 
-        [ColumnMap(DbField = "XLXSBJD_LJ", DbTitle = "铝价", DefaultValue = "0", IsAllowNull = true, IsKey = false, Type = FieldType.ftNumeric, Length = 18, CtrlName = "unitAmountBox")]
+        [ColumnMap(DbField = "XLXSBJD_LJ", DbTitle = "铝价", DefaultValue = "0", IsAllowNull = true, IsKey = false, Type = FieldType.ftNumeric, Length = 18, CtrlName = "txtLJ")]
         public double LJ { get; set; }
 
         [ColumnMap(DbField = "XLXSBJD_XSQYID", DbTitle = "销售区域", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 10, CtrlName = "SalesAreaCombo")]
@@ -117,8 +117,8 @@ namespace BraraRia.Records
         [ColumnMap(DbField = "XLXSBJD_XSBMID", DbTitle = "销售部门", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 20, CtrlName = "cbxXSBMID")]
         public string XSBMID { get; set; }
 
-        /// <summary>销售员: edited in cooperationCombo (was cbxTXY); txtTXY mirrors it after saving.</summary>
-        [ColumnMap(DbField = "XLXSBJD_TXY", DbTitle = "销售员", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 50, CtrlName = "cooperationCombo")]
+        /// <summary>销售员: edited in cbxTXY; txtTXY mirrors it after saving.</summary>
+        [ColumnMap(DbField = "XLXSBJD_TXY", DbTitle = "销售员", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 50, CtrlName = "cbxTXY")]
         public string TXY { get; set; }
 
         [ColumnMap(DbField = "XLXSBJD_KHLXR", DbTitle = "客户联系人", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 50, CtrlName = "txtKHLXR")]
@@ -137,7 +137,7 @@ namespace BraraRia.Records
         [ColumnMap(DbField = "XLXSBJD_FKSM", DbTitle = "付款说明", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 500, CtrlName = "txtFKSM")]
         public string FKSM { get; set; }
 
-        [ColumnMap(DbField = "XLXSBJD_PJLX", DbTitle = "付款方式", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 10, CtrlName = "evaluationTypeCombo")]
+        [ColumnMap(DbField = "XLXSBJD_PJLX", DbTitle = "付款方式", DefaultValue = "", IsAllowNull = true, IsKey = false, Type = FieldType.ftString, Length = 10, CtrlName = "cbxPJLX")]
         public string PJLX { get; set; }
 
         /// <summary>所在地 (行政区划): county, else city, else province; the three combos are worked out from it.</summary>

@@ -113,7 +113,7 @@ namespace Web.Tests.Records
             Assert.Equal("管理员", blank.Value("txtWHR"));
             Assert.Equal(System.DateTime.Now.ToString("yyyy-MM-dd"), blank.Value("quotationDateBox"));
             Assert.True(Checked(blank, "includeTaxCheck"));
-            Assert.Equal("张三", Selected(blank, "cooperationCombo"));
+            Assert.Equal("张三", Selected(blank, "cbxTXY"));
             Assert.Equal("李经理", Selected(blank, "cbxXSJLMC"));
 
             WebPage project = WebPage.Open(Page + "?ControlState=Insert&YXXM_XMID=P001&KHMC=" + System.Uri.EscapeDataString("某建设公司")
@@ -123,7 +123,7 @@ namespace Web.Tests.Records
             Assert.Equal("P001", project.Value("txtXMID"));
             Assert.Equal("330000", Selected(project, "customerProvinceCombo"));
             Assert.Equal("330100", Selected(project, "customerCityCombo"));
-            Assert.Equal("王五", Selected(project, "cooperationCombo"));
+            Assert.Equal("王五", Selected(project, "cbxTXY"));
         }
 
         [Fact]
