@@ -75,11 +75,11 @@ namespace BraraRia.CableSpecImport
                 // The transaction opens before the file is read, so any exception from here on,
                 // including a bad sheet, goes through the rollback in catch.
                 pERP.BeginTrans();
-                string sheetName = "型号,主芯截面始,主芯截面止,电压等级";
+                string columnNames = "型号,主芯截面始,主芯截面止,电压等级";
                 string errInfo = "";
                 // Columns are matched by these header names on sheet1; any read error is reported
                 // as a format problem.
-                DataSet dsData = TExcelData.ReadExcel(filePath, "sheet1", sheetName, false, ref errInfo);
+                DataSet dsData = TExcelData.ReadExcel(filePath, "sheet1", columnNames, false, ref errInfo);
                 if (!errInfo.Trim().Equals(""))
                     throw new Exception("导入文件的内容格式不正确，请按帮助文档中要求的内容格式调整导入文件！");
 

@@ -26,7 +26,7 @@ namespace BraraRia.Records
         /// for one page affects all others.
         /// </summary>
         public static int DecimalPlaces = 5;
-        public double ConductorSizeValue = 0; //最低限价加成比例
+        public double MinPriceMarkupRatio = 0; //最低限价加成比例
         private int sConColumnsCount = 31;  //合同综合查询字段个数
         private int sAddColumnsCount = 67;  //添加供应商时，新增数据表字段个数
         public int QuoteDecimalPlaces = 5;
@@ -47,7 +47,7 @@ namespace BraraRia.Records
         /// </summary>
         private Dictionary<string, string> ProductCatalogMap = new Dictionary<string, string>();  //产品目录字典.
 
-        private Dictionary<String, TJYZEntity> ValidationRuleMap = new Dictionary<String, TJYZEntity>();
+        private Dictionary<String, TJYZEntity> FactorLimitMap = new Dictionary<String, TJYZEntity>();
 
         private string sReportTag = "N";
         private string sInitGridSig = "";
@@ -242,7 +242,7 @@ namespace BraraRia.Records
         private double _CLJGBL = 0;
         private double _CLJG = 0;
 
-        public string MaterialList
+        public string MaterialListColumn
         {
             get { return _CLQDL; }
             set { _CLQDL = value; }
@@ -309,7 +309,7 @@ namespace BraraRia.Records
         private double _TJBZDYZZ = 0;
         private double _TJBZXYZZ = 0;
 
-        public string ValidationId
+        public string FactorId
         {
             get { return _YZID; }
             set { _YZID = value; }

@@ -225,11 +225,11 @@ namespace BraraRia.Records
                     XLBJDUtils.UpdateXDXLBZID(aERPDB, aSQL, sBJDID, "", 0, V_BJDXH, ref sXH);
 
                     sXH = "3";
-                    string sSGXMLX_ID = categoryCombo.SelectedValue.Trim();
+                    string sBJFL_ID = categoryCombo.SelectedValue.Trim();
                     string sXSQY_ID = SalesAreaCombo.SelectedValue.Trim();
                     string sPJLX_ID = cbxPJLX.SelectedValue.Trim();
-                    string sSFXS_ID = paymentTermsCombo.SelectedValue.Trim();
-                    string sSJDW_ID = usageUnitCombo.SelectedValue.Trim();
+                    string sFKQX_ID = paymentTermsCombo.SelectedValue.Trim();
+                    string sSYDW_ID = usageUnitCombo.SelectedValue.Trim();
                     for (int i = 0; i < aOpenDS.Tables[0].Rows.Count; i++)
                     {
                         // XLXSBJDMX_WGCPBZ comes from the dataset read before the first loop. So
@@ -243,9 +243,9 @@ namespace BraraRia.Records
                         sDYDJID = aOpenDS.Tables[0].Rows[i]["XLXSBJDMX_DYDJID"].ToString().Trim();
                         sXLYSID = aOpenDS.Tables[0].Rows[i]["XLXSBJDMX_XLYSID"].ToString().Trim();
                         fXMSL = CMISproConvert.StrToFloat(aOpenDS.Tables[0].Rows[i]["XLXSBJDMX_BJSL"].ToString().Trim());
-                        XLBJDUtils.InsertXLXSBJDYZZ0(aERPDB, aSQL, sSGXMLX_ID, sBJDID, CMISproConvert.StrToInt(sXH0), fXMSL,
+                        XLBJDUtils.InsertXLXSBJDYZZ0(aERPDB, aSQL, sBJFL_ID, sBJDID, CMISproConvert.StrToInt(sXH0), fXMSL,
                             sXLXHID, sXLGGID, sXLBZID, sDYDJID, sXSQY_ID, sPJLX_ID,
-                            sSFXS_ID, sSJDW_ID, aOpenDS.Tables[0].Rows[i]["XLXSBJDMX_JLDW"].ToString().Trim(),
+                            sFKQX_ID, sSYDW_ID, aOpenDS.Tables[0].Rows[i]["XLXSBJDMX_JLDW"].ToString().Trim(),
                             GetOption(100860000, "BJU003"), sBZID, sXLYSID);
 
                     }
@@ -265,11 +265,11 @@ namespace BraraRia.Records
                         sXHList += aOpenDS.Tables[0].Rows[i]["XLXSBJDMX_XH"].ToString().Trim() + ",";
                     }
                     sXHList = sXHList.TrimStart(',').TrimEnd(',');
-                    XLBJDUtils.UpdateBJDMX(aERPDB, aSQL, sSGXMLX_ID, sBJDID, DecimalPlaces, sBJFS, sBJFS_YHJ, sCPBJMRXSWS,
+                    XLBJDUtils.UpdateBJDMX(aERPDB, aSQL, sBJFL_ID, sBJDID, DecimalPlaces, sBJFS, sBJFS_YHJ, sCPBJMRXSWS,
                         "", 0, false, false, false, "", DateTime.MinValue, false, V_BJDXH);
 
                     sXH = "6";
-                    XLBJDCalcUtils.Check_UpdBJSLYZZ(aERPDB, aSQL, sBJDID, sSGXMLX_ID, GetOption(100860000, "BJU002"), GetOption(100860000, "BJU003"));
+                    XLBJDCalcUtils.Check_UpdBJSLYZZ(aERPDB, aSQL, sBJDID, sBJFL_ID, GetOption(100860000, "BJU002"), GetOption(100860000, "BJU003"));
 
                     sXH = "7";
                     // The grid refresh and the message both run before CommitTrans. An exception

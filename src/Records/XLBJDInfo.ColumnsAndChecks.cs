@@ -87,10 +87,10 @@ namespace BraraRia.Records
                     bool IsYKJJG = false;
                     if (!refBJFLXX.XLXSBJFL_XSYKJJGHJ.Trim().Equals(""))
                     {
-                        string[] sBJFLIDList = refBJFLXX.XLXSBJFL_XSYKJJGHJ.Trim().Split(',');
-                        for (int i = 0; i < sBJFLIDList.Length; i++)
+                        string[] sWPIDList = refBJFLXX.XLXSBJFL_XSYKJJGHJ.Trim().Split(',');
+                        for (int i = 0; i < sWPIDList.Length; i++)
                         {
-                            string sBZSWID = BraraRia.N_WORKFLOW.TWorkflow.Utils.WFGetBZSWID("XLXSBJ_BJD", sBJFLIDList[i].Trim());
+                            string sBZSWID = BraraRia.N_WORKFLOW.TWorkflow.Utils.WFGetBZSWID("XLXSBJ_BJD", sWPIDList[i].Trim());
                             if (sBZSWID.Equals("0010"))
                             {
                                 IsYKJJG = true;
@@ -160,10 +160,10 @@ namespace BraraRia.Records
                         bool IsYKJJG = false;
                         if (!refBJFLXX.XLXSBJFL_XSYKJJGHJ.Trim().Equals(""))
                         {
-                            string[] sBJFLIDList = refBJFLXX.XLXSBJFL_XSYKJJGHJ.Trim().Split(',');
-                            for (int i = 0; i < sBJFLIDList.Length; i++)
+                            string[] sWPIDList = refBJFLXX.XLXSBJFL_XSYKJJGHJ.Trim().Split(',');
+                            for (int i = 0; i < sWPIDList.Length; i++)
                             {
-                                string sTempBZSWID = BraraRia.N_WORKFLOW.TWorkflow.Utils.WFGetBZSWID("XLXSBJ_BJD", sBJFLIDList[i].Trim());
+                                string sTempBZSWID = BraraRia.N_WORKFLOW.TWorkflow.Utils.WFGetBZSWID("XLXSBJ_BJD", sWPIDList[i].Trim());
                                 if (sTempBZSWID.Equals("0010"))
                                 {
                                     IsYKJJG = true;
@@ -471,9 +471,9 @@ namespace BraraRia.Records
 
         #region 报价单报价调整因子值内部计算处理
         /// <summary>
-        /// 删除报价单报价调整因子值
+        /// 删除报价单的项目名称词组(撞单分析用)
         /// </summary>
-        private void DeleteCategoryCheckRecords(TDatabase dberp, QueryBuilder SQL, string sBJDID)
+        private void DelXLXSBJZDCZ(TDatabase dberp, QueryBuilder SQL, string sBJDID)
         {
             SQL.Clear();
             // Removes every stored name fragment of the quotation, not only those of one item.
@@ -483,9 +483,9 @@ namespace BraraRia.Records
         }
 
         /// <summary>
-        /// 插入报价单报价调整因子值
+        /// 插入报价单的项目名称词组(撞单分析用)
         /// </summary>
-        private void InsertCategoryCheckRecords(TDatabase dberp, QueryBuilder SQL, string sBJDID, string sXM, CMISproSession CurSession)
+        private void InsXLXSBJZDCZ(TDatabase dberp, QueryBuilder SQL, string sBJDID, string sXM, CMISproSession CurSession)
         {
             if (!sXM.Equals(""))
             {
@@ -516,7 +516,7 @@ namespace BraraRia.Records
                 // One parameterised insert is reused for every fragment, with only XLXSBJZDCZ_XMCZ
                 // changing. All rows of one call therefore share the same maintainer and
                 // timestamp. Nothing is deleted here, so calling this twice for the same quotation
-                // without DeleteCategoryCheckRecords first stores each fragment twice.
+                // without DelXLXSBJZDCZ first stores each fragment twice.
                 SQL.Clear();
                 SQL.Add(" insert into XLXSBJZDCZ(XLXSBJZDCZ_BJDID, XLXSBJZDCZ_XMCZ, XLXSBJZDCZ_WHR, XLXSBJZDCZ_WHRID, XLXSBJZDCZ_WHSJ) ");
                 SQL.Add(" values(:XLXSBJZDCZ_BJDID, :XLXSBJZDCZ_XMCZ, :XLXSBJZDCZ_WHR, :XLXSBJZDCZ_WHRID, :XLXSBJZDCZ_WHSJ) ");
@@ -539,8 +539,8 @@ namespace BraraRia.Records
         /// <returns></returns>
         private Hashtable GetHashtableValue(string sSQLParam)
         {
-            Hashtable borders = new Hashtable();
-            borders.Clear();
+            Hashtable hashtable = new Hashtable();
+            hashtable.Clear();
             if (!sSQLParam.Trim().Equals(""))
             {
                 // Splits on both ':' and ';' and pairs the pieces by position. "A:1;B:2" gives
@@ -550,11 +550,11 @@ namespace BraraRia.Records
                 string[] arr = sSQLParam.Split(new char[] { ':', ';' });
                 for (int i = 0; i + 1 < arr.Length; i++)
                 {
-                    borders.Add(arr[i], arr[i + 1]);
+                    hashtable.Add(arr[i], arr[i + 1]);
                     i++;
                 }
             }
-            return borders;
+            return hashtable;
         }
         #endregion
 
@@ -602,9 +602,9 @@ namespace BraraRia.Records
 
             // A non-empty result means some factor values need checking. The dialog then opens
             // instead of the analysis, and btnRefreshYZZCheck posts back when it closes.
-            Dictionary<string, string> pBJSLYZZCheckFieldCaption = XLBJDCalcUtils.BJSLYZZCheck(dberp, SQL, sBJDID, sBJFLID, sBJU003);
+            Dictionary<string, string> dicBJSLYZZCheck = XLBJDCalcUtils.BJSLYZZCheck(dberp, SQL, sBJDID, sBJFLID, sBJU003);
 
-            if (pBJSLYZZCheckFieldCaption.Count > 0)
+            if (dicBJSLYZZCheck.Count > 0)
             {
                 TPageParams pageParams = new TPageParams();
                 pageParams.UrlPath = "XLBJD_YZZCheck.aspx";
@@ -614,29 +614,29 @@ namespace BraraRia.Records
                 pageParams.AddString("BJFLID", sBJFLID);
                 pageParams.AddString("BJBM", refBJFLXX.XLXSBJFL_BJBM.Trim());
                 //特殊值因子列表
-                if (pBJSLYZZCheckFieldCaption.ContainsKey("sTJYSList2"))
-                    pageParams.AddString("sYZIDList2", pBJSLYZZCheckFieldCaption["sTJYSList2"]);
+                if (dicBJSLYZZCheck.ContainsKey("sTJYSList2"))
+                    pageParams.AddString("sYZIDList2", dicBJSLYZZCheck["sTJYSList2"]);
                 //特殊值因子列表
-                if (pBJSLYZZCheckFieldCaption.ContainsKey("sTJYSList3"))
-                    pageParams.AddString("sYZIDList3", pBJSLYZZCheckFieldCaption["sTJYSList3"]);
+                if (dicBJSLYZZCheck.ContainsKey("sTJYSList3"))
+                    pageParams.AddString("sYZIDList3", dicBJSLYZZCheck["sTJYSList3"]);
                 //特殊值因子列表
-                if (pBJSLYZZCheckFieldCaption.ContainsKey("sTJYSList6"))
-                    pageParams.AddString("sYZIDList6", pBJSLYZZCheckFieldCaption["sTJYSList6"]);
+                if (dicBJSLYZZCheck.ContainsKey("sTJYSList6"))
+                    pageParams.AddString("sYZIDList6", dicBJSLYZZCheck["sTJYSList6"]);
                 //计算器因子列表
-                if (pBJSLYZZCheckFieldCaption.ContainsKey("sTJYSListE"))
-                    pageParams.AddString("sYZIDListE", pBJSLYZZCheckFieldCaption["sTJYSListE"]);
+                if (dicBJSLYZZCheck.ContainsKey("sTJYSListE"))
+                    pageParams.AddString("sYZIDListE", dicBJSLYZZCheck["sTJYSListE"]);
                 //公式插入列表
-                if (pBJSLYZZCheckFieldCaption.ContainsKey("sTJYSListG"))
-                    pageParams.AddString("sYZIDListG", pBJSLYZZCheckFieldCaption["sTJYSListG"]);
+                if (dicBJSLYZZCheck.ContainsKey("sTJYSListG"))
+                    pageParams.AddString("sYZIDListG", dicBJSLYZZCheck["sTJYSListG"]);
                 //公式因子值列表
-                if (pBJSLYZZCheckFieldCaption.ContainsKey("sTJYSListF"))
-                    pageParams.AddString("sYZIDListF", pBJSLYZZCheckFieldCaption["sTJYSListF"]);
+                if (dicBJSLYZZCheck.ContainsKey("sTJYSListF"))
+                    pageParams.AddString("sYZIDListF", dicBJSLYZZCheck["sTJYSListF"]);
                 //报价参数值列表
-                if (pBJSLYZZCheckFieldCaption.ContainsKey("sTJYSListH"))
-                    pageParams.AddString("sYZIDListH", pBJSLYZZCheckFieldCaption["sTJYSListH"]);
+                if (dicBJSLYZZCheck.ContainsKey("sTJYSListH"))
+                    pageParams.AddString("sYZIDListH", dicBJSLYZZCheck["sTJYSListH"]);
                 //特殊值因子列表
-                if (pBJSLYZZCheckFieldCaption.ContainsKey("sTJYSListM"))
-                    pageParams.AddString("sYZIDListM", pBJSLYZZCheckFieldCaption["sTJYSListM"]);
+                if (dicBJSLYZZCheck.ContainsKey("sTJYSListM"))
+                    pageParams.AddString("sYZIDListM", dicBJSLYZZCheck["sTJYSListM"]);
 
                 OpenDialogClickBtn(pageParams, btnRefreshYZZCheck.ClientID);
             }

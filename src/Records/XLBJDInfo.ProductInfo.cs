@@ -558,7 +558,7 @@ namespace BraraRia.Records
                         {
 
                             XLCLQDLEntity DXLXSCLQD = new XLCLQDLEntity();
-                            DXLXSCLQD.MaterialList = CLQDL;
+                            DXLXSCLQD.MaterialListColumn = CLQDL;
                             DXLXSCLQD.MaterialQuantity = CLSL;
                             DXLXSCLQD.LossRate = SHL;
                             DXLXSCLQD.MaterialPriceRatio = CLJGBL;

@@ -105,7 +105,7 @@ namespace BraraRia.Records
                 double fRWL = 0.0;
                 string sJGBID = "";
                 string sBJFLID = "";
-                string sJGBIDS = "";
+                string sXHList = "";
                 string sJGCIDS = "";
                 string sPJLX = "";
                 string sFKQXNR = "";
@@ -364,16 +364,16 @@ namespace BraraRia.Records
                     for (int i = 0; i < pDataSet.Tables[0].Rows.Count; i++)
                     {
                         sBJDXH = pDataSet.Tables[0].Rows[i]["XLXSBJYLZDMX_BJDXH"].ToString().Trim();
-                        sJGBIDS = sJGBIDS + sBJDXH + ",";
+                        sXHList = sXHList + sBJDXH + ",";
                     }
 
-                    sJGBIDS = sJGBIDS.TrimStart(',');
-                    sJGBIDS = sJGBIDS.TrimEnd(',');
+                    sXHList = sXHList.TrimStart(',');
+                    sXHList = sXHList.TrimEnd(',');
 
                     // The recalculation of line values is limited to the revised lines listed in
-                    // sJGBIDS.
+                    // sXHList.
                     XLBJDUtils.UpdateBJDMX(database, pSQL, sBJFLID, sBJDID, DecimalPlaces, sBJJCLLX,
-                    sLJJCLLX, sCPBJMRXSWS, sJGBIDS, 0, false, false, false, "", DateTime.MinValue, true);
+                    sLJJCLLX, sCPBJMRXSWS, sXHList, 0, false, false, false, "", DateTime.MinValue, true);
 
                     sPROID = "6";
                     // Quantity-based coefficients are checked and updated for the whole quotation,

@@ -308,8 +308,8 @@ namespace BraraRia.Records
                     // from the value stored after the last save.
                     if (!txtOLDXM.Value.Equals(this.txtXM.Text.Trim()))
                     {
-                        DeleteCategoryCheckRecords(dberp, SQL, this.txtBJDID.Text.Trim());
-                        InsertCategoryCheckRecords(dberp, SQL, this.txtBJDID.Text.Trim(), this.txtXM.Text.Trim(), CurSession);
+                        DelXLXSBJZDCZ(dberp, SQL, this.txtBJDID.Text.Trim());
+                        InsXLXSBJZDCZ(dberp, SQL, this.txtBJDID.Text.Trim(), this.txtXM.Text.Trim(), CurSession);
                     }
                 }
                 //=================================================

@@ -23,9 +23,9 @@ namespace BraraRia.Records
             //工价包是否为空
             if (!string.IsNullOrEmpty(oBJFLXX.XLXSBJFL_CJGS))
             {
-                int nPos_SSHS = 0;
-                int nPos_GMFS = 0;
+                int nPos_SCDF = 0;
                 int nPos_QTSH = 0;
+                int nPos_GJ = 0;
                 int nPos_FXYL = 0;
                 int nPos_PTF = 0;
                 int nPos_XSML = 0;
@@ -58,11 +58,11 @@ namespace BraraRia.Records
                     }
                     if (GetYZXXByYZID("JZ" + i.ToString().PadLeft(2, '0')).XLXSTZYZ_YZMC == "包装费")
                     {
-                        string szTempTheTea = "";
-                        string szTempTheseac = "";
+                        string szTDTGSCLID = "";
+                        string szLDTGSCLID = "";
                         ParameterSettings oXLXSBJPZXX = GetXLXSBJPZXX(100860063);
-                        if (!string.IsNullOrEmpty(oXLXSBJPZXX.XLXSBJPZ_TDTGSCLID)) szTempTheTea = oXLXSBJPZXX.XLXSBJPZ_TDTGSCLID;
-                        if (!string.IsNullOrEmpty(oXLXSBJPZXX.XLXSBJPZ_LDTGSCLID)) szTempTheseac = oXLXSBJPZXX.XLXSBJPZ_LDTGSCLID;
+                        if (!string.IsNullOrEmpty(oXLXSBJPZXX.XLXSBJPZ_TDTGSCLID)) szTDTGSCLID = oXLXSBJPZXX.XLXSBJPZ_TDTGSCLID;
+                        if (!string.IsNullOrEmpty(oXLXSBJPZXX.XLXSBJPZ_LDTGSCLID)) szLDTGSCLID = oXLXSBJPZXX.XLXSBJPZ_LDTGSCLID;
                         SQL.Clear();
                         SQL.Add("merge into XLXSBJDJJYZ tar  ");
                         SQL.Add("using ( select XLXSBJDMX_BJDID,XLXSBJDMX_XH  ");
@@ -77,7 +77,7 @@ namespace BraraRia.Records
                         SQL.Add(" and (XLXSBJDMX_JLDW='扎' or (XLXSBJDMX_JLDW in ('米','M') and XLDTJMZHB_DTJM1<=16   ");
                         SQL.Add("  and  exists(select 1 from XLXSCPML where XLXSCPML_CPMLIDS like '%' ||XLXSBJXHML_CPMLID|| '%' and XLXSCPML_CPMLMC like '电线%' )");
                         SQL.Add(" )   ) ");
-                        SQL.Add(" and  " + CMISproDataBase.GetWhereEqual("XLXHB_DTCLID", szTempTheTea));
+                        SQL.Add(" and  " + CMISproDataBase.GetWhereEqual("XLXHB_DTCLID", szTDTGSCLID));
                         SQL.Add(" )sor on(XLXSBJDMX_BJDID=XLXSBJDJJYZ_BJDID and  XLXSBJDMX_XH=XLXSBJDJJYZ_XH)   ");
                         SQL.Add(" when matched then update set XLXSBJDJJYZ_YZZ" + i.ToString().PadLeft(2, '0') + "= 0 ");
                         SQL.ParamByName("pBJDID").Value = sBJDID.Trim();
@@ -105,7 +105,7 @@ namespace BraraRia.Records
                         SQL.Add("        ) ");
                         SQL.Add("    ) ");
                         SQL.Add("  ) ");
-                        SQL.Add(" and  " + CMISproDataBase.GetWhereEqual("XLXHB_DTCLID", szTempTheseac));
+                        SQL.Add(" and  " + CMISproDataBase.GetWhereEqual("XLXHB_DTCLID", szLDTGSCLID));
                         SQL.Add(" )sor on(XLXSBJDMX_BJDID=XLXSBJDJJYZ_BJDID and  XLXSBJDMX_XH=XLXSBJDJJYZ_XH)   ");
                         SQL.Add(" when matched then update set XLXSBJDJJYZ_YZZ" + i.ToString().PadLeft(2, '0') + "= 0 ");
                         SQL.ParamByName("pBJDID").Value = sBJDID.Trim();
@@ -251,15 +251,15 @@ namespace BraraRia.Records
                 {
                     if (GetYZXXByYZID("JZ" + i.ToString().PadLeft(2, '0')).XLXSTZYZ_YZMC == "工价")
                     {
-                        nPos_QTSH = i;
+                        nPos_GJ = i;
                     }
                     if (GetYZXXByYZID("JZ" + i.ToString().PadLeft(2, '0')).XLXSTZYZ_YZMC == "生产电费")
                     {
-                        nPos_SSHS = i;
+                        nPos_SCDF = i;
                     }
                     if (GetYZXXByYZID("JZ" + i.ToString().PadLeft(2, '0')).XLXSTZYZ_YZMC == "其他损耗")
                     {
-                        nPos_GMFS = i;
+                        nPos_QTSH = i;
                     }
                     if (GetYZXXByYZID("JZ" + i.ToString().PadLeft(2, '0')).XLXSTZYZ_YZMC == "风险余量")
                     {
@@ -329,10 +329,10 @@ namespace BraraRia.Records
                         dberp.ExecSQL(SQL);
                     }
                 }
-                if (nPos_ZZS > 0 && nPos_PTF > 0 && nPos_ZJF > 0 && nPos_FXYL > 0 && nPos_GMFS > 0 && nPos_SSHS > 0 && nPos_QTSH > 0)
+                if (nPos_ZZS > 0 && nPos_PTF > 0 && nPos_ZJF > 0 && nPos_FXYL > 0 && nPos_QTSH > 0 && nPos_SCDF > 0 && nPos_GJ > 0)
                 {
                     SQL.Clear();
-                    SQL.Add("update XLXSBJDJJYZ set " + " XLXSBJDJJYZ_YZZ" + nPos_ZZS.ToString().PadLeft(2, '0') + "=XLXSBJDJJYZ_YZZ" + nPos_ZZS.ToString().PadLeft(2, '0') + "*(XLXSBJDJJYZ_YZZ" + nPos_SSHS.ToString().PadLeft(2, '0') + "+(XLXSBJDJJYZ_YZZ" + nPos_QTSH.ToString().PadLeft(2, '0') + "* 10000 / 81.2655989526499 / 71.3980341706337)+XLXSBJDJJYZ_YZZ" + nPos_ZJF.ToString().PadLeft(2, '0') + "+XLXSBJDJJYZ_YZZ" + nPos_PTF.ToString().PadLeft(2, '0') + "+XLXSBJDJJYZ_YZZ" + nPos_GMFS.ToString().PadLeft(2, '0') + "+XLXSBJDJJYZ_YZZ" + nPos_FXYL.ToString().PadLeft(2, '0') + ") where " + " XLXSBJDJJYZ_BJDID=:pBJDID ");
+                    SQL.Add("update XLXSBJDJJYZ set " + " XLXSBJDJJYZ_YZZ" + nPos_ZZS.ToString().PadLeft(2, '0') + "=XLXSBJDJJYZ_YZZ" + nPos_ZZS.ToString().PadLeft(2, '0') + "*(XLXSBJDJJYZ_YZZ" + nPos_SCDF.ToString().PadLeft(2, '0') + "+(XLXSBJDJJYZ_YZZ" + nPos_GJ.ToString().PadLeft(2, '0') + "* 10000 / 81.2655989526499 / 71.3980341706337)+XLXSBJDJJYZ_YZZ" + nPos_ZJF.ToString().PadLeft(2, '0') + "+XLXSBJDJJYZ_YZZ" + nPos_PTF.ToString().PadLeft(2, '0') + "+XLXSBJDJJYZ_YZZ" + nPos_QTSH.ToString().PadLeft(2, '0') + "+XLXSBJDJJYZ_YZZ" + nPos_FXYL.ToString().PadLeft(2, '0') + ") where " + " XLXSBJDJJYZ_BJDID=:pBJDID ");
                     SQL.Add(" and exists(select 1 from V_XSBJJSJGB where V_XSBJJSJGB_ID=:pID and V_XSBJJSJGB_BJDID=:pBJDID and V_XSBJJSJGB_WGCPBZ<>'Y' and V_XSBJJSJGB_JGFBZ<>'Y' and  V_XSBJJSJGB_BJDID=XLXSBJDJJYZ_BJDID  and V_XSBJJSJGB_BJDXH=XLXSBJDJJYZ_XH ) ");
                     SQL.ParamByName("pBJDID").Value = sBJDID.Trim();
                     SQL.ParamByName("pID").Value = VnewID;
