@@ -12,6 +12,7 @@ using System.Web.UI.WebControls;
 using BraraRia.N_MISPRO.Data;
 using BraraRia.N_MISPRO.Utility;
 using BraraRia.N_MODEL.Page;
+using Newtonsoft.Json;
 
 using BraraRia.N_CONTROL;
 
@@ -547,7 +548,7 @@ namespace BraraRia.Records
                     string cname = "";
 
                     Dictionary<string, Dictionary<string, string>> dcl =
-                        JavaScriptConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(txtCustomize.Value);
+                        JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(txtCustomize.Value);
 
                     // The first non-blank key of the grid customisation holds the column layout.
                     // Its "V" entry is a JSON list of columns with V (visible), F (field), C
@@ -562,7 +563,7 @@ namespace BraraRia.Records
                     }
 
                     List<Dictionary<string, string>> lphn =
-                        JavaScriptConvert.DeserializeObject<List<Dictionary<string, string>>>(dcl[cname]["V"]);
+                        JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(dcl[cname]["V"]);
 
                     string sselfield = "";
                     string scaptions = "";

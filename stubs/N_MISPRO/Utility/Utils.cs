@@ -1,8 +1,7 @@
 // Stands in for the platform's small utilities (BraraRia.N_MISPRO.Utility): rounding, server
-// time, JSON, and the user's rights on a module (table UserRight of platform.sql).
+// time and the user's rights on a module (table UserRight of platform.sql).
 using System;
 using BraraRia.N_MISPRO.Data;
-using Newtonsoft.Json;
 
 namespace BraraRia.N_MISPRO.Utility
 {
@@ -20,14 +19,6 @@ namespace BraraRia.N_MISPRO.Utility
         public static DateTime GetServerTime()
         {
             return DateTime.Now;
-        }
-    }
-
-    public static class JavaScriptConvert
-    {
-        public static T DeserializeObject<T>(string json)
-        {
-            return JsonConvert.DeserializeObject<T>(json);
         }
     }
 
