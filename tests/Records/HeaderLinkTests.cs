@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests.Records
 {
-    /// <summary>Q9: the links of the quotation's header, each opening its page with its parameters.</summary>
+    /// <summary>The links of the quotation's header, each opening its page with its parameters.</summary>
     public class HeaderLinkTests
     {
         private const string Page = "Records/XLBJDInfo.aspx";

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Web.Tests.Records
 {
-    /// <summary>Q5: the quotation's category change, and the factor groups' rules it reads.</summary>
+    /// <summary>The quotation's category change, and the factor groups' rules it reads.</summary>
     public class QuotationCategoryTests
     {
         private const string Page = "Records/XLBJDInfo.aspx";

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Web.Tests.Records
 {
-    /// <summary>Q8: the quote menu of the quotation page, and the recalculation its items end in.</summary>
+    /// <summary>The quote menu of the quotation page, and the recalculation its items end in.</summary>
     public class QuoteMenuTests
     {
         private const string Page = "Records/XLBJDInfo.aspx";
