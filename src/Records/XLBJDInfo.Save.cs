@@ -77,8 +77,8 @@ namespace BraraRia.Records
                 planSql.Add("select top 1 XLXSBJFLBJRHQCL_BJCLID from XLXSBJFLBJRHQCL where XLXSBJFLBJRHQCL_BJFLID=:pBJFLID");
                 planSql.ParamByName("pBJFLID").Value = categoryCombo.SelectedValue.Trim();
                 DataSet dsPlan = planDb.OpenDataSet(planSql);
-                // If the category has any split entry, the fixed marker value replaces the result
-                // id picked in the combo.
+                // If the category has any split entry, the fixed marker value replaces the price
+                // table picked in the combo.
                 if (dsPlan.Tables[0].Rows.Count > 0)
                 {
                     txtCLJGBID.Value = "ZZZZZZZZ";

@@ -10,7 +10,7 @@ using System.Security.Cryptography;
 
 namespace BraraRia.Records
 {
-    #region 考试补缓报名单
+    #region 因子值校验实体
     /// <summary>
     /// Binds this type to table XLXSBJD in DBERP under menu id 100860174; IsWorkFlow, IsAttach and
     /// UseWhr are false, so records get no approval flow, attachments or extra filter.
